@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays random camera clips CAM1 to CAM4 back to back, never repeating the previous clip.
+/// </summary>
+public class CarAnimation : MonoBehaviour {
+    public static CarAnimation acrAnim;
+    private Animation anim;
+    public GameObject cameraBg;
+
+    private int randomIsHas;
+
+    // Use this for initialization
+    void Start () {
+        cameraBg.GetComponent<UIPanel>().alpha = 0;
+        acrAnim = this;
+        anim = animation;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        if (!anim.isPlaying)
+        {
+            CarAnimationPlay();
+        }
+    }
+
+    public void CarAnimationPlay()
+    {
+        int ran;
+        while (true)
+        {
+            // The upper bound is exclusive, so this yields 1 to 4; the loop retries until it
+            // differs from the last pick.
+            ran = UnityEngine.Random.Range(1, 5);
+            if (ran != randomIsHas)
+            {
+                break;
+            }
+        }
+        string animName = string.Format("CAM{0}", ran);
+        anim.Play(animName);
+        randomIsHas = ran;
+     
+    }
+}
