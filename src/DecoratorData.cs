@@ -92,7 +92,8 @@ public enum TableName{
 	
 	sys_carlowmodelcolorsettings = 19,
 	
-	achievement = 20
+	achievement = 20,
+	sys_carcolorsettings = 21
 	
 };
 

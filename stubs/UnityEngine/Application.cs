@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine: application, scenes, assets (blank placeholders), log and device info.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        /// <summary>Scene builders by scene name, filled by the host: a builder creates the scene's root objects.</summary>
+        public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+
+        public static string loadedLevelName { get; internal set; }
+        public static void LoadLevel(string name) => Engine.LoadLevel(name);
+        public static void Quit() => Engine.Quit();
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string p = Environment.GetEnvironmentVariable("GAME_DATA");
+                p = Path.GetFullPath(string.IsNullOrEmpty(p) ? "savedata" : p);
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static int targetFrameRate { get; set; } = -1;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+    }
+
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8 }
+
+    public static class Resources
+    {
+        internal static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+
+        public static Object Load(string path) => Load(path, typeof(GameObject));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+        public static Object Load(string path, Type type)
+        {
+            if (type == typeof(Object)) type = typeof(GameObject);
+            if (cache.TryGetValue((path, type), out Object o) && o) return o;
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(GameObject)) o = new GameObject(name, true, true);
+            else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name, true, true).GetComponent(type);
+            else
+            {
+                o = (Object)Activator.CreateInstance(type, true);
+                o.name = name;
+            }
+            cache[(path, type)] = o;
+            return o;
+        }
+
+        public static void UnloadUnusedAssets() { }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.Out.WriteLine(message);
+        public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.Out.WriteLine("Error: " + message);
+        public static void LogException(Exception e) =>
+            Console.Out.WriteLine("Exception: " + (e is System.Reflection.TargetInvocationException t && t.InnerException != null ? t.InnerException : e));
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier => Convert.ToHexString(
+            System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes("device:" + Environment.MachineName))).ToLowerInvariant();
+    }
+}

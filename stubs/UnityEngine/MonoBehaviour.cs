@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine: scripts, coroutines and delayed calls.
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started, onEnabled;
+
+        internal override void EnabledChanged()
+        {
+            if (!awoken || destroyed) return;
+            if (enabled && !onEnabled && go.activeInHierarchy) { onEnabled = true; Engine.Send(this, "OnEnable"); }
+            else if (!enabled && onEnabled) { onEnabled = false; Engine.Send(this, "OnDisable"); }
+        }
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = Engine.FindMethod(GetType(), methodName);
+            if (m == null)
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return new Coroutine { done = true };
+            }
+            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            return Engine.StartCoroutine(this, e, methodName);
+        }
+        public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName);
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
+
+        internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
+        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            invokes.Add(new Engine.Invocation { method = methodName, at = Engine.time + time, rate = repeatRate });
+        public void CancelInvoke() => invokes.Clear();
+        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
+        public bool IsInvoking(string methodName) => invokes.Exists(i => i.method == methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal string methodName;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal object wait;
+        internal double resumeAt;
+        internal int frame, fixedStep;
+        internal bool done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+}
