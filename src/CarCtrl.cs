@@ -497,7 +497,7 @@ public class CarCtrl : CarBase
                     MainGameUICtrl.instance.isPause = false;
                     Time.timeScale = 1;
                     MainGameUICtrl.instance["mask"].Set(false);
-                    RaceManager.failedType = isDiedByTruck ? RaceManager.FailedType.DEATHBYTRUCK : RaceManager.FailedType.MYSELFDEATH;
+                    RaceManager.failedType = isDiedByTruck ? RaceManager.FailedType.HPTruck : RaceManager.FailedType.HP;
                     RaceManager.instance.RaceFailed();
                     this.GetComponent<CarCtrl>().enabled = false;
                 }
@@ -550,7 +550,7 @@ public class CarCtrl : CarBase
         MainGameUICtrl.instance.isPause = false;
         Time.timeScale = 1;
         MainGameUICtrl.instance["mask"].Set(false);
-        RaceManager.failedType = isDiedByTruck ? RaceManager.FailedType.DEATHBYTRUCK : RaceManager.FailedType.MYSELFDEATH;
+        RaceManager.failedType = isDiedByTruck ? RaceManager.FailedType.HPTruck : RaceManager.FailedType.HP;
         RaceManager.instance.RaceFailed();
         this.GetComponent<CarCtrl>().enabled = false;
     }

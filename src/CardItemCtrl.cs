@@ -188,7 +188,7 @@ public class CardItemCtrl : GameCtrlBase
     /// <summary>
     /// 从呼出到指定位置
     /// </summary>
-    public void CardTweenPositon(int index, float time, float delay)
+    public void CardTweenPositon(int index, float time, float delay = 0)
     {
         pos = UITweener.Begin<TweenPosition>(gameObject, time);
         pos.from = transform.localPosition;

@@ -40,7 +40,7 @@ public class MainMenu3DUICtrl : GameCtrlBase
         // The rigidbody is removed so the showcase model is not driven by physics.
         Destroy(newCar.GetComponent<Rigidbody>());
         newCar.name = MainMenuUICtrl.instance.carId.ToString();
-        this["Camera3D"].target.GetComponent<MouseOrbit>().target = newCar.transform;
+        this["Camera3D"].target.GetComponent<MouseOrbits>().target = newCar.transform;
         // Waits one fixed step before colouring and moving the car into view.
         yield return new WaitForFixedUpdate();
         MainMenuUICtrl.instance.UpdateCarColor(newCar, LocalDataService.GetDyCarInfoByStId(MainMenuUICtrl.instance.carId));

@@ -14,7 +14,7 @@ public class MessageBoxCtrl : GameCtrlBase
     /// Only one dialog exists at a time, so the previous instance is closed before this one
     /// replaces it. parent must be assigned before any ShowUp call.
     /// </summary>
-    static void ShowUp(string msg)
+    public static void ShowUp(string msg)
     {
         if (instance)
         {

@@ -23,7 +23,7 @@ public class OpenBoxCtrl : GameCtrlBase
     /// Only one prize source is read: ci wins if non-null, then num, then stCar. Pass null/0 for
     /// the others.
     /// </summary>
-    public static GameObject OpenBox(int _index,ComponentInfo _ci,StCarInfo _stCar,int _num,System.Action _onClose)
+    public static GameObject OpenBox(int _index,ComponentInfo _ci,StCarInfo _stCar = null,int _num = 0,System.Action _onClose = null)
     {
         GameObject gameobj = NGUITools.AddChild(UIManager.instance.ui, Resources.Load<GameObject>("MainMenuUI/OpenBox"));
         gameobj.name = "OpenBox";

@@ -145,7 +145,7 @@ public class ShopUI : GameCtrlBase
     }
 
     //购买静态道具
-    public static void CostRMBConfirm(int id, Action onPurchesd)
+    public static void CostRMBConfirm(int id, Action onPurchesd = null)
     {
         GameAudioManager.PlayAudio("ui_buy");
         temp = onPurchesd;

@@ -790,7 +790,7 @@ public class SummonUICtrl : GameCtrlBase
 
                     for (int t = 0; t < 10; t++)
                     {
-                        int rand = Random.Range(0, 100);
+                        rand = Random.Range(0, 100);
 
                         if (rand > 90)
                         {

@@ -266,7 +266,7 @@ using UnityEngine;
 		}
 
 
-		public static void PanelTweenPosition(GameObject panel,float time,Vector3 from, Vector3 to,Action action){
+		public static void PanelTweenPosition(GameObject panel,float time,Vector3 from, Vector3 to,Action action = null){
 
 				TweenPosition temp =UITweener.Begin<TweenPosition>(panel,time);
 				temp.from = from;
@@ -280,7 +280,7 @@ using UnityEngine;
 				});
 		}
 
-		public static void PanelTweenAlpha(GameObject panel,float time,float delay , float from,float to,Action action){
+		public static void PanelTweenAlpha(GameObject panel,float time,float delay , float from,float to,Action action = null){
 			
 			TweenAlpha temp =UITweener.Begin<TweenAlpha>(panel,time);
 			temp.from = from;
@@ -292,7 +292,7 @@ using UnityEngine;
 				Destroy(panel.GetComponent<TweenAlpha>());
 			});
 		}
-		public static void PanelTweenScale(GameObject panel,float time,Vector3 from, Vector3 to,Action action){
+		public static void PanelTweenScale(GameObject panel,float time,Vector3 from, Vector3 to,Action action = null){
 			
 		    TweenScale temp =UITweener.Begin<TweenScale>(panel,time);
 			temp.from = from;

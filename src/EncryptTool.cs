@@ -1,0 +1,14 @@
+using System;
+using System.Text;
+
+/// <summary>
+/// Obfuscates text the game saves to local files (Tools.WriteEncryptStringToFile): Base64 of the
+/// UTF-8 bytes.
+/// </summary>
+public static class EncryptTool
+{
+    public static string Encrypt(string text)
+    {
+        return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
+    }
+}
