@@ -74,7 +74,7 @@ public class CarBase : GameCtrlBase
     #region set up
     /// <summary>
     /// Reads the car's figures: the player's from GameManager's car records and the bought boosters,
-    /// an AI's from the map (boss or normal), traffic from its car record.
+    /// an AI's from its car and the map (boss or normal), traffic from its car record.
     /// </summary>
     public void SetUpCar(bool _isAI, bool _isBoss, bool _isSpEnemy, bool _isNPC, StCarInfo stCarInfo, AIType _aiType)
     {
@@ -100,9 +100,10 @@ public class CarBase : GameCtrlBase
         }
         else if (isAI)
         {
+            // The map gives an opponent's HP, and factors on its car's power and speed.
             maxHp = isBoss ? map.bosshp : map.aihp;
-            power = (int)(isBoss ? map.bosspower : map.aipower);
-            maxSpeed = isBoss ? map.bossspeed : map.aispeed;
+            power = (int)(stCarInfo.power * (isBoss ? map.bosspower : map.aipower));
+            maxSpeed = stCarInfo.speed * (isBoss ? map.bossspeed : map.aispeed);
         }
         else
         {
@@ -110,7 +111,8 @@ public class CarBase : GameCtrlBase
             maxHp = car.hp;
             power = (int)car.power;
             maxSpeed = car.speed;
-            maxPowerPoint = car.mana;
+            // The car's energy (mana) gives its power point slots: one per 50, 1 to 5.
+            maxPowerPoint = Mathf.Clamp(car.mana / 50, 1, 5);
 
             // The boosters bought before the race count for this race only.
             PlayerInfo player = GameManager.playerInfo;
@@ -363,18 +365,22 @@ public class CarBase : GameCtrlBase
     }
 
     /// <summary>
-    /// The player's car rolls out after the race.
+    /// The player's car rolls out after the race (run by RaceManager, so it stops by itself if the
+    /// car goes first).
     /// </summary>
     public IEnumerator CarStopping()
     {
         throttle = 0;
         steer = 0;
-        while (rigidbody.velocity.magnitude > 0.1f)
+        while (this != null && rigidbody.velocity.magnitude > 0.1f)
         {
             rigidbody.velocity *= 0.9f;
             yield return new WaitForFixedUpdate();
         }
-        rigidbody.velocity = Vector3.zero;
+        if (this != null)
+        {
+            rigidbody.velocity = Vector3.zero;
+        }
     }
 
     /// <summary>

@@ -68,7 +68,6 @@ public class GameManager : GameCtrlBase
         dyCarInfo = _dyCarInfo;
         stRoleInfo = _stRoleInfo;
         dyRoleInfo = _dyRoleInfo;
-        isPauseToMainmenu = false;
         Loading.LoadingSceneName = "MainGame";
         Loading.EnterLoadingScene();
     }

@@ -254,6 +254,7 @@ public class MainMenuUICtrl : GameCtrlBase
 		hasCar.hp = car.hp;
 		hasCar.mana = car.mana;
 		hasCar.power = car.power;
+		hasCar.smart = car.smart;
 		hasCar.speed = car.speed;
 		hasCar.turto = car.turto;
 		hasCar.star = 0;
@@ -610,13 +611,13 @@ public class MainMenuUICtrl : GameCtrlBase
 			break;
 			case 1:
                 DataRecorder.OnEngineClick();
-                MessageBoxCtrl.ShowUp("赛车的悬挂数量不足，你需要进入探索界面寻找该零部件吗?", () => {
+                MessageBoxCtrl.ShowUp("赛车的引擎数量不足，你需要进入探索界面寻找该零部件吗?", () => {
 					OpenSearchUI();
 				});
 			break;
 			case 2:
                 DataRecorder.OnHangerClick();
-                MessageBoxCtrl.ShowUp("赛车的引擎数量不足，你需要进入探索界面寻找该零部件吗?", () => {
+                MessageBoxCtrl.ShowUp("赛车的悬挂数量不足，你需要进入探索界面寻找该零部件吗?", () => {
 					OpenSearchUI();
 				});
 			break;

@@ -318,11 +318,13 @@ public class MainOptRoleUICtrl : GameCtrlBase
 		this.isOptRole = false;
 		if (MainRoleUICtrl.instance != null)
 		{
-			UIManager.instance.ChangePanel(base.gameObject, "MainRoleUIPanel", new Action(MainRoleUICtrl.instance.OpenMainRoleUI));
+			base.Dismiss();
+			MainRoleUICtrl.instance.OpenMainRoleUI();
 		}
 		else
 		{
-			UIManager.instance.ChangePanel(base.gameObject, "MainRoleUIPanel", null);
+			base.Dismiss();
+			MainRoleUICtrl.OpenMainRoleUICtrl(UIManager.instance.ui, null);
 		}
 		base.StartCoroutine(UIManager.instance.CutoverBg());
 	}

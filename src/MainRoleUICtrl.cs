@@ -215,7 +215,7 @@ public class MainRoleUICtrl:GameCtrlBase
 		}else{
 			if(roleId>3){
 				roleId+=int.Parse(id);
-				if(roleId>all.Length-1){
+				if(roleId>all.Length){
 					roleId=UIManager.instance.playerInfo.selectroleid;
 				}
 			}else if(roleId==UIManager.instance.playerInfo.selectroleid){
@@ -237,8 +237,8 @@ public class MainRoleUICtrl:GameCtrlBase
 				if(!isFirstSelect){
 					rolenames[roleId-3].GetComponent<UIPanel>().depth=10;
 					rolenames[roleId-3].transform.localScale=new Vector3(1.2f,1.2f,1f);
-					rolenames[lastselectroleId-1].GetComponent<UIPanel>().depth=9;
-					rolenames[lastselectroleId-1].transform.localScale=Vector3.one;
+					rolenames[lastselectroleId<4?0:lastselectroleId-3].GetComponent<UIPanel>().depth=9;
+					rolenames[lastselectroleId<4?0:lastselectroleId-3].transform.localScale=Vector3.one;
 					isFirstSelect=true;
 				}else{
 					if(roleId-3 > 0){
@@ -615,7 +615,7 @@ public class MainRoleUICtrl:GameCtrlBase
 				hasRoleInfo.gain=1;
 				hasRoleInfo.level=1;
 				LocalDataService.UpdateDyRole (hasRoleInfo);
-				hasRoleInfo = LocalDataService.GetDyRoleById (roleId-1);
+				hasRoleInfo = LocalDataService.GetDyRoleById (roleId);
 				MessageBoxCtrl.ShowUp(string.Format("恭喜你获得{0}这个新的人物",roleInfo.name));
 				// Sprites 2 and 3 under the name are hidden once the character is owned. The same
 				// pair is cleared in OpenMainRoleUI.

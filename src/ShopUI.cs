@@ -1381,7 +1381,7 @@ public class ShopUI : GameCtrlBase
             {
                 UIManager.instance.playerInfo.diamond += 50;
                 SavePlayDate();
-                OpenBoxCtrl.OpenBox(3, null, null, 30);
+                OpenBoxCtrl.OpenBox(3, null, null, 50);
                 AchievementManager.UpdateAchievementState(62, 50);
                 AchievementManager.UpdateAchievementState(63, 50);
             }
@@ -1539,7 +1539,8 @@ public class ShopUI : GameCtrlBase
             {
                 UIManager.instance.playerInfo.diamond += 20;
                 OpenBoxCtrl.OpenBox(1, null, null, 20);
-                AchievementManager.UpdateAchievementState(64, 20);
+                AchievementManager.UpdateAchievementState(62, 20);
+                AchievementManager.UpdateAchievementState(63, 20);
             }
             SavePlayDate();
         }

@@ -831,6 +831,7 @@ public class SummonUICtrl : GameCtrlBase
                             LocalDataService.UpdateDyRole(hasRoleInfos[int.Parse(strs[0]) - 1]);
                         }
                     }
+                    LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
                     UpdateUIFortuneInfo();
                 }else
                 {

@@ -110,8 +110,7 @@ public class TeachLead : GameCtrlBase
 		dyCarInfoById.st_id = stCarInfoById.id;
 		dyCarInfoById.hp = stCarInfoById.hp;
 		dyCarInfoById.mana = stCarInfoById.mana;
-		// Power is copied from the base smart value, not a power field.
-		dyCarInfoById.power = stCarInfoById.smart;
+		dyCarInfoById.power = stCarInfoById.power;
 		dyCarInfoById.smart = stCarInfoById.smart;
 		dyCarInfoById.turto = stCarInfoById.turto;
 		dyCarInfoById.speed = stCarInfoById.speed;

@@ -123,6 +123,7 @@ using UnityEngine;
 					// Stamina is capped at 99 offline as well as in the timer.
 					if(rewardSp+playerInfo.sp>99){
 						playerInfo.sp = 99;
+						LocalDataService.UpdatePlayerInfo(playerInfo);
 					}else{
 						playerInfo.sp = playerInfo.sp + rewardSp;
 						LocalDataService.UpdatePlayerInfo(playerInfo);

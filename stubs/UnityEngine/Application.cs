@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: application, scenes, assets (blank placeholders), log and device info.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 
@@ -43,7 +44,7 @@ namespace UnityEngine
             if (type == typeof(Object)) type = typeof(GameObject);
             if (cache.TryGetValue((path, type), out Object o) && o) return o;
             string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (type == typeof(GameObject)) o = new GameObject(name, true, true);
+            if (type == typeof(GameObject)) o = Layout(new GameObject(name, true, true), path);
             else if (typeof(Component).IsAssignableFrom(type)) o = new GameObject(name, true, true).GetComponent(type);
             else
             {
@@ -55,6 +56,26 @@ namespace UnityEngine
         }
 
         public static void UnloadUnusedAssets() { }
+
+        // A prefab's layout, where one ships as Resources/<path>.txt: a line a child ("a/b Type ..."),
+        // just the children and components the game's code looks up by position or type.
+        static GameObject Layout(GameObject go, string path)
+        {
+            string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+            if (!System.IO.File.Exists(file)) return go;
+            foreach (string line in System.IO.File.ReadAllLines(file))
+            {
+                string[] parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 0) continue;
+                GameObject child = go.transform.Find(parts[0]).gameObject;
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[i])).FirstOrDefault(x => x != null);
+                    if (child.GetComponent(t) == null) child.AddComponent(t);
+                }
+            }
+            return go;
+        }
     }
 
     public static class Debug

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: input, with no device attached (keys, buttons, touches and axes read released and zero).
+// Stand-in for the Unity engine: input, with no device attached (keys, buttons and axes read released and zero; touches only as the host sets them).
 using System;
 
 namespace UnityEngine
@@ -13,8 +13,10 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => false;
         public static float GetAxis(string axisName) => 0;
         public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        /// <summary>Touches the host simulates (none by default).</summary>
+        public static Touch[] touches = new Touch[0];
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int index) => index < touches.Length ? touches[index] : throw new ArgumentException("Index out of bounds.");
     }
 
     public struct Touch
