@@ -40,7 +40,8 @@ public static class Program
             {
                 case "frames": Engine.RunFrames(int.Parse(a[1])); break;
                 case "call":
-                    GameObject go = Engine.FindLive(a[1]);
+                    // "parent/child" names a child under the object found first, e.g. a result card "cardGrid/1".
+                    GameObject go = a[1].Contains('/') ? Engine.FindLive(a[1].Split('/')[0])?.transform.Find(a[1].Substring(a[1].IndexOf('/') + 1))?.gameObject : Engine.FindLive(a[1]);
                     if (go == null) Console.WriteLine("no object " + a[1]);
                     else if (a.Length > 3) go.SendMessage(a[2], a[3]);
                     else go.SendMessage(a[2]);

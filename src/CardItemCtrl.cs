@@ -102,7 +102,7 @@ public class CardItemCtrl : GameCtrlBase
         // and each later one needs 10 diamonds.
         if (MainGameResultUICtrl.count >= 1)
         {
-            if (UIManager.instance.playerInfo.diamond >= 10)//如果翻牌数量大于等于2,则需要10钻石
+            if (MainGameResultUICtrl.instance.settlementData.playerinfo.diamond >= 10)//如果翻牌数量大于等于2,则需要10钻石
             {
                 //扣除钻石10
                 MainGameResultUICtrl.instance.settlementData.playerinfo.diamond -= 10;
@@ -110,7 +110,7 @@ public class CardItemCtrl : GameCtrlBase
                 //成就-统计钻石消费
                 AchievementManager.UpdateAchievementState(64,10);
                 //保存玩家数据
-                LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
+                LocalDataService.UpdatePlayerInfo(MainGameResultUICtrl.instance.settlementData.playerinfo);
                 //关闭价格
                 this["price"].Set(false);
                 //结算翻卡
@@ -151,7 +151,7 @@ public class CardItemCtrl : GameCtrlBase
             else if (MainGameResultUICtrl.isFirstPassLevel == true && GameManager.stMapInfo.id == 3)
             {
                 this["type"].Set("零件");
-                this["icon"].Set("Square_item2_0");
+                this["icon"].Set("Square_item3_0");
                 this["name"].Set("B级悬挂");
                 MainGameResultUICtrl.instance.SaveReward(6);
             }

@@ -61,8 +61,7 @@ public class MainConfigureUI : GameCtrlBase
     {
         instance = this;
         costRMB = 0;
-        // Both map records use the id from the map screen. StartGameAnim looks the map up again
-        // through MainMapUICtrl.levelId when it checks stamina.
+        // Both map records use the id from the map screen.
         stmap = LocalDataService.GetStMapInfoById(MainMapUICtrl.instance.mapId);
         dymap = LocalDataService.GetDyMapInfoById(MainMapUICtrl.instance.mapId);
 
@@ -548,9 +547,8 @@ public class MainConfigureUI : GameCtrlBase
             UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
             TeachLead.instance.DestorySelf();
         }
-        MainMapUICtrl.instance.stmapInfo = LocalDataService.GetStMapInfoById(MainMapUICtrl.levelId);
-        // Stamina is compared to the cost of the level chosen on the map screen, which is reloaded
-        // by levelId.
+        MainMapUICtrl.instance.stmapInfo = LocalDataService.GetStMapInfoById(stmap.id);
+        // Stamina is compared to the cost of the level this screen starts.
         if (UIManager.instance.playerInfo.sp >= MainMapUICtrl.instance.stmapInfo.vitnum)
         {
             isStarting = true;
@@ -627,6 +625,8 @@ public class MainConfigureUI : GameCtrlBase
     }
     public void OpenMainConfigureUI()
     {
+        // A reused panel reads the map picked now.
+        if (instance == this) Init();
         UpdateUIFortuneInfo();
         StartCoroutine(UIManager.instance.CutoverBg());
         UIManager.PanelTweenPosition(gameObject, 0.1f, new Vector3(0f, 1500f, 0f), Vector3.zero);

@@ -21,6 +21,7 @@ public class MainGameResultUICtrl : GameCtrlBase
     private int star;                       // 改动的星级数目
     private int tempDistance;               // 增加的里程数
     private List<GameObject> cards = new List<GameObject>();    // 卡片
+    private bool isSaved;                   // rewards saved by SaveData
 
     /* Methods */
     public static GameObject OpenMainGameResultUI(GameObject parent, SettlementData _settlementData) 
@@ -37,6 +38,7 @@ public class MainGameResultUICtrl : GameCtrlBase
     {
         instance = this;
         count = 0;
+        isFirstPassLevel = false;
         InitData();
         // Turns off the main scene camera while this panel is shown.
         Camera.main.enabled = false;
@@ -596,6 +598,11 @@ public class MainGameResultUICtrl : GameCtrlBase
     /// 保存数据
     /// </summary>
     public void SaveData() {
+        // Once per screen: ReloadLevel without the stamina, then BackToMenu, would add the rewards again.
+        if (isSaved) {
+            return;
+        }
+        isSaved = true;
         // 玩家数据
         settlementData.playerinfo.money += settlementData.stMapInfo.rewardmoney + settlementData.money;
         settlementData.dyRoleInfo.exp = (int)curTotalExp;
@@ -748,7 +755,9 @@ public class MainGameResultUICtrl : GameCtrlBase
         }
     }
 
-    private void OnAppicationQuit() {
-        MainGameResultUICtrl.instance.SaveData();
+    private void OnApplicationQuit() {
+        if (RaceManager.target) {
+            MainGameResultUICtrl.instance.SaveData();
+        }
     }
 }

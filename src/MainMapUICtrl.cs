@@ -329,10 +329,9 @@ public class MainMapUICtrl : GameCtrlBase
 			}
 		}
 
-        // All three goal backgrounds follow target0 only.
         this["targetbg"].Set(dymapInfo.target0 ? "Base_complete" : "Base_incomplete");
-        this["skillbg"].Set(dymapInfo.target0 ? "Base_complete" : "Base_incomplete");
-        this["timebg"].Set(dymapInfo.target0 ? "Base_complete" : "Base_incomplete");
+        this["skillbg"].Set(dymapInfo.target1 ? "Base_complete" : "Base_incomplete");
+        this["timebg"].Set(dymapInfo.target2 ? "Base_complete" : "Base_incomplete");
       }
     public void SelectLevelAnim()
     {
@@ -424,8 +423,8 @@ public class MainMapUICtrl : GameCtrlBase
 
 
         this["targetbg"].Set(dymapInfo.target0 ? "Base_complete" : "Base_incomplete");
-        this["skillbg"].Set(dymapInfo.target0 ? "Base_complete" : "Base_incomplete");
-        this["timebg"].Set(dymapInfo.target0 ? "Base_complete" : "Base_incomplete");
+        this["skillbg"].Set(dymapInfo.target1 ? "Base_complete" : "Base_incomplete");
+        this["timebg"].Set(dymapInfo.target2 ? "Base_complete" : "Base_incomplete");
 
 
         List<GameObject> gos = new List<GameObject>();

@@ -197,11 +197,11 @@ public class PauseUICtrl : GameCtrlBase {
 		GameAudioManager.PlayAudio ("ui_button");
 		// Stamina is deducted and saved, then reloaded from storage, before the reload callback
 		// runs; with too little stamina the callback never runs.
-		if(UIManager.instance.playerInfo.sp >= GameManager.stMapInfo.vitnum)
+		if(GameManager.playerInfo.sp >= GameManager.stMapInfo.vitnum)
 		{
-			UIManager.instance.playerInfo.sp -= GameManager.stMapInfo.vitnum;
-			LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
-			UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
+			GameManager.playerInfo.sp -= GameManager.stMapInfo.vitnum;
+			LocalDataService.UpdatePlayerInfo(GameManager.playerInfo);
+			GameManager.playerInfo = LocalDataService.GetPlayerInfo();
 			OnReload.Invoke();
 		}
 		else

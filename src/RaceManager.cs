@@ -450,6 +450,8 @@ public class RaceManager : MonoBehaviour {
     void OpenGameResultUI() {
         // Shop popups are chosen only on odd map ids of 5 or more.
         if (GameManager.stMapInfo.id >= 5 && GameManager.stMapInfo.id % 2 != 0) {
+            // This race's offers only: entries left from an earlier race may no longer hold.
+            MainMenuUICtrl.popupList.Clear();
             if (sd.playerinfo.carid != GameManager.stMapInfo.st_carid) {
                 if (LocalDataService.GetDyCarInfoByStId(GameManager.stMapInfo.st_carid) == null
                     && LocalDataService.GetDyCarInfoByStId(sd.playerinfo.carid).speed < LocalDataService.GetStCarInfoById(GameManager.stMapInfo.st_carid).speed) {
