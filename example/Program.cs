@@ -16,6 +16,7 @@ public static class Program
             root.AddComponent<WayPointManager>();
             root.AddComponent<SpawnPointManager>();
             root.AddComponent<NPCSpawnManager>();
+            root.AddComponent<EffectManager>();
         };
     }
 

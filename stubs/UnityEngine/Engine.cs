@@ -332,8 +332,8 @@ namespace UnityEngine
         internal static void ScheduleDestroy(Object obj, float t)
         {
             if (obj is null || obj.destroyed) return;
-            if (!inFrame && t <= 0) DestroyNow(obj);
-            else pendingDestroy.Add(new KeyValuePair<Object, double>(obj, time + t));
+            // As in Unity, destruction waits for the end of the (next) frame, also for a host's call between frames.
+            pendingDestroy.Add(new KeyValuePair<Object, double>(obj, time + t));
         }
 
         static void ProcessDestroys()

@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>Starts the game as the example does, on a fresh saved game.</summary>
@@ -10,8 +15,29 @@ static class TestGame
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", dir);
         Engine.Reset();
+        ResetStatics(typeof(UIManager).Assembly, typeof(UIWidget).Assembly);
         Program.RegisterScenes();
     }
+
+    static List<(FieldInfo field, object value)> launch;
+
+    /// <summary>Gives every static field its value at program start, as a new launch would.</summary>
+    static void ResetStatics(params Assembly[] assemblies)
+    {
+        if (launch == null)
+        {
+            launch = new List<(FieldInfo, object)>();
+            foreach (Type t in assemblies.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) launch.Add((f, Copy(f.GetValue(null))));
+            }
+        }
+        foreach ((FieldInfo f, object v) in launch) f.SetValue(null, Copy(v));
+    }
+
+    static object Copy(object v) => v is Array a ? a.Clone() : v is ICollection ? Activator.CreateInstance(v.GetType(), v) : v;
 
     public static void Start(int frames = 5)
     {
