@@ -248,6 +248,7 @@ public class AchievementChild : GameCtrlBase
                 {
                     dyrole.gain = 1;
                     dyrole.level = 1;
+                    LocalDataService.UpdateDyRole(dyrole);
                 }
                 else
                 {

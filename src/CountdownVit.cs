@@ -15,6 +15,7 @@ public class CountdownVit : GameCtrlBase {
 		if (PlayerPrefs.HasKey ("dtVit")) {
 			dtVit = Convert.ToDateTime (PlayerPrefs.GetString ("dtVit"));		
 				} else {
+			dtVit = DateTime.Now;
 			PlayerPrefs.SetString("dtVit",DateTime.Now.ToString());	
 				}
 		if (PlayerPrefs.HasKey ("vitNum")) {
