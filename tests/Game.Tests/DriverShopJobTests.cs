@@ -2,21 +2,13 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>Jobs J13-J17: drivers, summon, explore, shop, offers and gift packs.</summary>
 public class DriverShopJobTests
 {
     static GameObject Menu => TestGame.Find("MainMenuUIPanel");
 
-    static string Label(GameObject panel, string node) => panel.transform.Find(node).GetComponent<UILabel>().text;
-
-    static string Message => Label(TestGame.Find("MessageBox(Clone)"), "messagelb");
-
-    static void Send(GameObject go, string handler, string arg = null, int frames = 1)
-    {
-        if (arg == null) go.SendMessage(handler); else go.SendMessage(handler, arg);
-        Engine.RunFrames(frames);
-    }
 
     static PlayerInfo Player => LocalDataService.GetPlayerInfo();
 

@@ -1,19 +1,13 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>Jobs J1-J7: new team and lead driver, intro race start, starter pack and guide, garage.</summary>
 public class GarageJobTests
 {
     static GameObject Menu => TestGame.Find("MainMenuUIPanel");
 
-    static string Label(GameObject panel, string node) => panel.transform.Find(node).GetComponent<UILabel>().text;
-
-    static void Send(GameObject go, string handler, string arg = null)
-    {
-        if (arg == null) go.SendMessage(handler); else go.SendMessage(handler, arg);
-        Engine.RunFrames(1);
-    }
 
     /// <summary>A saved game past driver select, with lead 1 and the given changes, opened at the main menu.</summary>
     static void StartAtMenu(int uiguide, Action<PlayerInfo> edit = null)
@@ -26,8 +20,7 @@ public class GarageJobTests
         LocalDataService.UpdateDyRole(r);
         if (uiguide > 0)
         {   // the starter pack has turned the intro race's car record into car 1
-            StCarInfo st = LocalDataService.GetStCarInfoById(1);
-            LocalDataService.UpdateDyCar(new DyCarInfo { id = 1, st_id = 1, speed = st.speed, turto = st.turto, power = st.power, smart = st.smart, hp = st.hp, mana = st.mana });
+            OwnStarterCar();
         }
         edit?.Invoke(p);
         LocalDataService.UpdatePlayerInfo(p);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>Jobs J18-J24: depot, achievements, settings and quit, stamina upkeep, VIP licence, PVP, countdowns.</summary>
 public class MiscJobTests
@@ -20,11 +21,6 @@ public class MiscJobTests
 
     static string Message => Text(TestGame.Find("MessageBox(Clone)"), "messagelb");
 
-    static void Send(GameObject go, string handler, object arg = null, int frames = 1)
-    {
-        if (arg == null) go.SendMessage(handler); else go.SendMessage(handler, arg);
-        Engine.RunFrames(frames);
-    }
 
     /// <summary>A saved game past driver select (lead 2), with the given changes, opened at the main menu.</summary>
     static void StartAtMenu(Action<PlayerInfo> edit = null)

@@ -3,6 +3,7 @@ using System.IO;
 using Microsoft.Data.Sqlite;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>Jobs J8-J11: pick a level, prepare the race, race (HUD, pause menu), revive.</summary>
 public class RaceJobTests
@@ -12,15 +13,8 @@ public class RaceJobTests
     static GameObject Hud => TestGame.Find("MainGameUIPanel");
 
     static string Text(GameObject go) => go.GetComponent<UILabel>().text;
-    static string Label(GameObject panel, string node) => Text(panel.transform.Find(node).gameObject);
-    static string Message => Label(TestGame.Find("MessageBox(Clone)"), "messagelb");
     static PlayerInfo Saved => LocalDataService.GetPlayerInfo();
 
-    static void Send(GameObject go, string handler, string arg = null)
-    {
-        if (arg == null) go.SendMessage(handler); else go.SendMessage(handler, arg);
-        Engine.RunFrames(1);
-    }
 
     /// <summary>A saved game past the guide (lead 1 in car 1, 30 stamina), opened at the map screen.</summary>
     static void StartAtMap(Action<PlayerInfo> edit = null, Action data = null)
@@ -34,8 +28,7 @@ public class RaceJobTests
         DyRoleInfo r = LocalDataService.GetDyRoleById(1);
         r.unlock = r.gain = r.level = 1;
         LocalDataService.UpdateDyRole(r);
-        StCarInfo st = LocalDataService.GetStCarInfoById(1);
-        LocalDataService.UpdateDyCar(new DyCarInfo { id = 1, st_id = 1, speed = st.speed, turto = st.turto, power = st.power, smart = st.smart, hp = st.hp, mana = st.mana });
+        OwnStarterCar();
         data?.Invoke();
         MainMenuUICtrl.useLic = false;
         TestGame.Start();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>The race's end rules per game type (JOBS.md 5.3) and J12, collecting the results (5.6).</summary>
 public class RaceTests
@@ -15,11 +16,10 @@ public class RaceTests
         DyRoleInfo r = LocalDataService.GetDyRoleById(2);
         r.unlock = r.gain = r.level = 1;
         LocalDataService.UpdateDyRole(r);
-        StCarInfo st = LocalDataService.GetStCarInfoById(1);
-        LocalDataService.UpdateDyCar(new DyCarInfo { id = 1, st_id = 1, speed = st.speed, turto = st.turto, power = st.power, smart = st.smart, hp = st.hp, mana = st.mana });
+        OwnStarterCar();
         TestGame.Start();
         GameManager.StartGame(UIManager.instance.playerInfo, LocalDataService.GetStMapInfoById(mapId), LocalDataService.GetDyMapInfoById(mapId),
-            st, LocalDataService.GetDyCarInfoById(1), LocalDataService.GetStRoleById(2), LocalDataService.GetDyRoleById(2));
+            LocalDataService.GetStCarInfoById(1), LocalDataService.GetDyCarInfoById(1), LocalDataService.GetStRoleById(2), LocalDataService.GetDyRoleById(2));
         Countdown();
     }
 

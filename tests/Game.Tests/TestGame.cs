@@ -46,4 +46,22 @@ static class TestGame
     }
 
     public static GameObject Find(string name) => Engine.FindLive(name);
+
+    /// <summary>A button press or handler call, as the example's `call` sends it, then a frame.</summary>
+    public static void Send(GameObject go, string handler, object arg = null, int frames = 1)
+    {
+        if (arg == null) go.SendMessage(handler); else go.SendMessage(handler, arg);
+        Engine.RunFrames(frames);
+    }
+
+    public static string Label(GameObject panel, string node) => panel.transform.Find(node).GetComponent<UILabel>().text;
+
+    public static string Message => Label(Find("MessageBox(Clone)"), "messagelb");
+
+    /// <summary>Car record 1 as the starter pack leaves it: car 1 with its catalogue figures.</summary>
+    public static void OwnStarterCar()
+    {
+        StCarInfo st = LocalDataService.GetStCarInfoById(1);
+        LocalDataService.UpdateDyCar(new DyCarInfo { id = 1, st_id = 1, speed = st.speed, turto = st.turto, power = st.power, smart = st.smart, hp = st.hp, mana = st.mana });
+    }
 }
