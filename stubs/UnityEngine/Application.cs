@@ -58,7 +58,8 @@ namespace UnityEngine
         public static void UnloadUnusedAssets() { }
 
         // A prefab's layout, where one ships as Resources/<path>.txt: a line a child ("a/b Type ..."),
-        // just the children and components the game's code looks up by position or type.
+        // just the children and components the game's code looks up by position or type; a type named
+        // n times on a line gives the object n of it.
         static GameObject Layout(GameObject go, string path)
         {
             string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
@@ -70,8 +71,8 @@ namespace UnityEngine
                 GameObject child = go.transform.Find(parts[0]).gameObject;
                 for (int i = 1; i < parts.Length; i++)
                 {
-                    Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[i])).FirstOrDefault(x => x != null);
-                    if (child.GetComponent(t) == null) child.AddComponent(t);
+                    Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[i]) ?? a.GetType("UnityEngine." + parts[i])).FirstOrDefault(x => x != null);
+                    if (child.components.Count(c => t.IsInstanceOfType(c)) < parts.Take(i + 1).Count(p => p == parts[i])) child.AddComponent(t);
                 }
             }
             return go;

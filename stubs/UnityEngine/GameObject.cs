@@ -72,8 +72,6 @@ namespace UnityEngine
             var list = new List<T>();
             foreach (Component c in components)
                 if (c is T t && !c.destroyed) list.Add(t);
-            // A placeholder's button stands in for a prefab object carrying a pair of colliders ([0] and [1]).
-            while (list.Count < 2 && placeholder && !destroyed && typeof(Collider).IsAssignableFrom(typeof(T)) && CanAdd(typeof(T))) list.Add((T)(object)AddComponent(typeof(T)));
             return list.ToArray();
         }
 
@@ -90,22 +88,7 @@ namespace UnityEngine
         {
             var list = new List<T>();
             Collect(this, includeInactive, list);
-            // Finding none, a placeholder stands in for a prefab whose every object carries a T, at
-            // least four of them (the game reads up to [3]): placeholder children are added as needed.
-            if (list.Count == 0 && placeholder && !destroyed && CanAdd(typeof(T)))
-            {
-                AddToTree(this, includeInactive, list);
-                while (list.Count < 4) list.Add((T)(object)_transform.GetChild(_transform.childCount).gameObject.AddComponent(typeof(T)));
-            }
             return list.ToArray();
-        }
-
-        static void AddToTree<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!go.placeholder || !includeInactive && !go.activeFlag) return;
-            list.Add((T)(object)go.AddComponent(typeof(T)));
-            foreach (Transform child in go._transform.children.ToArray())
-                AddToTree(child.go, includeInactive, list);
         }
 
         static void Collect<T>(GameObject go, bool includeInactive, List<T> list)

@@ -76,8 +76,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index)
         {
-            // On a placeholder, missing children up to index become placeholder children named by position.
-            while (go.placeholder && index >= children.Count) new GameObject(children.Count.ToString(), true, go.asset).transform.SetParent(this, false);
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
