@@ -22,7 +22,7 @@ public abstract class UITweener : MonoBehaviour
     public float tweenFactor
     {
         get { return mFactor; }
-        set { mFactor = Clamp01(value); }
+        set { mFactor = Mathf.Clamp01(value); }
     }
 
     // The value the tween writes; from/to are set to it when the tween is added (as NGUI's editor does) and by Begin.
@@ -127,11 +127,6 @@ public abstract class UITweener : MonoBehaviour
         comp.SetStartToCurrentValue();
         comp.enabled = true;
         return comp;
-    }
-
-    protected static float Clamp01(float v)
-    {
-        return v < 0f ? 0f : v > 1f ? 1f : v;
     }
 }
 
