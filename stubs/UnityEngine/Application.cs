@@ -59,7 +59,7 @@ namespace UnityEngine
 
         // A prefab's layout, where one ships as Resources/<path>.txt: a line a child ("a/b Type ..."),
         // just the children and components the game's code looks up by position or type; a type named
-        // n times on a line gives the object n of it.
+        // n times on a line gives the object n of it; "field=value" after a type sets that field of it.
         static GameObject Layout(GameObject go, string path)
         {
             string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
@@ -69,9 +69,17 @@ namespace UnityEngine
                 string[] parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length == 0) continue;
                 GameObject child = go.transform.Find(parts[0]).gameObject;
+                Type t = null;
                 for (int i = 1; i < parts.Length; i++)
                 {
-                    Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[i]) ?? a.GetType("UnityEngine." + parts[i])).FirstOrDefault(x => x != null);
+                    string[] kv = parts[i].Split('=', 2);
+                    if (kv.Length == 2)
+                    {
+                        Component c = child.components.Last(x => t.IsInstanceOfType(x));
+                        t.GetField(kv[0]).SetValue(c, kv[1]);
+                        continue;
+                    }
+                    t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[i]) ?? a.GetType("UnityEngine." + parts[i])).FirstOrDefault(x => x != null);
                     if (child.components.Count(c => t.IsInstanceOfType(c)) < parts.Take(i + 1).Count(p => p == parts[i])) child.AddComponent(t);
                 }
             }

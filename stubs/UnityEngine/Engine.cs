@@ -104,8 +104,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Depth-first search of the live objects (active or not) by exact name; null when none.</summary>
-        public static GameObject FindLive(string name) => Search(name, false);
+        /// <summary>The newest live object (active or not) of that exact name, the one on top; null when none.</summary>
+        public static GameObject FindLive(string name) => all.FindLast(g => g.name == name && !g.destroyed);
 
         /// <summary>True for an object that stands in for a missing prefab or scene object.</summary>
         public static bool IsPlaceholder(GameObject go) => go != null && go.placeholder;
@@ -114,13 +114,11 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) => all.Add(go);
 
-        internal static GameObject FindActive(string name) => Search(name, true);
-
-        static GameObject Search(string name, bool activeOnly)
+        internal static GameObject FindActive(string name)
         {
             foreach (GameObject r in Roots)
             {
-                GameObject found = Search(r, name, activeOnly);
+                GameObject found = Search(r, name, true);
                 if (found != null) return found;
             }
             return null;
@@ -184,7 +182,8 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        /// <summary>The method a message of that name calls on that type; null when none.</summary>
+        public static MethodInfo FindMethod(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
             for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)

@@ -12,7 +12,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
         public static float GetAxis(string axisName) => 0;
-        public static Vector3 mousePosition => Vector3.zero;
+        // As on a phone, the pointer follows the first touch.
+        public static Vector3 mousePosition => touches.Length > 0 ? (Vector3)touches[0].position : Vector3.zero;
         /// <summary>Touches the host simulates (none by default).</summary>
         public static Touch[] touches = new Touch[0];
         public static int touchCount => touches.Length;

@@ -75,6 +75,20 @@ public class GarageJobTests
         Assert.Equal(1, GameManager.stMapInfo.id);
         Assert.Equal(15, GameManager.stCarInfo.id);
         Assert.Equal(2, GameManager.stRoleInfo.id);
+
+        // the intro's dialogue, the VIP gift and the two steering steps, then the finish line
+        Send(TestGame.Find("ConversationUIPanel"), "Next");
+        Send(TestGame.Find("ConversationUIPanel"), "Next");
+        Send(TestGame.Find("MainGameUIPanel"), "CloseVIPGift", frames: 300);
+        Send(TestGame.Find("step1Btn"), "OnClick", frames: 50);
+        Send(TestGame.Find("step2Btn"), "OnClick", frames: 50);
+        Send(TestGame.Find("MainGame"), "RaceFinished", GameManager.currentCar, 50);
+        Send(TestGame.Find("ConversationUIPanel"), "Next");
+        Send(TestGame.Find("ConversationUIPanel"), "Next", frames: 400);
+
+        Assert.Equal(1, LocalDataService.GetPlayerInfo().storyboard2);
+        Assert.Equal("UIGame", Application.loadedLevelName);
+        Assert.NotNull(TestGame.Find("MainMenuUIPanel"));
     }
 
     [Fact]
