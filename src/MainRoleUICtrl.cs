@@ -667,10 +667,10 @@ public class MainRoleUICtrl:GameCtrlBase
 
 		}else{
 			hasRoleInfo.exp = ole;
-			hasRoleInfo.level=level;
 			// Stats for the new level are applied and saved. The record is then reloaded so later
 			// code sees the stored version.
 			hasRoleInfo = Tools.RoleLevelUp(roleInfo,hasRoleInfo,level);
+			hasRoleInfo.level=level;
 			LocalDataService.UpdateDyRole (hasRoleInfo);
 			hasRoleInfo = LocalDataService.GetDyRoleById (roleId);
 		}

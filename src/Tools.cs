@@ -455,9 +455,9 @@ public static class Tools
 		}else{
 			// This is reached once, at the final level, so the role is stored a single time.
 			dyRole.exp = sumExp;
-			dyRole.level = level;
 			StRoleInfo stRole = LocalDataService.GetStRoleById(dyRole.id);
 			dyRole = RoleLevelUp(stRole, dyRole, level);
+			dyRole.level = level;
 			LocalDataService.UpdateDyRole(dyRole);
 		}
 	}

@@ -69,6 +69,9 @@ public class DriverShopJobTests
         Assert.Equal((1, 0), (Role(13).gain, Role(13).pic));
         Assert.Equal(1, Ach(54));
         Assert.Equal(1, Ach(44));   // an S driver: the check reads the driver just composed
+        EditRole(13, r => r.pic = 40);
+        Send(roles, "ComposePatch");   // owned now: 200 exp, level 1 -> 3, each level of type "1" adds ap+1 at+1 ash+2
+        Assert.Equal((3, 27, 27, 29), (Role(13).level, Role(13).ap, Role(13).at, Role(13).ash));
         Send(roles, "SelectedRole", null, 3);
         Assert.Equal(13, Player.roleid);
         Assert.Null(TestGame.Find("MainRoleUIPanel"));
