@@ -1313,6 +1313,7 @@ public class MainMenuUICtrl : GameCtrlBase
             MessageBoxCtrl.ShowUp("请先购买车辆");
 		}
 		else {
+			useLic = false;
 			if(roleInfo.lic.Equals("C")){
 				if(!car.quality.Equals("C")){
 					if(UIManager.instance.playerInfo.licnum <= 0){

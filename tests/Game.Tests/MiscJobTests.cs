@@ -196,6 +196,12 @@ public class MiscJobTests
         Send(Menu, "StartGame", null, 3);
         Assert.NotNull(TestGame.Find("MainMapUIPanel"));
         Assert.True(MainMenuUICtrl.useLic);
+
+        OwnStarterCar();   // the Mini, a C car, needs no licence
+        Send(TestGame.Find("MainMapUIPanel"), "BackMainMenu", null, 5);
+        Send(Menu, "RightArrow");
+        Send(Menu, "StartGame", null, 3);
+        Assert.False(MainMenuUICtrl.useLic);
     }
 
     [Fact]
