@@ -990,6 +990,7 @@ public class MainGameUICtrl : GameCtrlBase
             }
             GameManager.playerInfo.nos--;
             LocalDataService.UpdatePlayerInfo(GameManager.playerInfo);
+            this["num1"].Set(GameManager.playerInfo.nos);
             ShowItem1HighLight();
             GameManager.currentCar.UseNOS();
             GameAudioManager.PlayBGM("game_item_rushing");
@@ -1061,6 +1062,7 @@ public class MainGameUICtrl : GameCtrlBase
             }
             GameManager.playerInfo.magnet--;
             LocalDataService.UpdatePlayerInfo(GameManager.playerInfo);
+            this["num2"].Set(GameManager.playerInfo.magnet);
             ShowItem2HighLight();
             GameManager.currentCar.UseMagnet();
             GameAudioManager.PlayBGM("game_item_magnet");
@@ -1128,6 +1130,7 @@ public class MainGameUICtrl : GameCtrlBase
             }
             GameManager.playerInfo.fix--;
             LocalDataService.UpdatePlayerInfo(GameManager.playerInfo);
+            this["num3"].Set(GameManager.playerInfo.fix);
             ShowItem3HighLight();
             GameManager.currentCar.UseFix();
             GameAudioManager.PlayBGM("game_item_fix_up");

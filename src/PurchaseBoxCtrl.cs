@@ -188,6 +188,7 @@ public class PurchaseBoxCtrl : GameCtrlBase
             LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
             MessageBoxCtrl.ShowUp("恭喜你，获得奔驰AMG！");
             MainMenuUICtrl.instance.ReshowGiftButtons();
+            MainMenuUICtrl.instance.UpdateUIFortuneInfo();
             AchievementManager.UpdateAchievementState(64, 200);
             AchievementManager.OpenAchievementBox();
             Close();

@@ -121,7 +121,7 @@ public class TeachLead : GameCtrlBase
 		// Saves the granted rewards together with the new guide step before the main menu
 		// refreshes its displays.
 		this.OpenStep();
-		MainMenuUICtrl.instance.UpdateRoleInfo();
+		MainMenuUICtrl.instance.UpdateCarInfo();
 		MainMenuUICtrl.instance.UpdateUIFortuneInfo();
 		this.OpenStep1();
 	}
