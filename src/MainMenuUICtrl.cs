@@ -1004,6 +1004,7 @@ public class MainMenuUICtrl : GameCtrlBase
 		carSer = car.quality.ToString();
 		UIManager.instance.playerInfo.carid = hasCar.st_id;
 		LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
+		UpdateCombatnum();
 		component = LocalDataService.GetComponentInfosByType(carSer);
 		carsoul = LocalDataService.GetObjectComponentInfoBycarStId(carId);
 		for (int i = 0; i < 4; i++)
@@ -1049,6 +1050,11 @@ public class MainMenuUICtrl : GameCtrlBase
 		gos.Add(this["carlevel"].target.gameObject);
 		for (int i = 0; i < gos.Count; i++)
         {
+			// Browsing onto a car not owned clears hasCar; the animation stops there.
+			if (hasCar == null)
+            {
+				yield break;
+			}
 			if (i == 0)
             {
 				this["cvspeed"].Set(hasCar.speed.ToString());
