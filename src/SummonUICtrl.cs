@@ -454,9 +454,9 @@ public class SummonUICtrl : GameCtrlBase
                     if (UIManager.instance.playerInfo.uiguide != 7)
                     {
                         UIManager.instance.playerInfo.diamond -= 30;
+                        AchievementManager.UpdateAchievementState(64,30);
                     }
 					DataRecorder.OnDiamondUsing(30,"精英召唤1次");
-					AchievementManager.UpdateAchievementState(64,30);
 					AchievementManager.UpdateAchievementState(65,1);
 					AchievementManager.UpdateAchievementState(67,1);
                     for (int i = 3; i < hasRoleInfos.Length; i++)
