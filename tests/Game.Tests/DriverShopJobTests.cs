@@ -107,7 +107,7 @@ public class DriverShopJobTests
         Send(carousel, "OpenRoleUI", "6", 3);
         GameObject roles = TestGame.Find("MainRoleUIPanel");
         Assert.NotNull(roles);
-        Assert.Equal("小美", Label(roles, "charname"));
+        Assert.Equal("艾利", Label(roles, "charname"));
     }
 
     [Fact]
