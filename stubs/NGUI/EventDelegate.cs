@@ -1,48 +1,20 @@
-// Stand-in for NGUI: a callback, or a target and the name of its method to call.
+// Stand-in for NGUI: a callback the game hands to a button or a tween, run by Execute.
 using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine;
 
 public class EventDelegate
 {
     public delegate void Callback();
 
-    Callback mCallback;
-    MonoBehaviour mTarget;
-    string mMethodName;
+    readonly Callback call;
 
     public EventDelegate(Callback call)
     {
-        mCallback = call;
+        this.call = call;
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName)
+    public void Execute()
     {
-        mTarget = target;
-        mMethodName = methodName;
-    }
-
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mMethodName; } }
-
-    public bool Execute()
-    {
-        if (mCallback != null)
-        {
-            mCallback();
-            return true;
-        }
-        if (mTarget != null && !string.IsNullOrEmpty(mMethodName))
-        {
-            MethodInfo m = mTarget.GetType().GetMethod(mMethodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-            if (m != null)
-            {
-                m.Invoke(mTarget, null);
-                return true;
-            }
-        }
-        return false;
+        if (call != null) call();
     }
 
     // Runs a copy of the list, so callbacks may change the list while it runs.

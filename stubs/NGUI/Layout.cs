@@ -1,56 +1,29 @@
-// Stand-in for NGUI: the grid lays its active children out in cells; the scroll view only marks the object.
-using System.Collections.Generic;
+// Stand-in for NGUI: the grid sets its shown children in a row; the scroll view only marks the object.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool hideInactive = true;
+    // The game sets it to have the grid lay out on its next frame.
     public bool repositionNow;
 
-    protected void Start()
+    // The space between two children; there is no art to size the cells from.
+    const float Spacing = 100f;
+
+    void Update()
     {
+        if (!repositionNow) return;
+        repositionNow = false;
         Reposition();
     }
 
-    protected void Update()
-    {
-        if (repositionNow)
-        {
-            repositionNow = false;
-            Reposition();
-        }
-    }
-
-    // Children sorted by name go in cells along the arrangement, starting a new line after maxPerLine (0: one line).
+    // Every shown child, in child order, goes one spacing to the right of the one before.
     public void Reposition()
     {
-        List<Transform> list = new List<Transform>();
-        Transform t = transform;
-        for (int i = 0; i < t.childCount; i++)
+        int shown = 0;
+        foreach (Transform child in transform)
         {
-            Transform child = t.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf) list.Add(child);
-        }
-        list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
-        int x = 0, y = 0;
-        foreach (Transform child in list)
-        {
-            float depth = child.localPosition.z;
-            child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, 0f - cellHeight * y, depth)
-                : new Vector3(cellWidth * y, 0f - cellHeight * x, depth);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            if (!child.gameObject.activeSelf) continue;
+            child.localPosition = new Vector3(Spacing * shown++, 0f, child.localPosition.z);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for NGUI: tweens driven by their Update message over the frame time.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,76 +9,77 @@ public abstract class UITweener : MonoBehaviour
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
-    // As in NGUI, tweens run on real time, so they still play while Time.timeScale is 0.
+    // Tweens go on while the game is paused (Time.timeScale 0): they count real time.
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    bool mStarted;
-    float mDelayLeft;
-    float mFactor;
-    float mDirection = 1f;
+    // How far along from `from` (0) to `to` (1) the tween is, and which way it is going.
+    float along;
+    bool forward = true;
+    // A run starts on its next Update: its delay is counted from then.
+    bool starting = true;
+    float waited;
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
-    // The value the tween writes; from/to are set to it when the tween is added (as NGUI's editor does) and by Begin.
-    protected abstract void SetStartToCurrentValue();
-    protected abstract void OnUpdate(float factor);
+    // Sets from and to to the value as it is now, as a tween placed on an object starts out.
+    protected abstract void TakeCurrent();
+    // Writes the value at the given point between from and to.
+    protected abstract void Apply(float t);
 
     protected void Awake()
     {
-        SetStartToCurrentValue();
+        TakeCurrent();
     }
 
     protected void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (!mStarted)
+        float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        if (starting)
         {
-            mStarted = true;
-            mDelayLeft = delay;
+            starting = false;
+            waited = 0f;
         }
-        if (mDelayLeft > 0f)
+        if (waited < delay)
         {
-            mDelayLeft -= delta;
-            if (mDelayLeft > 0f) return;
-            delta = -mDelayLeft;
-            mDelayLeft = 0f;
-        }
-
-        mFactor += duration > 0f ? mDirection * delta / duration : mDirection;
-
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f || mFactor < 0f) mFactor -= (float)Math.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - (float)Math.Floor(mFactor));
-                mDirection = -mDirection;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= (float)Math.Floor(mFactor);
-                mDirection = -mDirection;
-            }
+            waited += dt;
+            if (waited < delay) return;
+            dt = waited - delay;
         }
 
-        // The small margin absorbs the rounding of the summed frame times.
-        if (style == Style.Once && (mFactor >= 0.9999f && mDirection > 0f || mFactor <= 0.0001f && mDirection < 0f))
+        float step = duration > 0f ? dt / duration : 1f;
+        along += forward ? step : -step;
+
+        switch (style)
         {
-            mFactor = mDirection > 0f ? 1f : 0f;
-            OnUpdate(mFactor);
-            enabled = false;
-            EventDelegate.Execute(onFinished);
+            case Style.Loop:
+                // Past the end it starts over from the other end.
+                along -= Mathf.Floor(along);
+                break;
+            case Style.PingPong:
+                // Past an end it turns round, the overshoot going back the other way.
+                if (along > 1f)
+                {
+                    along = Mathf.Clamp01(2f - along);
+                    forward = false;
+                }
+                else if (along < 0f)
+                {
+                    along = Mathf.Clamp01(-along);
+                    forward = true;
+                }
+                break;
+            default:
+                // The small margin absorbs the rounding of the summed frame times.
+                if (forward ? along >= 0.9999f : along <= 0.0001f)
+                {
+                    along = forward ? 1f : 0f;
+                    Apply(along);
+                    enabled = false;
+                    EventDelegate.Execute(onFinished);
+                    return;
+                }
+                break;
         }
-        else OnUpdate(mFactor);
+        Apply(along);
     }
 
     public void AddOnFinished(EventDelegate.Callback del)
@@ -96,37 +96,40 @@ public abstract class UITweener : MonoBehaviour
 
     public void PlayReverse() { Play(false); }
 
-    void Play(bool forward)
+    // Turns the tween the given way; a stopped one runs again, its delay first.
+    void Play(bool ahead)
     {
-        mDirection = forward ? 1f : -1f;
-        if (!enabled)
-        {
-            enabled = true;
-            mStarted = false;
-        }
+        forward = ahead;
+        if (enabled) return;
+        starting = true;
+        enabled = true;
     }
 
+    // Back to where the current way starts: `from` going forward, `to` going back.
     public void ResetToBeginning()
     {
-        mStarted = false;
-        mFactor = mDirection < 0f ? 1f : 0f;
-        OnUpdate(mFactor);
+        starting = true;
+        along = forward ? 0f : 1f;
+        Apply(along);
     }
 
+    // What the game's tweens ask of it: the object's tween of this kind (a new one if it has none)
+    // starts again as a single forward run of the given time, with no delay and no finish callbacks
+    // left from before, going from the value as it is now; the caller then sets from, to and style.
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
-        T comp = go.GetComponent<T>();
-        if (comp == null) comp = go.AddComponent<T>();
-        comp.mStarted = false;
-        comp.mFactor = 0f;
-        comp.mDirection = 1f;
-        comp.duration = duration;
-        comp.delay = 0f;
-        comp.style = Style.Once;
-        comp.onFinished.Clear();
-        comp.SetStartToCurrentValue();
-        comp.enabled = true;
-        return comp;
+        T tween = go.GetComponent<T>();
+        if (tween == null) tween = go.AddComponent<T>();
+        tween.TakeCurrent();
+        tween.onFinished.Clear();
+        tween.style = Style.Once;
+        tween.duration = duration;
+        tween.delay = 0f;
+        tween.forward = true;
+        tween.along = 0f;
+        tween.starting = true;
+        tween.enabled = true;
+        return tween;
     }
 }
 
@@ -135,19 +138,19 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    protected override void SetStartToCurrentValue() { from = to = transform.localPosition; }
+    protected override void TakeCurrent() { from = to = transform.localPosition; }
 
-    protected override void OnUpdate(float f) { transform.localPosition = from * (1f - f) + to * f; }
+    protected override void Apply(float f) { transform.localPosition = from * (1f - f) + to * f; }
 }
 
 public class TweenScale : UITweener
 {
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
+    public Vector3 from;
+    public Vector3 to;
 
-    protected override void SetStartToCurrentValue() { from = to = transform.localScale; }
+    protected override void TakeCurrent() { from = to = transform.localScale; }
 
-    protected override void OnUpdate(float f) { transform.localScale = from * (1f - f) + to * f; }
+    protected override void Apply(float f) { transform.localScale = from * (1f - f) + to * f; }
 }
 
 public class TweenRotation : UITweener
@@ -155,15 +158,15 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    protected override void SetStartToCurrentValue() { from = to = transform.localEulerAngles; }
+    protected override void TakeCurrent() { from = to = transform.localEulerAngles; }
 
-    protected override void OnUpdate(float f) { transform.localEulerAngles = from * (1f - f) + to * f; }
+    protected override void Apply(float f) { transform.localEulerAngles = from * (1f - f) + to * f; }
 }
 
 public class TweenAlpha : UITweener
 {
-    public float from = 1f;
-    public float to = 1f;
+    public float from;
+    public float to;
 
     // The panel or widget on the object; GetComponents does not add one to a placeholder.
     UIRect rect
@@ -175,13 +178,13 @@ public class TweenAlpha : UITweener
         }
     }
 
-    protected override void SetStartToCurrentValue()
+    protected override void TakeCurrent()
     {
         UIRect r = rect;
         from = to = r != null ? r.alpha : 1f;
     }
 
-    protected override void OnUpdate(float f)
+    protected override void Apply(float f)
     {
         UIRect r = rect;
         if (r != null) r.alpha = from + (to - from) * f;

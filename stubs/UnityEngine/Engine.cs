@@ -218,7 +218,7 @@ namespace UnityEngine
             bool any = false;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed) any |= Send(mb, name, arg, hasArg);
-            if (!any) Debug.LogError("SendMessage " + name + " has no receiver!");
+            if (!any) Debug.LogError("No script on '" + go.name + "' has a method " + name + ".");
         }
 
         static void Each(string message)
@@ -268,7 +268,7 @@ namespace UnityEngine
             if (routine == null) { co.done = true; return co; }
             if (!owner.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("'" + owner.name + "' is not active, so it can't run a coroutine.");
                 co.done = true;
                 return co;
             }
@@ -377,7 +377,7 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is Transform) { Debug.LogError("Can't destroy Transform component of '" + c.name + "'."); return; }
+                if (c is Transform) { Debug.LogError("The transform of '" + c.name + "' goes only with its object."); return; }
                 c.dying = true;
                 if (c is MonoBehaviour mb)
                 {
@@ -407,7 +407,7 @@ namespace UnityEngine
         {
             if (!Application.scenes.TryGetValue(name, out Action build))
             {
-                Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("No scene named '" + name + "' is in the scene table.");
                 return;
             }
             foreach (GameObject r in Roots)

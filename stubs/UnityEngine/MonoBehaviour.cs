@@ -23,7 +23,7 @@ namespace UnityEngine
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             if (m == null)
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                Debug.LogError(GetType().Name + " has no coroutine method " + methodName + ".");
                 return new Coroutine { done = true };
             }
             var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);

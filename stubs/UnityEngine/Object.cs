@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is null) throw new ArgumentException("Instantiate was given no object to copy.");
             if (original is GameObject go) return Engine.Clone(go, null);
             if (original is Component c)
             {

@@ -76,7 +76,7 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index)
         {
-            if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0 || index >= children.Count) throw new UnityException("'" + name + "' has no child at " + index + ".");
             return children[index];
         }
         public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
