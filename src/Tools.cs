@@ -304,7 +304,7 @@ public static class Tools
 		// The car must contain a child named "cheshen", or the materials lookup throws. If several
 		// exist, the last one found is used.
 		Transform[] ts = car.GetComponentsInChildren<Transform>();
-		Transform root = car.transform.Find("cheshen"); // direct child; on a placeholder model this creates it
+		Transform root = null;
 		foreach(Transform trans in ts){
 			if(trans.name.Equals("cheshen")){
 				root = trans;
