@@ -50,10 +50,6 @@ public class GameManager : GameCtrlBase
     public static GameObject gamebgm;
 
     /// <summary>
-    /// Targets to hit first in Crash mode.
-    /// </summary>
-    private const int crashTargets = 30;
-    /// <summary>
     /// Traffic types by car id: police1, police2, truck, taxi, bus (CarNPCCtrl.InitCar).
     /// </summary>
     private const int firstNPCId = 995;
@@ -125,26 +121,6 @@ public class GameManager : GameCtrlBase
         MainGameUICtrl.OpenMainGameUICtrl(uiroot);
         MainGameUICtrl.instance.AddGameSuccessedEvent();
         MainGameUICtrl.instance.AddGameFailedEvent();
-    }
-
-    /// <summary>
-    /// Crash mode ends when a side has hit its targets (the timer is RaceManager's).
-    /// </summary>
-    void Update()
-    {
-        if (!isGaming || gameType != GameType.Crash)
-        {
-            return;
-        }
-        if (playerCrashItemNum >= crashTargets)
-        {
-            RaceManager.instance.RaceSuccessed();
-        }
-        else if (aiCrashItemNum >= crashTargets)
-        {
-            RaceManager.failedType = RaceManager.FailedType.Crash;
-            RaceManager.instance.RaceFailed();
-        }
     }
 
     private void InitRules()

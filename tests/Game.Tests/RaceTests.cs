@@ -56,6 +56,15 @@ public class RaceTests
 
     static CarBase AI(int i) => GameManager.carAIs[i];
 
+    /// <summary>A crash target (scene data) is hit by the player's car ("Car") or an opponent ("CarAI").</summary>
+    static void HitTarget(string car)
+    {
+        SceneItemCtrl target = new GameObject("target").AddComponent<SceneItemCtrl>();
+        target.type = SceneItemCtrl.ItemType.Target;
+        new GameObject("fx").AddComponent<ParticleSystem>().transform.parent = target.transform;
+        target.SendMessage("OnTriggerEnter", new GameObject(car).AddComponent<BoxCollider>());
+    }
+
     /// <summary>Clicks the end mask, then the closing dialogue, and lets the result screen's animations run.</summary>
     static MainGameResultUICtrl ToResult()
     {
@@ -109,7 +118,8 @@ public class RaceTests
                 else { Engine.RunFrames(4800); lost = RaceManager.FailedType.TimeLimit; }
                 break;
             case GameManager.GameType.Crash:
-                if (win) GameManager.playerCrashItemNum = 30; else GameManager.aiCrashItemNum = 30;
+                GameManager.playerCrashItemNum = GameManager.aiCrashItemNum = 29;
+                HitTarget(win ? "Car" : "CarAI");
                 if (!win) lost = RaceManager.FailedType.Crash;
                 Engine.RunFrames(2);
                 break;
