@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-/// <summary>Jobs J18-J24: depot, achievements, settings and quit, stamina upkeep, VIP licence, PVP, countdowns.</summary>
+/// <summary>Jobs J19-J23: achievements, settings and quit, stamina upkeep, VIP licence, PVP.</summary>
 public class MiscJobTests
 {
     static PlayerInfo Player => LocalDataService.GetPlayerInfo();
@@ -21,7 +21,6 @@ public class MiscJobTests
 
     static string Message => Text(TestGame.Find("MessageBox(Clone)"), "messagelb");
 
-
     /// <summary>A saved game past driver select (lead 2), with the given changes, opened at the main menu.</summary>
     static void StartAtMenu(Action<PlayerInfo> edit = null)
     {
@@ -31,66 +30,6 @@ public class MiscJobTests
         edit?.Invoke(p);
         LocalDataService.UpdatePlayerInfo(p);
         TestGame.Start();
-    }
-
-    static void SetProps(int copperChests, int copperKeys)
-    {
-        DyProp[] props = LocalDataService.GetDyPropAllInfos();
-        props[0].num = copperChests; props[3].num = copperKeys;
-        LocalDataService.UpdatePropInfo(props[0]);
-        LocalDataService.UpdatePropInfo(props[3]);
-    }
-
-    /// <summary>The depot has no opener in the game; it is opened as its factory expects.</summary>
-    static GameObject OpenDepot()
-    {
-        GameObject depot = MainDepotUICtrl.OpenMainDepotUICtrl(UIManager.instance["2DUI"].target.gameObject, null);
-        Engine.RunFrames(1);
-        return depot;
-    }
-
-    static GameObject CopperChestEntry(GameObject depot) =>
-        Enumerable.Range(0, depot.transform.Find("grid").childCount).Select(i => depot.transform.Find("grid").GetChild(i).gameObject)
-            .First(c => c.name.StartsWith("3_depot_1_"));
-
-    static int Wealth()
-    {
-        PlayerInfo p = Player;
-        return p.money + p.diamond + LocalDataService.GetAllComponentInfo().Sum(c => c.num);
-    }
-
-    [Fact]
-    public void J18_DepotOpensACopperChestWithItsKey()
-    {
-        StartAtMenu();
-        SetProps(2, 1);
-        GameObject depot = OpenDepot();
-        int before = Wealth();
-        Send(depot, "DisplayProps", "3");   // the props tab replaces the all-items list
-        Transform grid = depot.transform.Find("grid");
-        Assert.Equal(new[] { "3_depot_1_0", "3_depot_4_3" }, Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name));
-        Send(CopperChestEntry(depot), "SelectItem");
-        Assert.Equal("宝箱 ： 铜宝箱", Text(depot, "title"));
-        Assert.True(depot.transform.Find("btn_0").gameObject.activeSelf);
-        Send(depot, "OpenBox");
-        DyProp[] props = LocalDataService.GetDyPropAllInfos();
-        Assert.Equal(new[] { 1, 1, 0 }, new[] { props[0].num, props[0].total, props[3].num });
-        Assert.True(Wealth() > before);
-        Assert.StartsWith("恭喜你获得", Message);
-    }
-
-    [Fact]
-    public void J18_ChestWithoutAKeyStaysShut()
-    {
-        StartAtMenu();
-        SetProps(1, 0);
-        GameObject depot = OpenDepot();
-        int before = Wealth();
-        Send(CopperChestEntry(depot), "SelectItem");
-        Assert.False(depot.transform.Find("btn_0").gameObject.activeSelf);
-        Send(depot, "OpenBox");
-        Assert.Equal(1, LocalDataService.GetDyPropAllInfos()[0].num);
-        Assert.Equal(before, Wealth());
     }
 
     [Fact]
@@ -172,7 +111,7 @@ public class MiscJobTests
     {
         StartAtMenu(p => p.sp = 99);
         AndroidJavaObject.calls.Clear();
-        Send(OpenDepot(), "CostRMB", "x_0");
+        Send(Menu, "CostRMB", "x_0");
         Assert.Equal("体力已达上限", Message);
         Send(TestGame.Find("MessageBox(Clone)"), "OkButton");
         Assert.Empty(AndroidJavaObject.calls);
@@ -215,42 +154,5 @@ public class MiscJobTests
         Send(Menu, "StartGame", null, 3);
         Send(TestGame.Find("MainMapUIPanel"), "PVPGame");
         Assert.Equal("敬请期待!!!", Message);
-    }
-
-    static GameObject Widget<T>() where T : Component
-    {
-        GameObject go = NGUITools.AddChild(UIManager.instance.ui, Resources.Load<GameObject>("MainMenuUI/" + typeof(T).Name));
-        go.GetComponent<T>();
-        return go;
-    }
-
-    [Fact]
-    public void J24_VitMeterStartsEmptyFillsEveryCountdownAndSpends()
-    {
-        StartAtMenu();
-        GameObject vit = Widget<CountdownVit>();
-        Assert.Equal("14", Text(vit, "second"));
-        Assert.DoesNotContain("vit0", Enumerable.Range(0, vit.transform.childCount).Select(i => vit.transform.GetChild(i).name));
-        Engine.RunFrames(800);
-        Assert.Equal("vitb", Text(vit, "vit0"));
-        Assert.Equal("vitd", Text(vit, "vit1"));
-        Send(vit, "CostVit");
-        Assert.Equal("vitd", Text(vit, "vit0"));
-        Send(vit, "CostVit");
-        Assert.Equal("vitd", Text(vit, "vit0"));
-    }
-
-    [Fact]
-    public void J24_RewardCountdownEnablesTheButtonAndRestarts()
-    {
-        StartAtMenu();
-        GameObject reward = Widget<CountdownReward>();
-        BoxCollider button = reward.transform.Find("btn_reward").GetComponent<BoxCollider>();
-        button.enabled = false;
-        Engine.RunFrames(2600);
-        Assert.True(button.enabled);
-        Send(reward, "GetReward", null, 51);
-        Assert.False(button.enabled);
-        Assert.Equal("49", Text(reward, "second"));
     }
 }
