@@ -28,7 +28,6 @@ public class DriverShopJobTests
     {
         TestGame.NewSave();
         MainMenuUICtrl.popup = popup;
-        AchievementBox.isShow = false;   // a box left open by an earlier test's game would hold the popup back
         PlayerInfo p = Player;
         p.roleid = p.selectroleid = 2; p.teamname = "Alpha"; p.uiguide = 10; p.money = 50000; p.diamond = 2000;
         edit?.Invoke(p);

@@ -12,9 +12,7 @@ public class RaceJobTests
     static GameObject Configure => TestGame.Find("MainConfigureUIpanel");
     static GameObject Hud => TestGame.Find("MainGameUIPanel");
 
-    static string Text(GameObject go) => go.GetComponent<UILabel>().text;
     static PlayerInfo Saved => LocalDataService.GetPlayerInfo();
-
 
     /// <summary>A saved game past the guide (lead 1 in car 1, 30 stamina), opened at the map screen.</summary>
     static void StartAtMap(Action<PlayerInfo> edit = null, Action data = null)
@@ -30,7 +28,6 @@ public class RaceJobTests
         LocalDataService.UpdateDyRole(r);
         OwnStarterCar();
         data?.Invoke();
-        MainMenuUICtrl.useLic = false;
         TestGame.Start();
         Send(TestGame.Find("MainMenuUIPanel"), "StartGame");
         Engine.RunFrames(30);

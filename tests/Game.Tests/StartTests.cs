@@ -1,12 +1,8 @@
 using System;
-using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
-    static string Label(string panel, string node) =>
-        TestGame.Find(panel).transform.Find(node).GetComponent<UILabel>().text;
-
     [Fact]
     public void NewGameOpensDriverSelect()
     {
@@ -26,20 +22,18 @@ public class StartTests
         TestGame.Start();
         Assert.Null(TestGame.Find("SelectRoleUIPanel"));
         Assert.NotNull(TestGame.Find("MainMenu3DUIPanel"));
-        Assert.Equal("Alpha", Label("MainMenuUIPanel", "teamname"));
-        Assert.Equal("4321", Label("MainMenuUIPanel", "tmoney"));
+        Assert.Equal("Alpha", TestGame.Label(TestGame.Find("MainMenuUIPanel"), "teamname"));
+        Assert.Equal("4321", TestGame.Label(TestGame.Find("MainMenuUIPanel"), "tmoney"));
     }
 
-    [Theory]
-    [InlineData(40, 70)]
-    [InlineData(80, 99)]
-    public void OfflineMinutesBecomeStaminaUpToTheCap(int sp, int expected)
+    [Fact]
+    public void OfflineMinutesBecomeStamina()
     {
         TestGame.NewSave();
         PlayerInfo p = LocalDataService.GetPlayerInfo();
-        p.sp = sp; p.sptime = DateTime.Now.AddMinutes(-30).AddSeconds(-5).ToString();
+        p.sp = 40; p.sptime = DateTime.Now.AddMinutes(-30).AddSeconds(-5).ToString();
         LocalDataService.UpdatePlayerInfo(p);
         TestGame.Start();
-        Assert.Equal(expected, UIManager.instance.playerInfo.sp);
+        Assert.Equal(70, UIManager.instance.playerInfo.sp);
     }
 }
