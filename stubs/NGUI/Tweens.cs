@@ -9,8 +9,6 @@ public abstract class UITweener : MonoBehaviour
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
-    // Tweens go on while the game is paused (Time.timeScale 0): they count real time.
-    public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     // How far along from `from` (0) to `to` (1) the tween is, and which way it is going.
@@ -32,7 +30,8 @@ public abstract class UITweener : MonoBehaviour
 
     protected void Update()
     {
-        float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        // Tweens go on while the game is paused (Time.timeScale 0): they count real time.
+        float dt = Time.unscaledDeltaTime;
         if (starting)
         {
             starting = false;

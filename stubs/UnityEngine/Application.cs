@@ -27,10 +27,7 @@ namespace UnityEngine
         }
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
     }
-
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8 }
 
     public static class Resources
     {
@@ -90,7 +87,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine(message);
-        public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + message);
         public static void LogException(Exception e) =>
             Console.Out.WriteLine("Exception: " + (e is System.Reflection.TargetInvocationException t && t.InnerException != null ? t.InnerException : e));

@@ -18,19 +18,12 @@ namespace UnityEngine
         public Renderer renderer => GetComponent<Renderer>();
         public Collider collider => GetComponent<Collider>();
         public Animation animation => GetComponent<Animation>();
-        public Camera camera => GetComponent<Camera>();
-        public AudioSource audio => GetComponent<AudioSource>();
-        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
@@ -42,7 +35,6 @@ namespace UnityEngine
             get => _enabled;
             set { if (_enabled == value) return; _enabled = value; EnabledChanged(); }
         }
-        public bool isActiveAndEnabled => _enabled && go != null && go.activeInHierarchy;
         internal virtual void EnabledChanged() { }
     }
 }

@@ -23,11 +23,9 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        internal class Invocation { public string method; public double at; public float rate; }
-
         // ---- host API ----
 
-        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, LateUpdate, end of frame.</summary>
         public static void Frame()
         {
             if (inFrame) throw new InvalidOperationException("A frame is already running.");
@@ -50,7 +48,6 @@ namespace UnityEngine
                 RunStarts();
                 Each("Update");
                 Resume(1);
-                RunInvokes();
                 Each("LateUpdate");
                 Resume(2);
                 ProcessDestroys();
@@ -107,8 +104,6 @@ namespace UnityEngine
         /// <summary>The newest live object (active or not) of that exact name, the one on top; null when none.</summary>
         public static GameObject FindLive(string name) => all.FindLast(g => g.name == name && !g.destroyed);
 
-        /// <summary>True for an object that stands in for a missing prefab or scene object.</summary>
-        public static bool IsPlaceholder(GameObject go) => go != null && go.placeholder;
 
         // ---- objects ----
 
@@ -240,17 +235,6 @@ namespace UnityEngine
                     }
                 if (!any) return;
             }
-        }
-
-        static void RunInvokes()
-        {
-            foreach (MonoBehaviour mb in Behaviours(true))
-                foreach (Invocation inv in mb.invokes.ToArray())
-                {
-                    if (mb.destroyed || !mb.invokes.Contains(inv) || time + 1e-9 < inv.at) continue;
-                    if (inv.rate > 0) inv.at += inv.rate; else mb.invokes.Remove(inv);
-                    Send(mb, inv.method);
-                }
         }
 
         internal static void Quit()
@@ -525,10 +509,7 @@ namespace UnityEngine
         public static float time => (float)(Engine.inFixed ? Engine.fixedTime : Engine.time);
         public static float deltaTime => Engine.inFixed ? fixedDeltaTime : Engine.Step * Engine.timeScale;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)Engine.fixedTime;
         public static float unscaledDeltaTime => Engine.Step;
-        public static float realtimeSinceStartup => Engine.frameCount * Engine.Step;
-        public static int frameCount => Engine.frameCount;
         public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = value < 0 ? 0 : value; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: scripts, coroutines and delayed calls.
+// Stand-in for the Unity engine: scripts and coroutines.
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -17,8 +17,7 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             if (m == null)
@@ -26,23 +25,11 @@ namespace UnityEngine
                 Debug.LogError(GetType().Name + " has no coroutine method " + methodName + ".");
                 return new Coroutine { done = true };
             }
-            var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            var e = (IEnumerator)m.Invoke(this, new object[m.GetParameters().Length]);
             return Engine.StartCoroutine(this, e, methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
-
-        internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            invokes.Add(new Engine.Invocation { method = methodName, at = Engine.time + time, rate = repeatRate });
-        public void CancelInvoke() => invokes.Clear();
-        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

@@ -25,13 +25,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keep = true;
-        }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 

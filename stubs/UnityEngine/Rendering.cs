@@ -7,14 +7,12 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] mats;
-        public bool enabled { get; set; } = true;
         public Material[] materials
         {
             get { if (mats == null || mats.Length == 0) mats = new[] { new Material(Shader.Find("Diffuse")) }; return mats; }
             set => mats = value;
         }
         public Material material { get => materials[0]; set => mats = new[] { value }; }
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class Material : Object
@@ -22,17 +20,12 @@ namespace UnityEngine
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader { get; set; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Color GetColor(string prop) => props.TryGetValue(prop, out object v) && v is Color c ? c : Color.white;
         public void SetColor(string prop, Color c) => props[prop] = c;
         public Texture GetTexture(string prop) => props.TryGetValue(prop, out object v) ? v as Texture : null;
         public void SetTexture(string prop, Texture t) => props[prop] = t;
-        public Vector2 GetTextureOffset(string prop) => props.TryGetValue(prop + "_Offset", out object v) && v is Vector2 o ? o : Vector2.zero;
         public void SetTextureOffset(string prop, Vector2 offset) => props[prop + "_Offset"] = offset;
-        public float GetFloat(string prop) => props.TryGetValue(prop, out object v) && v is float f ? f : 0;
-        public void SetFloat(string prop, float value) => props[prop] = value;
     }
 
     public class Shader : Object
@@ -42,14 +35,10 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object { }
@@ -58,30 +47,21 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component
     {
         Mesh m;
         public Mesh mesh { get => m ?? (m = new Mesh { name = "Mesh" }); set => m = value; }
-        public Mesh sharedMesh { get => mesh; set => m = value; }
     }
 
     public class Camera : Behaviour
     {
         public float depth { get; set; }
         public float fieldOfView { get; set; } = 60;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         // First enabled camera tagged MainCamera, else the first enabled camera; when the scene has none,
         // a placeholder object "Main Camera" stands in for the missing one.
@@ -122,34 +102,22 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class ParticleSystem : Component
     {
         public float emissionRate { get; set; } = 10;
         public bool isPlaying { get; private set; }
-        public bool loop { get; set; } = true;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void Clear() { }
     }
 
     public class Animation : Behaviour
@@ -157,15 +125,11 @@ namespace UnityEngine
         // Names passed to Play, in order.
         public readonly List<string> played = new List<string>();
         public bool isPlaying => false;
-        public bool IsPlaying(string name) => false;
-        public bool Play() => true;
         public bool Play(string animation) { played.Add(animation); return true; }
-        public void Stop() { }
     }
 
     [Serializable]
     public class AnimationCurve
     {
-        public float Evaluate(float time) => 0;
     }
 }
