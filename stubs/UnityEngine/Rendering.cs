@@ -59,8 +59,6 @@ namespace UnityEngine
     {
         public float depth { get; set; }
         public float fieldOfView { get; set; } = 60;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5;
         public float aspect => (float)Screen.width / Screen.height;
 
         // First enabled camera tagged MainCamera, else the first enabled camera; when the scene has none,
@@ -86,9 +84,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 v = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            if (orthographic)
-                return new Vector3((v.x / (orthographicSize * aspect) * 0.5f + 0.5f) * Screen.width,
-                    (v.y / orthographicSize * 0.5f + 0.5f) * Screen.height, v.z);
             float f = v.z == 0 ? 0 : 1f / (v.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad));
             return new Vector3((v.x * f / aspect * 0.5f + 0.5f) * Screen.width, (v.y * f * 0.5f + 0.5f) * Screen.height, v.z);
         }
@@ -122,10 +117,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        // Names passed to Play, in order.
-        public readonly List<string> played = new List<string>();
         public bool isPlaying => false;
-        public bool Play(string animation) { played.Add(animation); return true; }
+        public bool Play(string animation) => true;
     }
 
     [Serializable]
