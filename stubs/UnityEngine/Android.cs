@@ -16,8 +16,9 @@ namespace UnityEngine
         {
             var parts = new List<string> { methodName };
             if (args != null) foreach (object a in args) parts.Add(Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture));
-            calls.Add(string.Join(" ", parts));
-            Debug.Log("billing stand-in: " + calls[calls.Count - 1] + (methodName.StartsWith("Pay") ? " (nothing paid)" : ""));
+            string call = string.Join(" ", parts);
+            calls.Add(call);
+            Debug.Log("billing stand-in: " + call + (methodName.StartsWith("Pay") ? " (nothing paid)" : ""));
         }
 
         public T GetStatic<T>(string fieldName)

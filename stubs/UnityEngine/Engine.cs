@@ -104,7 +104,6 @@ namespace UnityEngine
         /// <summary>The newest live object (active or not) of that exact name, the one on top; null when none.</summary>
         public static GameObject FindLive(string name) => all.FindLast(g => g.name == name && !g.destroyed);
 
-
         // ---- objects ----
 
         internal static void Register(GameObject go) => all.Add(go);
@@ -113,19 +112,20 @@ namespace UnityEngine
         {
             foreach (GameObject r in Roots)
             {
-                GameObject found = Search(r, name, true);
+                GameObject found = Search(r, name);
                 if (found != null) return found;
             }
             return null;
         }
 
-        static GameObject Search(GameObject g, string name, bool activeOnly)
+        // Depth-first among the active objects under g.
+        static GameObject Search(GameObject g, string name)
         {
-            if (activeOnly && !g.activeFlag) return null;
+            if (!g.activeFlag) return null;
             if (g.name == name) return g;
             foreach (Transform c in g.transform.children)
             {
-                GameObject found = Search(c.go, name, activeOnly);
+                GameObject found = Search(c.go, name);
                 if (found != null) return found;
             }
             return null;

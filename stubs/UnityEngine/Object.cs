@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
 
-
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

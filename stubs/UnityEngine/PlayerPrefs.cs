@@ -10,7 +10,7 @@ namespace UnityEngine
         static Dictionary<string, string> values;
         static string loadedFrom;
 
-        // Values are stored with a type mark: "i:12", "f:0.5", "s:text".
+        // Values are stored with a type mark: "i:12", "s:text".
         static Dictionary<string, string> Values
         {
             get
