@@ -172,8 +172,7 @@ public class AchievementChild : GameCtrlBase
         {
             case "item":
                 ComponentInfo component = LocalDataService.GetComponentInfoById(achievement.rewardid);
-                // Each item reward adds exactly one component, regardless of rewardnum.
-                LocalDataService.UpdateComponentInfoById(component.id, component.num + 1);
+                LocalDataService.UpdateComponentInfoById(component.id, component.num + achievement.rewardnum);
                 break;
             case "sp":
                 // Stamina is capped at 99, so 95 plus 10 gives 99.

@@ -19,7 +19,7 @@ public class AchievementManager : GameCtrlBase
     public static int index = 0;
     public static bool isEnterByButton = false;
 
-    private bool isLevel;
+    private bool isLevel = true;
     private bool firstPanel;
 
     public static GameObject OpenAchievementPanel(GameObject _parent, Action _onClose)

@@ -711,7 +711,7 @@ public class MainMenuUICtrl : GameCtrlBase
     {
 		if (dyCar != null)
         {
-			this["cselectframe"].target.transform.localPosition = this[index.ToString()].target.transform.localPosition;
+			this["cselectframe"].target.transform.localPosition = this[dyCar.color.ToString()].target.transform.localPosition;
 			Tools.ChangeCarHighModelColor(car, dyCar, colors, dyCar.color);
 		}
 		else
@@ -1071,22 +1071,22 @@ public class MainMenuUICtrl : GameCtrlBase
             {
 				this["cvpower"].Set(hasCar.power.ToString());
                 this["rolecvpower"].Set(string.Format("(+{0})", hasRoleInfo.ap));
-				this["powerexp"].Set(hasCar.power / 300);
-				this["rolepowerexp"].Set((hasCar.power + hasRoleInfo.ap) / 300);
+				this["powerexp"].Set(hasCar.power / 450);
+				this["rolepowerexp"].Set((hasCar.power + hasRoleInfo.ap) / 450);
             }
             else if (i == 4)
             {
 				this["cvturto"].Set(hasCar.turto.ToString());
 				this["rolecvturto"].Set(string.Format("(+{0})", hasRoleInfo.at));
-				this["turtoexp"].Set(hasCar.turto / 280);
-				this["roleturtoexp"].Set((hasCar.turto + hasRoleInfo.at) / 280);
+				this["turtoexp"].Set(hasCar.turto / 450);
+				this["roleturtoexp"].Set((hasCar.turto + hasRoleInfo.at) / 450);
 			}
             else if (i == 5)
             {
 				this["cvsmart"].Set(hasCar.smart.ToString());
 				this["rolecvsmart"].Set(string.Format("(+{0})", hasRoleInfo.ash));
-				this["smartexp"].Set(hasCar.smart / 200);
-				this["rolesmartexp"].Set((hasCar.smart + hasRoleInfo.ash) / 200);
+				this["smartexp"].Set(hasCar.smart / 450);
+				this["rolesmartexp"].Set((hasCar.smart + hasRoleInfo.ash) / 450);
 			}
             else if (i == 6)
             {

@@ -55,13 +55,13 @@ public class MainOptRoleUICtrl : GameCtrlBase
 		this.lPos.Add(Vector3.right * -610f);
 		this.lPos.Add(Vector3.right * -1000f);
 		this.lSos.Add(Vector3.one);
-		this.lSos.Add(new Vector3(0.85f, 0.85f, 0.85f));
-		this.lSos.Add(new Vector3(0.75f, 0.75f, 0.75f));
 		this.lSos.Add(new Vector3(0.65f, 0.65f, 0.65f));
+		this.lSos.Add(new Vector3(0.75f, 0.75f, 0.75f));
+		this.lSos.Add(new Vector3(0.85f, 0.85f, 0.85f));
 		this.lSos.Add(Vector3.one);
-		this.lSos.Add(new Vector3(0.65f, 0.65f, 0.65f));
-		this.lSos.Add(new Vector3(0.75f, 0.75f, 0.75f));
 		this.lSos.Add(new Vector3(0.85f, 0.85f, 0.85f));
+		this.lSos.Add(new Vector3(0.75f, 0.75f, 0.75f));
+		this.lSos.Add(new Vector3(0.65f, 0.65f, 0.65f));
 		this.lSos.Add(Vector3.one);
 		this.OpenMainOptRoleUI();
 		this.UpdateRoleClosed();

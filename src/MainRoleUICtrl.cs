@@ -894,8 +894,9 @@ public class MainRoleUICtrl:GameCtrlBase
 			LocalDataService.UpdatePlayerInfo (UIManager.instance.playerInfo);
 			UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
 			MainRoleUIToMainMenu();
-			// After guide stage 8, once map 3 has at least one star, the lead guide opens again.
-			if(UIManager.instance.playerInfo.uiguide == 8){
+			// After guide stage 8, once map 3 has at least one star, the lead guide opens unless
+			// MainRoleUIToMainMenu has just opened it.
+			if(UIManager.instance.playerInfo.uiguide == 8 && TeachLead.instance == null){
 				if(LocalDataService.GetDyMapInfoById(3).star != 0){
 					TeachLead.OpenTeachLeadUICtrl(UIManager.instance.ui);
 					MainMenuUICtrl.instance.IsHideArrow();
@@ -1081,8 +1082,8 @@ public class MainRoleUICtrl:GameCtrlBase
 		// Slot i is character i+3. Lock sprites are cleared on every owned character that still
 		// shows them.
 		for(int i=1;i<rolenames.Count;i++){
-			hasRoleInfo=LocalDataService.GetDyRoleById(i+3);
-			if(hasRoleInfo.gain==1){
+			DyRoleInfo slotRole=LocalDataService.GetDyRoleById(i+3);
+			if(slotRole.gain==1){
 				UISprite[] sprites=rolenames[i].transform.GetComponentsInChildren<UISprite>();
 				if(sprites.Length >= 3 && sprites[2].enabled){
 					sprites[2].enabled=false;

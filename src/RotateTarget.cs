@@ -30,9 +30,8 @@ public class RotateTarget : MonoBehaviour
     void Update()
     {
         
-        // Drags that start on other UI leave the car still. UICamera.lastHit must have a collider
-        // here.
-        if (!UICamera.lastHit.collider.name.Equals("carBoxCollider")) {
+        // Drags that start on other UI, or on nothing, leave the car still.
+        if (UICamera.lastHit.collider == null || !UICamera.lastHit.collider.name.Equals("carBoxCollider")) {
             return;
         }
 
@@ -43,7 +42,7 @@ public class RotateTarget : MonoBehaviour
             currentXSpeed = Mathf.Lerp(currentXSpeed, rotSpeed * Input.GetTouch(0).deltaPosition.x / Time.deltaTime, 0.5f * Time.deltaTime);
             currentYSpeed = Mathf.Lerp(currentYSpeed, -rotSpeed * 0.5f * Input.GetTouch(0).deltaPosition.y / Time.deltaTime, 0.5f * Time.deltaTime);
 
-            if (transform.localEulerAngles.x <= yMinLimit && Input.GetTouch(0).deltaPosition.x >= 0)
+            if (transform.localEulerAngles.x <= yMinLimit && Input.GetTouch(0).deltaPosition.y >= 0)
             {
                 currentYSpeed = 0f;
             }

@@ -86,7 +86,7 @@ public static class Tools
 				sr.Dispose();
 				fs.Close();
 				fs.Dispose();
-				return text;
+				return EncryptTool.Decrypt(text);
 			}
 		}
 		catch(IOException e)
@@ -319,8 +319,8 @@ public static class Tools
 				if(mat.name.Contains(cc[i][0])){
 					float[] color = Tools.ParseStringToColorRGB(cc[i][1]);
 					float[] ligt = Tools.ParseStringToColorRGB(cc[i][2]);
-					mat.SetColor("_Color",new Color(color[0], color[1], color[2]));
-					mat.SetColor("_ReflectColor",new Color(ligt[0], ligt[1], ligt[2]));
+					if(color != null) mat.SetColor("_Color",new Color(color[0], color[1], color[2]));
+					if(ligt != null) mat.SetColor("_ReflectColor",new Color(ligt[0], ligt[1], ligt[2]));
 				}
 			}
 		}
@@ -350,8 +350,8 @@ public static class Tools
 				if(mat.name.Contains(cc[i][0])){
 					float[] color = Tools.ParseStringToColorRGB(cc[i][1]);
 					float[] ligt = Tools.ParseStringToColorRGB(cc[i][2]);
-					mat.SetColor("_Color",new Color(color[0], color[1], color[2]));
-					mat.SetColor("_ReflectColor",new Color(ligt[0], ligt[1], ligt[2]));
+					if(color != null) mat.SetColor("_Color",new Color(color[0], color[1], color[2]));
+					if(ligt != null) mat.SetColor("_ReflectColor",new Color(ligt[0], ligt[1], ligt[2]));
 				}
 			}
 		}

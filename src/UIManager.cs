@@ -222,6 +222,7 @@ using UnityEngine;
 			
 			if(temp==null){
 				OpenPanelByName(panelName);
+				temp = GetPanelByName(panelName);
 			}else{
 				// With a time of 0 the panel jumps straight to the origin.
 				UIManager.PanelTweenPosition(temp,0,temp.transform.localPosition,Vector3.zero,action);

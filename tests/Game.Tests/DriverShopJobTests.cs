@@ -88,7 +88,8 @@ public class DriverShopJobTests
         Assert.Equal(("B", 1), (Role(2).color, LocalDataService.GetComponentInfoById(996).num));
 
         EditRole(2, r => r.level = 10);
-        Send(roles, "UpdateRoleInfo");
+        Send(roles, "OpenShopUI", null, 3);
+        Send(TestGame.Find("ShopUI"), "Close", null, 5);   // back on the lead
         Send(roles, "PromoteCharacter");
         Assert.Equal(("A", 18, 0), (Role(2).color, Role(2).ap, LocalDataService.GetComponentInfoById(996).num));
         Assert.Equal("Square_badge_A", Label(roles, "charbadge"));
@@ -103,6 +104,7 @@ public class DriverShopJobTests
         Send(carousel, "OptRoleInfo", "1", 20);
         Send(carousel, "OptRoleInfo", "1", 20);
         Assert.Equal("C", Label(carousel, "rolecolor"));
+        Assert.True(carousel.transform.Find("role08").localScale.x > carousel.transform.Find("role09").localScale.x);   // nearer the centre, larger
         Send(carousel, "OpenRoleUI", "6", 3);
         GameObject roles = TestGame.Find("MainRoleUIPanel");
         Assert.NotNull(roles);
