@@ -858,7 +858,7 @@ public class ShopUI : GameCtrlBase
             hasCar = LocalDataService.GetAllDyCarInfo();
             MessageBoxCtrl.ShowUp(string.Format("恭喜你获得 {0} 这辆车。", car.name), null);
         }
-        LocalDataService.UpdateComponentInfoById(Tools.dyPropId, component[Tools.dyPropId].num);
+        LocalDataService.UpdateComponentInfoById(Tools.dyPropId, component[Tools.dyPropId - 1].num);
         component = LocalDataService.GetAllComponentInfo();
     }
 
@@ -1392,6 +1392,7 @@ public class ShopUI : GameCtrlBase
                 LocalDataService.UpdateComponentInfoById(996, componentInfo.num);
                 OpenBoxCtrl.OpenBox(3, componentInfo);
             }
+            SavePlayDate();
         }
         else 
         {
@@ -1471,6 +1472,7 @@ public class ShopUI : GameCtrlBase
                 AchievementManager.UpdateAchievementState(51, 8000);
                 AchievementManager.UpdateAchievementState(52, 8000);
             }
+            SavePlayDate();
         }
         else
         {
@@ -1522,12 +1524,12 @@ public class ShopUI : GameCtrlBase
                 GetComponent(3);
                 OpenBoxCtrl.OpenBox(1, component[3]);
             }
-            else if (num < 95)
+            else if (num < 90)
             {
                 GetComponent(9);
                 OpenBoxCtrl.OpenBox(1, component[9]);
             }
-            else if (num < 90)
+            else if (num < 95)
             {
                 UIManager.instance.playerInfo.money += 6000;
                 OpenBoxCtrl.OpenBox(1, null, null, 6000);
@@ -1588,7 +1590,7 @@ public class ShopUI : GameCtrlBase
                 int tmpInt = UnityEngine.Random.Range(0, 2);
                 if (0 == tmpInt)
                 {
-                    num = UnityEngine.Random.Range(0, 60);
+                    num = UnityEngine.Random.Range(10, 60);
                 }
                 else
                 {

@@ -263,6 +263,21 @@ public class DriverShopJobTests
     }
 
     [Fact]
+    public void J16_ChestPartPrizesKeepThePriceAndCopperCanDropCoins()
+    {
+        StartAtMenu();
+        OpenShop();
+        UnityEngine.Random.InitState(0);   // roll 73: a part from the gold chest
+        ShopUI.instance.RandomRepeatJin();
+        UnityEngine.Random.InitState(0);   // and from the silver one
+        ShopUI.instance.RandomRepeatYin();
+        Assert.Equal(1965, Player.diamond);
+        UnityEngine.Random.InitState(8);   // roll 91: the coin prize
+        ShopUI.instance.RandomRepeatTong();
+        Assert.Equal(51000, Player.money);
+    }
+
+    [Fact]
     public void J17_OffersAfterARaceAndGiftPacks()
     {
         StartAtMenu(p => p.diamond = 700, MainMenuUICtrl.MainMenuPopUp.AMG);
