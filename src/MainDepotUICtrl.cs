@@ -77,11 +77,9 @@ public class MainDepotUICtrl : GameCtrlBase
         this["proplist"].Set(new Vector3(-468, 135, 0));
         this["proplist"].target.GetComponent<UIPanel>().clipOffset = new Vector2(0, 0);
         lhit = newHit;
-        // The grid is rebuilt only when the requested tab differs from the one last shown. newHit
-        // starts at 1, so the first call from Start with "0" builds the all-items tab. A call for
-        // the tab already shown reloads the data above but leaves the grid and tab buttons
-        // unchanged.
-        if (lhit != int.Parse(name))
+        // The grid and the tab buttons are rebuilt on every call, also for the tab already shown,
+        // so a chest reward dialog that calls back with its tab refreshes the counts and the
+        // detail panel hidden above.
         {
             if (this["grid"].target.transform.childCount > 0)
             {
@@ -411,6 +409,7 @@ public class MainDepotUICtrl : GameCtrlBase
         // An existing car of the drawn id gains a star. Otherwise a new car is inserted using the
         // base stats from the static car table and color 0.
         dyprop[9].appear = 1;
+        has = false;
         Tools.ParseOpenBox(1, "B");
         for (int i = 0; i < hasCar.Length; i++)
         {
@@ -450,7 +449,7 @@ public class MainDepotUICtrl : GameCtrlBase
                 UpdateUIFortuneInfo();
             });
         }
-        LocalDataService.UpdateComponentInfoById(Tools.dyPropId, component[Tools.dyPropId].num);
+        LocalDataService.UpdateComponentInfoById(Tools.dyPropId, component[Tools.dyPropId - 1].num);
         component = LocalDataService.GetAllComponentInfo();
     }
 
