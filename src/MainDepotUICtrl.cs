@@ -77,9 +77,11 @@ public class MainDepotUICtrl : GameCtrlBase
         this["proplist"].Set(new Vector3(-468, 135, 0));
         this["proplist"].target.GetComponent<UIPanel>().clipOffset = new Vector2(0, 0);
         lhit = newHit;
-        // The grid and the tab buttons are rebuilt on every call, also for the tab already shown,
-        // so a chest reward dialog that calls back with its tab refreshes the counts and the
-        // detail panel hidden above.
+        // The grid is rebuilt only when the requested tab differs from the one last shown. newHit
+        // starts at 1, so the first call from Start with "0" builds the all-items tab. A call for
+        // the tab already shown reloads the data above but leaves the grid and tab buttons
+        // unchanged.
+        if (lhit != int.Parse(name))
         {
             if (this["grid"].target.transform.childCount > 0)
             {
