@@ -245,6 +245,11 @@ public class MainGameResultUICtrl : GameCtrlBase
             if (level + 1 < 20) {
                 StartCoroutine(ExpChangingAnimation(0, (int)(totalExp - levelUpExp), level + 1));
             }
+            else if (level + 1 == 20) {
+                // Level 20 is the last: no further run, so this one leaves level 20 and the rest.
+                level++;
+                totalExp -= (int)levelUpExp;
+            }
         }
         // Each nested run finishes later than the run that started it. So the last run to end
         // leaves the final level and experience here for SaveData.
