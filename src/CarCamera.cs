@@ -265,6 +265,11 @@ public class CarCamera : MonoBehaviour
             {
                 height += 0.5f * Time.deltaTime;
             }
+            else if (height > targetHeight)
+            {
+                // Back on level ground (forward.y 0) or a gentler slope, height eases down again.
+                height -= 0.5f * Time.deltaTime;
+            }
         }
         else
         {
