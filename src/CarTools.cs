@@ -31,7 +31,7 @@ public class CarTools : MonoBehaviour {
 		if(speed > topSpeed / 4){
 			return minimumTurn;
 		} else {
-			float speedFactor = 1 - (speed / (topSpeed / 2));
+			float speedFactor = 1 - (speed / (topSpeed / 4));
 			return minimumTurn + (speedFactor * (maximumTurn - minimumTurn));
 		}
 	}

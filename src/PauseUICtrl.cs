@@ -112,9 +112,7 @@ public class PauseUICtrl : GameCtrlBase {
 					StCarInfo stCarInfo = LocalDataService.GetStCarInfoById(comp.car_stid);
 					dropSprite.spriteName = "car_soul" + stCarInfo.id;
 					dropSprite.MakePixelPerfect();
-					// The car name is used as the format string, so "车魂" only appears where that
-					// name contains a {0} placeholder.
-					dropLabel.text = string.Format(stCarInfo.name,"车魂");
+					dropLabel.text = string.Format("{0}{1}",stCarInfo.name,"车魂");
 				}
 				else if(comp.id == 996)
 				{

@@ -8,9 +8,13 @@ using System.Collections.Generic;
 /// seconds.
 /// </summary>
 public class Shield : GameCtrlBase {
+	IEnumerator showing;//the marker's running timer; a newer hit restarts it
+
 	void OnTriggerEnter(Collider other){
 			if(other.tag.Equals("Collider")){
-			StartCoroutine(ShowAttackPos(other.transform.position));
+			if(showing != null) StopCoroutine(showing);
+			showing = ShowAttackPos(other.transform.position);
+			StartCoroutine(showing);
 			}
 	}
 
