@@ -6,7 +6,7 @@ using static TestGame;
 public class RaceTests
 {
     /// <summary>A save past the guide (driver 2, car 1), started at the menu, then a race on the map.</summary>
-    static void StartRace(int mapId, int sp = 50, int diamond = 0)
+    static void StartRace(int mapId, int sp = 50, int diamond = 0, int level = 1, int exp = 0)
     {
         TestGame.NewSave();
         PlayerInfo p = LocalDataService.GetPlayerInfo();
@@ -14,7 +14,7 @@ public class RaceTests
         p.storyboard1 = p.storyboard2 = 1; p.sp = sp; p.diamond = diamond;
         LocalDataService.UpdatePlayerInfo(p);
         DyRoleInfo r = LocalDataService.GetDyRoleById(2);
-        r.unlock = r.gain = r.level = 1;
+        r.unlock = r.gain = 1; r.level = level; r.exp = exp;
         LocalDataService.UpdateDyRole(r);
         OwnStarterCar();
         TestGame.Start();
@@ -163,6 +163,20 @@ public class RaceTests
     }
 
     [Fact]
+    public void J12_ALevel19DriverReachesLevel20WithTheRestOfTheExperience()
+    {
+        StartRace(2, level: 19, exp: Tools.CalcRoleExp(19) - 100);
+        Cross(GameManager.currentCar, GameManager.laps);
+        MainGameResultUICtrl result = ToResult();
+        Assert.EndsWith("20", Text(result, "nameandlevel"));
+        result.BackToMenu();
+        Engine.RunFrames(5);
+        DyRoleInfo r = LocalDataService.GetDyRoleById(2);
+        Assert.Equal((20, 120 - 100, 1 + 5), (r.level, r.exp, r.seed));
+        Assert.Equal(1, LocalDataService.GetAllAchievements()[42 - 1].num);
+    }
+
+    [Fact]
     public void J12_ReloadLevelTakesStaminaAndLaterFlipsCostTenDiamondsWhileTheyLast()
     {
         StartRace(2, sp: 10, diamond: 15);
@@ -212,6 +226,19 @@ public class RaceTests
         Assert.Equal(1000 + 600, LocalDataService.GetPlayerInfo().money);
         Assert.Equal(2, LocalDataService.GetDyMapInfoById(2).star);
         Assert.Equal(1, LocalDataService.GetDyMapInfoById(3).state);
+    }
+
+    [Fact]
+    public void J10_TheChaseCameraRisesDownhillAndSettlesBackOnLevelGround()
+    {
+        StartRace(2);
+        float rest = CarCamera.instance.height;
+        GameManager.currentCar.transform.forward = new Vector3(0, -0.2f, 1);
+        Engine.RunFrames(50);
+        Assert.True(CarCamera.instance.height > rest + 0.4f);
+        GameManager.currentCar.transform.forward = Vector3.forward;
+        Engine.RunFrames(100);
+        Assert.InRange(CarCamera.instance.height, rest - 0.02f, rest + 0.02f);
     }
 
     [Fact]
