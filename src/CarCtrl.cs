@@ -415,7 +415,7 @@ public class CarCtrl : CarBase
         if (GameManager.isGaming)
         {
             // maxHp must be non-zero.
-            hpRate = (float)curHp / (float)maxHp;
+            hpRate = (float)curHp / maxHp;
 
             if (hpRate > 0.7f)//hpRTate > 70%
             {

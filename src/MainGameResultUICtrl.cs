@@ -78,7 +78,7 @@ public class MainGameResultUICtrl : GameCtrlBase
         this["nameandlevel"].Set(string.Format("{0}{1}", settlementData.stRoleInfo.name, settlementData.dyRoleInfo.level));
         // 577 is the value for a full experience bar. For example, exp 50 out of 200 needed sets
         // the bar to 144.
-        this["expBar"].Set((int )((float)settlementData.dyRoleInfo.exp / (float)Tools.CalcRoleExp(settlementData.dyRoleInfo.level) * 577));
+        this["expBar"].Set((int )((float)settlementData.dyRoleInfo.exp / Tools.CalcRoleExp(settlementData.dyRoleInfo.level) * 577));
         this["distance"].Set(string.Format("{0} 驾驶里程数:", settlementData.stRoleInfo.name));
         this["targetLabel"].Set(settlementData.stMapInfo.target);
         this["missionLabel"].Set(settlementData.stMapInfo.mission);
@@ -327,7 +327,7 @@ public class MainGameResultUICtrl : GameCtrlBase
     private void UpdateDistance() {
         // Adds a random amount from 1 to 999 on top of the map mileage. SaveData stores the same
         // value.
-        tempDistance = (int)settlementData.stMapInfo.mileage + Random.Range(1, 1000);
+        tempDistance = settlementData.stMapInfo.mileage + Random.Range(1, 1000);
         this["distancePlus"].Set(string.Format("+{0}", tempDistance));
         PlusNumberAnimation(this["distancePlus"].target.gameObject);
         string distance = FillUpZero(settlementData.dyRoleInfo.mileage + tempDistance);

@@ -185,7 +185,7 @@ public class SceneItemCtrl : MonoBehaviour {
                 CarCamera.instance.shakeSwitch = true;
 
                 int tempHp = GameManager.currentCar.curHp;
-                GameManager.currentCar.curHp -= (int)(((float)damage) * GameManager.currentCar.damagePassiveBonus);
+                GameManager.currentCar.curHp -= (int)(damage * GameManager.currentCar.damagePassiveBonus);
                 // HP is clamped at 0 so it never shows as negative.
                 GameManager.currentCar.curHp = GameManager.currentCar.curHp < 0 ? 0 : GameManager.currentCar.curHp;
                 GameManager.currentCar.OnHPChange();
