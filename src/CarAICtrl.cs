@@ -93,8 +93,7 @@ public class CarAICtrl : CarBase
 
         tic = TargetIconCtrl.OpenTargetIcon(GameManager.instance["minimaproot"].target.gameObject, this);
         tag = "CarAI";
-        var transforms = GetComponentsInChildren<Transform>();
-        foreach(Transform trans in transforms)
+        foreach(Transform trans in GetComponentsInChildren<Transform>())
         {
             trans.gameObject.layer = LayerMask.NameToLayer("CarAI");
         }

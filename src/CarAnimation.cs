@@ -38,8 +38,7 @@ public class CarAnimation : MonoBehaviour {
                 break;
             }
         }
-        string animName = string.Format("CAM{0}", ran);
-        anim.Play(animName);
+        anim.Play(string.Format("CAM{0}", ran));
         randomIsHas = ran;
      
     }

@@ -509,8 +509,7 @@ public class MainGameResultUICtrl : GameCtrlBase
     }
 
     public void ShowPrice(CardItemCtrl c) {
-        CardItemCtrl[] cards = this["cardGrid"].target.GetComponentsInChildren<CardItemCtrl>();
-        foreach (var item in cards) {
+        foreach (var item in this["cardGrid"].target.GetComponentsInChildren<CardItemCtrl>()) {
             if (c != item) {
                 item["price"].Set(true);
             }

@@ -490,8 +490,7 @@ public class MainGameUICtrl : GameCtrlBase
             tween.to = Vector3.one * 1.2f;
             tween.style = UITweener.Style.PingPong;
         }
-        string strTime = Tools.ParseTimeToString((int)(time * 1000));
-        this["time"].Set(strTime);
+        this["time"].Set(Tools.ParseTimeToString((int)(time * 1000)));
         if (!GameManager.isGaming)
         {
             this["time"].Set("--:--.---");
@@ -513,8 +512,7 @@ public class MainGameUICtrl : GameCtrlBase
             tween.style = UITweener.Style.PingPong;
         }
 
-        string strTime = Tools.ParseTimeToString((int)(time * 1000));
-        this["curtime"].Set(strTime);
+        this["curtime"].Set(Tools.ParseTimeToString((int)(time * 1000)));
         if (!GameManager.isGaming)
         {
             this["curtime"].Set("--:--.---");
@@ -534,8 +532,7 @@ public class MainGameUICtrl : GameCtrlBase
             tween.style = UITweener.Style.PingPong;
         }
 
-        string strTime = Tools.ParseTimeToString((int)(time * 1000));
-        this["knockouttime"].Set(strTime);
+        this["knockouttime"].Set(Tools.ParseTimeToString((int)(time * 1000)));
         if (!GameManager.isGaming)
         {
             this["knockouttime"].Set("--:--.---");
@@ -608,8 +605,7 @@ public class MainGameUICtrl : GameCtrlBase
         // and DisableGameAudios checks it for null.
         if (GameManager.playerInfo.sound)
         {
-            GameObject audio = GameAudioManager.PlayLoopBGM("game_speed");
-            GameManager.currentCar.runningBgm = audio.GetComponent<AudioSource>();
+            GameManager.currentCar.runningBgm = GameAudioManager.PlayLoopBGM("game_speed").GetComponent<AudioSource>();
             GameManager.currentCar.runningBgm.pitch = 0.5f;
         }
         StartCoroutine(RecordTime());
@@ -1355,10 +1351,9 @@ public class MainGameUICtrl : GameCtrlBase
             
         // Coins are scaled by the car's bonus and truncated. For example, 200 coins × 1.5 gives
         // 300. Total time is converted from seconds to whole milliseconds.
-        SettlementData data = new SettlementData(null, null, null, null, null, null, null, 
+        return new SettlementData(null, null, null, null, null, null, null, 
                        (int)(RaceManager.coin * GameManager.currentCar.coinPassiveBonus),
                        (int)(RaceManager.totalTime * 1000), rank);
-        return data;
     }
 
     public void ShowSuccessedInfo()

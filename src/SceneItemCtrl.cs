@@ -79,8 +79,7 @@ public class SceneItemCtrl : MonoBehaviour {
                         NGUITools.SetActive(transform.GetChild(0).gameObject, false);
                         NGUITools.SetActive(transform.GetChild(1).gameObject, true);
 
-                        Rigidbody[] rigidbodies = transform.GetChild(1).GetComponentsInChildren<Rigidbody>();
-                        foreach (Rigidbody rd in rigidbodies) {
+                        foreach (Rigidbody rd in transform.GetChild(1).GetComponentsInChildren<Rigidbody>()) {
                             rd.AddForce(-rd.transform.forward * 750);
                         }
 
