@@ -88,10 +88,10 @@ public class CarCamera : MonoBehaviour
             transform.position = new Vector3(transform.position.x, wantedHeight, transform.position.z);
        
             //摄像机旋转
-            UpdateCemeraRotationZ();
+            UpdateCameraRotationZ();
 
             //模拟mini美卡转弯行为
-            DynamicCemeraRotationDamping();
+            DynamicCameraRotationDamping();
 
             //模拟mini美卡上下坡行为
             UpdateCameraHeight();
@@ -146,7 +146,7 @@ public class CarCamera : MonoBehaviour
     /// <summary>
     /// 动态调整摄像机高度
     /// </summary>
-    private void DynamicCemeraHeight()
+    private void DynamicCameraHeight()
     {
         //上坡过程中，速度不小于300
         if (GameManager.currentCar.isUpSlope && MainGameUICtrl.speed >= 300f)
@@ -173,7 +173,7 @@ public class CarCamera : MonoBehaviour
     /// <summary>
     /// 模拟mini摄像机转弯时产生的旋转跟随效果
     /// </summary>
-    private void DynamicCemeraRotationDamping()
+    private void DynamicCameraRotationDamping()
     {
         // Drifting lowers yaw damping toward 2 so the camera lags and shows the car's side.
         // Outside a drift it climbs back to 6. The two bounds keep the value inside about 2..6.
@@ -191,7 +191,7 @@ public class CarCamera : MonoBehaviour
     /// <summary>
     /// 摄像机z轴旋转
     /// </summary>
-    private void UpdateCemeraRotationZ()
+    private void UpdateCameraRotationZ()
     {
         // Roll is frozen outside gameplay, so the last tempRotationZ stays on the camera.
         if (!GameManager.isGaming)

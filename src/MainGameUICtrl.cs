@@ -1431,7 +1431,7 @@ public class MainGameUICtrl : GameCtrlBase
 
     #endregion
 
-    #region Destory
+    #region Destroy
 
     /// <summary>
     /// Saves guide progress and the exit time when the app quits mid-race.

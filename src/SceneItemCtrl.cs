@@ -34,7 +34,7 @@ public class SceneItemCtrl : MonoBehaviour {
         }
 
         if (isAdsorbing) {
-            CoinDisapear();
+            CoinDisappear();
         }
     }
 
@@ -151,7 +151,7 @@ public class SceneItemCtrl : MonoBehaviour {
         }
     }
 
-    void CoinDisapear() {
+    void CoinDisappear() {
         // The Lerp factor scales with frame time, so the coin closes about 20 times the gap per
         // second and shrinks toward zero.
         transform.position = Vector3.Lerp(transform.position, GameManager.currentCar.transform.position, Time.deltaTime * 20f);
