@@ -356,10 +356,10 @@ public class MainGameResultUICtrl : GameCtrlBase
         pos2.to = num.transform.localPosition;
         pos2.style = UITweener.Style.Loop;
         float time = Time.time;
-        int temp = int.Parse(num.GetComponent<UILabel>().text);
+        int digit = int.Parse(num.GetComponent<UILabel>().text);
         while (true) {
-            temp = ++temp >= 10 ? 0 : temp;
-            num.GetComponent<UILabel>().text = temp.ToString();
+            digit = ++digit >= 10 ? 0 : digit;
+            num.GetComponent<UILabel>().text = digit.ToString();
             yield return new WaitForSeconds(0.1f);
             // Lower positions spin longer, so the digits come to rest from the leftmost changing
             // digit down to the units digit.
@@ -447,17 +447,17 @@ public class MainGameResultUICtrl : GameCtrlBase
         yield return StartCoroutine(RandomCards());
         // 新手引导
         if (GameManager.playerInfo.gameguide == 10) {
-            int temp = 0;
+            int cardIndex = 0;
             for (int i = 0; i < 5; i++) {
                 // Picks the card that ended at x = 1411 after the shuffle.
                 if (cards[i].transform.localPosition.x == 1411) {
-                    temp = i;
+                    cardIndex = i;
                     break;
                 }
             }
             this["tutorial"].Set(true);
             this["cardBtn"].target.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(delegate() {
-                cards[temp].GetComponent<CardItemCtrl>().TurnCard();
+                cards[cardIndex].GetComponent<CardItemCtrl>().TurnCard();
             }));
             // The guide step is advanced and saved, so this branch runs only once.
             GameManager.playerInfo.gameguide++;
@@ -470,18 +470,18 @@ public class MainGameResultUICtrl : GameCtrlBase
     /// moves each card to a slot different from its previous one.
     /// </summary>
     private IEnumerator<WaitForSeconds> RandomCards() {
-        CardItemCtrl[] cic = this["cardGrid"].target.GetComponentsInChildren<CardItemCtrl>();
+        CardItemCtrl[] cardItems = this["cardGrid"].target.GetComponentsInChildren<CardItemCtrl>();
         List<int> nums = new List<int> {0, 1, 2, 3, 4};
         int count = 0;
         float time = 0.4f;
         while (true) {
-            List<int> temp = RandomCardIndexArray(nums);
+            List<int> shuffled = RandomCardIndexArray(nums);
             for (int i = 0; i < 5; i++) {
-                cic[i].CardTweenPositon(temp[i], time);
+                cardItems[i].CardTweenPositon(shuffled[i], time);
             }
             nums = new List<int>();
-            for (int i = 0; i < temp.Count; i++) {
-                nums.Add(temp[i]);
+            for (int i = 0; i < shuffled.Count; i++) {
+                nums.Add(shuffled[i]);
             }
             yield return new WaitForSeconds(time + 0.05f);
             count++;
@@ -522,12 +522,12 @@ public class MainGameResultUICtrl : GameCtrlBase
     /// <param name="num"></param>
     /// <returns></returns>
     private string FillUpZero(int num) {
-        string temp = num.ToString();
+        string digits = num.ToString();
         string zero = string.Empty;
-        for (int i = 0; i < 8 - temp.Length; i++) {
+        for (int i = 0; i < 8 - digits.Length; i++) {
             zero += "0";
         }
-        return string.Format("{0}{1}", zero, temp);
+        return string.Format("{0}{1}", zero, digits);
     }
 
     /// <summary>
@@ -570,28 +570,28 @@ public class MainGameResultUICtrl : GameCtrlBase
     /// </summary>
     /// <param name="nums"></param>
     private List<int> RandomCardIndexArray(List<int> nums) {
-        bool flag = false;
-        int temp = 0;
+        bool hasSameSlot = false;
+        int pick = 0;
         List<int> res;
         while (true) {
-            flag = false;
+            hasSameSlot = false;
             res = new List<int>();
-            List<int> temp1 = new List<int>();
+            List<int> left = new List<int>();
             for (int i = 0; i < nums.Count; i++) {
-                temp1.Add(nums[i]);
+                left.Add(nums[i]);
             }
             for (int i = 0; i < nums.Count; i++) {
-                temp = temp1[Random.Range(0, temp1.Count)];
-                res.Add(temp);
-                temp1.Remove(temp);
+                pick = left[Random.Range(0, left.Count)];
+                res.Add(pick);
+                left.Remove(pick);
             }
             for (int i = 0; i < nums.Count; i++) {
                 if (res[i] == nums[i]) {
-                    flag = true;
+                    hasSameSlot = true;
                     break;
                 }
             }
-            if (!flag) {
+            if (!hasSameSlot) {
                 break;
             }
         }
