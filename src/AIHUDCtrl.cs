@@ -17,17 +17,17 @@ public class AIHUDCtrl : GameCtrlBase
     /// <returns></returns>
     public static GameObject OpenAIHUDCtrl(GameObject parent, int _index, CarBase _car)
     {
-        GameObject obj = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainGameUI/AIHUD"));
-        obj.name = "AIHUDCtrl";
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainGameUI/AIHUD"));
+        go.name = "AIHUDCtrl";
 
-        AIHUDCtrl ctrl = obj.GetComponent<AIHUDCtrl>();
+        AIHUDCtrl ctrl = go.GetComponent<AIHUDCtrl>();
 
         ctrl.car = _car;     
         ctrl.index = _index;
 
         ctrl.Init();
 
-        return obj;
+        return go;
     }
 
     protected override void Init()

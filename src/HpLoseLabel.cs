@@ -8,12 +8,12 @@ public class HpLoseLabel : GameCtrlBase
 	/// value to fill the text.
 	/// </summary>
 	public static GameObject OpenHpLoseLabel(GameObject parent, int _damage){
-		GameObject o = NGUITools.AddChild (parent, Resources.Load<GameObject> ("MainGameUI/HpLoseLabel"));
-		o.name = "HpLoseLabel";
-		HpLoseLabel ctrl = o.GetComponent<HpLoseLabel> ();
+		GameObject go = NGUITools.AddChild (parent, Resources.Load<GameObject> ("MainGameUI/HpLoseLabel"));
+		go.name = "HpLoseLabel";
+		HpLoseLabel ctrl = go.GetComponent<HpLoseLabel> ();
 		ctrl.damage = _damage;
 		ctrl.Init ();
-		return o;
+		return go;
 	}
 	protected override void Init ()
 	{

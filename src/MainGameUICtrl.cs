@@ -74,15 +74,15 @@ public class MainGameUICtrl : GameCtrlBase
 
     public static GameObject OpenMainGameUICtrl(GameObject _parent)
     {
-        GameObject temp = NGUITools.AddChild(
+        GameObject go = NGUITools.AddChild(
             _parent,
             Resources.Load<GameObject>("MainGameUI/MainGameUIPanel")
             );
-        temp.name = "MainGameUIPanel";
-        MainGameUICtrl controller = temp.GetComponent<MainGameUICtrl>();
+        go.name = "MainGameUIPanel";
+        MainGameUICtrl controller = go.GetComponent<MainGameUICtrl>();
         controller.parent = _parent;
         controller.Init();
-        return temp;
+        return go;
     }
 
     protected override void Init()
@@ -682,20 +682,20 @@ public class MainGameUICtrl : GameCtrlBase
     /// </summary>
     public IEnumerator GlassThread()
     {
-        int temp = 0;
-        int tempCount = 0;
+        int lastCount = 0;
+        int quietTicks = 0;
         while (true)
         {
-            temp = glasses.Count;
+            lastCount = glasses.Count;
             yield return new WaitForSeconds(0.25f);
-            tempCount++;
-            if (temp != glasses.Count && temp < 3)
+            quietTicks++;
+            if (lastCount != glasses.Count && lastCount < 3)
             {
-                tempCount = 0;
+                quietTicks = 0;
             }
-            if (tempCount == 8)
+            if (quietTicks == 8)
             {
-                if (temp == glasses.Count || temp == 3)
+                if (lastCount == glasses.Count || lastCount == 3)
                 {
                     for (int i = 0; i < glasses.Count; i++)
                     {

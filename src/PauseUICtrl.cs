@@ -84,14 +84,14 @@ public class PauseUICtrl : GameCtrlBase {
 			int[] rewards = new int[5]{GameManager.stMapInfo.reward_1,GameManager.stMapInfo.reward_2,
 										GameManager.stMapInfo.reward_3,GameManager.stMapInfo.reward_4,GameManager.stMapInfo.reward_5};
 
-			List<int> temp = Tools.RemoveRepeatReward(rewards);
+			List<int> rewardIds = Tools.RemoveRepeatReward(rewards);
 
 			for(int i=0;i<3;i++)
 			{
 				dropSprite = this["drop" + (i+1)].target.GetComponentInChildren<UISprite>();
 				dropLabel = this["drop" + (i+1)].target.GetComponentInChildren<UILabel>();
 
-				comp = LocalDataService.GetComponentInfoById(temp[i]);
+				comp = LocalDataService.GetComponentInfoById(rewardIds[i]);
 				// Ids 1 to 12 share three item sprites by id modulo 3; a remainder of 0 maps to
 				// item3, so id 6 shows "Square_item3_0" and id 7 shows "Square_item1_0".
 				if(comp.id >= 1 && comp.id <= 12)
@@ -150,7 +150,7 @@ public class PauseUICtrl : GameCtrlBase {
 
     public void OpenEnemyInfo()
     {
-		int carmodelIndex = 0;
+		int enemyIndex = 0;
 		this["enemyInfo"].Set (true);
 		this["enemyInfoBg"].Set (true);
 		this["levelInfo"].Set (false);
@@ -167,11 +167,11 @@ public class PauseUICtrl : GameCtrlBase {
 				}
 				// The enemy info row is looked up by the car's index in carAIs, not by its index
 				// in cars, because the player car is skipped.
-				carmodelIndex = GameManager.carAIs.IndexOf(GameManager.cars[i].GetComponent<CarAICtrl>());
+				enemyIndex = GameManager.carAIs.IndexOf(GameManager.cars[i].GetComponent<CarAICtrl>());
 				EnemyInfoCtrl.OpenEnemyInfoCtrl(this["enemyGrid"].target.gameObject,true,
 				                                GameManager.cars[i].isBoss,
 				                                GameManager.cars[i].GetComponent<CarAICtrl>().isSpEnemy,
-				                                GameManager.enemyInfos[carmodelIndex][1],GameManager.enemyInfos[carmodelIndex][2]);
+				                                GameManager.enemyInfos[enemyIndex][1],GameManager.enemyInfos[enemyIndex][2]);
 			}
 			this["enemyGrid"].target.GetComponent<UIGrid>().Reposition();
 
