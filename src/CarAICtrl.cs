@@ -14,13 +14,13 @@ public class CarAICtrl : CarBase
     private float inverseRecoverTime = 0f;
     int index;
     float xOffset;
-    Vector3 tempVector;
+    Vector3 screenPos;
     public float curDrag;
     float addDrag;
-    int temprank;
+    int shownRank;
     private bool isDisable = true;
 
-    TargetIconCtrl tic;
+    TargetIconCtrl targetIcon;
     public ParticleSystem ps;
     int temp;
     Vector3 tempV;
@@ -91,7 +91,7 @@ public class CarAICtrl : CarBase
         transform.localPosition = SpawnPointManager.instance.spawnPoints[index + 1].position;
         transform.localEulerAngles = SpawnPointManager.instance.spawnPoints[index + 1].eulerAngles;
 
-        tic = TargetIconCtrl.OpenTargetIcon(GameManager.instance["minimaproot"].target.gameObject, this);
+        targetIcon = TargetIconCtrl.OpenTargetIcon(GameManager.instance["minimaproot"].target.gameObject, this);
         tag = "CarAI";
         foreach(Transform trans in GetComponentsInChildren<Transform>())
         {
@@ -99,21 +99,21 @@ public class CarAICtrl : CarBase
         }
         gameObject.layer = LayerMask.NameToLayer("CarAI");
 
-        var _index = 0;
+        var colorIndex = 0;
         //改变本地color记录。因为服务器数据未实现，故直接由本地随机
         SysCarLowModelColorSettings col = CarColorSettingManager.InitCarLowModelColorSetting(stCarInfo.id);
         string[] colorName = { col.color1, col.color2, col.color3, col.color4, col.color5 };
 
         if (stCarInfo.id != 9)
         {
-            _index = Random.Range(0, 5);
+            colorIndex = Random.Range(0, 5);
         }
         else
         {
-            _index = Random.Range(0, 3);
+            colorIndex = Random.Range(0, 3);
         }
 
-        Tools.ChangeCarLowModelColor(gameObject, null, colorName, _index);
+        Tools.ChangeCarLowModelColor(gameObject, null, colorName, colorIndex);
         Tools.SaveCarColorAndLight(this);
         Tools.ChangeCarShader(this);
         StartCoroutine(DisablePathFindingOnStart());
@@ -185,10 +185,10 @@ public class CarAICtrl : CarBase
 
     public void UpdateRank()
     {
-        if (temprank != rank)
+        if (shownRank != rank)
         {
             ps.renderer.material.SetTexture("_MainTex", Resources.Load("Effects/" + rank.ToString()) as Texture2D);
-            temprank = rank;
+            shownRank = rank;
         }
     }
 
@@ -325,10 +325,10 @@ public class CarAICtrl : CarBase
         if (isDead)
             return;
 
-        tempVector = Camera.main.WorldToScreenPoint(transform.localPosition);
-        if (tempVector.z >= 0)
+        screenPos = Camera.main.WorldToScreenPoint(transform.localPosition);
+        if (screenPos.z >= 0)
         {
-            GameManager.aiInfos[index].transform.localPosition = new Vector3(tempVector.x - Screen.width / 2, tempVector.y - Screen.height / 2, tempVector.z);
+            GameManager.aiInfos[index].transform.localPosition = new Vector3(screenPos.x - Screen.width / 2, screenPos.y - Screen.height / 2, screenPos.z);
             if ((currentWPIndex - GameManager.currentCar.currentWPIndex) >= 5 || (GameManager.currentCar.currentWPIndex - currentWPIndex) >= 5)
             {
                 NGUITools.SetActive(GameManager.aiInfos[index], false);
@@ -451,36 +451,36 @@ public class CarAICtrl : CarBase
     
     int[] CalcDamage(CarBase car1, CarBase car2)//car1玩家，car2AI
     {
-        float caoff1 = 0.0f;
-        float caoff2 = 0.0f;
+        float coeff1 = 0.0f;
+        float coeff2 = 0.0f;
         int[] damage = new int[2];
         // The coefficients rise with the player's displayed speed: ≤50, ≤150, ≤200, then above
         // 200.
         if (GameManager.currentCar.tempSpeed <= 50f)
         {
-            caoff1 = 0.1f;
-            caoff2 = 0.07f;
+            coeff1 = 0.1f;
+            coeff2 = 0.07f;
         }
         else if (GameManager.currentCar.tempSpeed > 50f && GameManager.currentCar.tempSpeed <= 150f)
         {
-            caoff1 = 0.5f;
-            caoff2 = 0.08f;
+            coeff1 = 0.5f;
+            coeff2 = 0.08f;
         }
         else if (GameManager.currentCar.tempSpeed > 150f && GameManager.currentCar.tempSpeed <= 200f)
         {
-            caoff1 = 1f;
-            caoff2 = 0.09f;
+            coeff1 = 1f;
+            coeff2 = 0.09f;
         }
         else if (GameManager.currentCar.tempSpeed > 200f)
         {
-            caoff1 = 1.2f;
-            caoff2 = 0.1f;
+            coeff1 = 1.2f;
+            coeff2 = 0.1f;
         }
         // damage[0] goes to the player and scales with the AI's power. damage[1] goes to the AI.
-        // For example, with player power 100, AI power 120 and caoff1 1, damage[1] = 150 - 6 =
+        // For example, with player power 100, AI power 120 and coeff1 1, damage[1] = 150 - 6 =
         // 144.
-        damage[0] = (int)(car2.power * caoff2);
-        damage[1] = (int)(1.5f * car1.power - 0.3f * (car2.power - car1.power) * caoff1);
+        damage[0] = (int)(car2.power * coeff2);
+        damage[1] = (int)(1.5f * car1.power - 0.3f * (car2.power - car1.power) * coeff1);
 
         return damage;
     }
@@ -523,7 +523,7 @@ public class CarAICtrl : CarBase
         {
             return;
         }
-        var vv = 0;
+        var lead = 0;
         if (lap == GameManager.currentCar.lap)
         {
             switch (aiType)
@@ -551,8 +551,8 @@ public class CarAICtrl : CarBase
                 case AIType.Racing:
                     // Random.Range with int arguments excludes the maximum, so Racing pulls back
                     // when 1–2 waypoints ahead and Chase when 2–5 ahead.
-                    vv = Random.Range(1, 3);
-                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + vv)
+                    lead = Random.Range(1, 3);
+                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + lead)
                     {
                         addDrag = 1f;
                         rigidbody.drag = curDrag + tempDrag;
@@ -572,8 +572,8 @@ public class CarAICtrl : CarBase
                     }
                     break;
                 case AIType.Chase:
-                    vv = Random.Range(2, 6);
-                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + vv)
+                    lead = Random.Range(2, 6);
+                    if (currentWPIndex >= GameManager.currentCar.currentWPIndex + lead)
                     {
                         addDrag = 0.5f;
                         rigidbody.drag = curDrag + tempDrag;
@@ -634,9 +634,9 @@ public class CarAICtrl : CarBase
     {
         GameManager.carAIs.Remove(this);
         GameManager.cars.Remove(this);
-        if (tic != null)
+        if (targetIcon != null)
         {
-            Destroy(tic.gameObject);
+            Destroy(targetIcon.gameObject);
         }
         // Removing this car from the shared lists keeps later IndexOf lookups and the HUD from
         // touching a destroyed car.

@@ -4,16 +4,16 @@ using UnityEngine;
 /// Plays random camera clips CAM1 to CAM4 back to back, never repeating the previous clip.
 /// </summary>
 public class CarAnimation : MonoBehaviour {
-    public static CarAnimation acrAnim;
+    public static CarAnimation carAnim;
     private Animation anim;
     public GameObject cameraBg;
 
-    private int randomIsHas;
+    private int lastClip;
 
     // Use this for initialization
     void Start () {
         cameraBg.GetComponent<UIPanel>().alpha = 0;
-        acrAnim = this;
+        carAnim = this;
         anim = animation;
     }
 	
@@ -33,13 +33,13 @@ public class CarAnimation : MonoBehaviour {
             // The upper bound is exclusive, so this yields 1 to 4; the loop retries until it
             // differs from the last pick.
             ran = UnityEngine.Random.Range(1, 5);
-            if (ran != randomIsHas)
+            if (ran != lastClip)
             {
                 break;
             }
         }
         anim.Play(string.Format("CAM{0}", ran));
-        randomIsHas = ran;
+        lastClip = ran;
      
     }
 }

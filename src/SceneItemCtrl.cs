@@ -6,7 +6,7 @@ public class SceneItemCtrl : MonoBehaviour {
 
     public ItemType type;
     public CoinType coinType;
-    bool itemIsGet;
+    bool isCollected;
     bool isAdsorbing;
     float distance;
 
@@ -43,15 +43,15 @@ public class SceneItemCtrl : MonoBehaviour {
             return;
         }
 
-        // itemIsGet stops a second trigger from collecting the same item twice.
-        if (itemIsGet) {
+        // isCollected stops a second trigger from collecting the same item twice.
+        if (isCollected) {
             return;
         }
 
         switch (type) {
             case ItemType.Coin:
                 if (other.tag.Equals("Car")) {
-                    itemIsGet = true;
+                    isCollected = true;
                     switch (coinType) {
                         case CoinType.GoldenCoin:
                             // Every coin type adds the same single unit to the displayed count.
@@ -119,13 +119,13 @@ public class SceneItemCtrl : MonoBehaviour {
                 break;
             case ItemType.OilBarrel:
                 if (other.tag.Equals("Car") || other.tag.Equals("CarAI")) {
-                    itemIsGet = true;
+                    isCollected = true;
                     StartCoroutine(OilBarrelBoom(other));
                 }
                 break;
             case ItemType.Target:
                 if (other.name.Equals("pengzhuang") || other.name.Equals("Car") || other.name.Equals("CarAI")) {
-                    itemIsGet = true;
+                    isCollected = true;
                     if (GameManager.gameType == GameManager.GameType.Crash) {
                         StartCoroutine(DestroyTarget());
                         // A "pengzhuang" collider sits three levels below the car root, whose tag
