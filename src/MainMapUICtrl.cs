@@ -58,7 +58,7 @@ public class MainMapUICtrl : GameCtrlBase
         StartCoroutine(InitiaMapLevel());
         OpenMainMapUI();
         ZoomRatio();
-        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f) as TweenPosition;
+        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
         tween.from = this["mapPos"].target.transform.localPosition;
         // The map is moved so the level's "{levelId}Pos" anchor lands at the view centre, shifted
         // by the fixed offset (190, -50).
@@ -104,7 +104,7 @@ public class MainMapUICtrl : GameCtrlBase
         {
             GameAudioManager.PlayAudio("ui_select_map");
             isFirst = false;
-            TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f) as TweenPosition;
+            TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
             // mapnames index 0 holds level id 2, because InitiaMapLevel skips the first table
             // entry. So the offset is id - 2, and a level id below 2 would index out of range.
             UISprite[] name1 = mapnames[levelId - 2].GetComponentsInChildren<UISprite>();
@@ -148,7 +148,7 @@ public class MainMapUICtrl : GameCtrlBase
 
         this["latitudelb"].Set(pos[1]);
 
-        TweenScale ts1 = UITweener.Begin<TweenScale>(this["mappoint"].target.gameObject, 0.5f) as TweenScale;
+        TweenScale ts1 = UITweener.Begin<TweenScale>(this["mappoint"].target.gameObject, 0.5f);
         ts1.from = new Vector3(8, 8, 1);
         ts1.to = new Vector3(1, 1, 1);
         ts1.AddOnFinished(() =>
@@ -191,7 +191,7 @@ public class MainMapUICtrl : GameCtrlBase
         width = this[string.Format("{0}Pos", levelId)].target.transform.localPosition.x + 640;
         Ratio = width / 1280 * 290;
 
-        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapDetail4"].target.gameObject, 0.5f) as TweenPosition;
+        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapDetail4"].target.gameObject, 0.5f);
         tween.from = this["mapDetail4"].target.transform.localPosition;
         tween.to = new Vector3(Ratio, this["mapDetail4"].target.transform.localPosition.y, 0);
 
@@ -555,7 +555,7 @@ public class MainMapUICtrl : GameCtrlBase
                 this["mapPanel"].Set(new Vector2(-pos, 0));
                 this["mapPanel"].target.transform.localPosition = new Vector3(pos-115, -281, 0);
             }
-		((UIGrid)this ["maprank"].target.transform.GetComponent<UIGrid> ()).Reposition ();
+		this ["maprank"].target.transform.GetComponent<UIGrid> ().Reposition ();
         UpdateTrackInfo ();
 
 	}

@@ -52,7 +52,7 @@ public class MainMenu3DUICtrl : GameCtrlBase
         gameObject.SetActive(true);
         UIManager.PanelTweenPosition(this["Camera3D"].target.gameObject, 0.2f, new Vector3(-6.3f, 0.6f, -2.6f), MainMenuUICtrl.instance.lastPos,null);
         this["Camera3D"].target.transform.localEulerAngles = MainMenuUICtrl.instance.lastRot;
-        this["Camera3D"].target.GetComponent<Camera>().fieldOfView = (float)MainMenuUICtrl.instance.lastFOV;
+        this["Camera3D"].target.GetComponent<Camera>().fieldOfView = MainMenuUICtrl.instance.lastFOV;
     }
 
     public void CloseMainMenu3DUICtrl()
@@ -87,7 +87,7 @@ public class MainMenu3DUICtrl : GameCtrlBase
         this["Camera3D"].target.GetComponent<RotateTarget>().enabled = false;
         this["Camera3D"].target.transform.localPosition = MainMenuUICtrl.instance.lastPos;
         this["Camera3D"].target.transform.localEulerAngles = MainMenuUICtrl.instance.lastRot;
-        this["Camera3D"].target.GetComponent<Camera>().fieldOfView = (float)MainMenuUICtrl.instance.lastFOV;
+        this["Camera3D"].target.GetComponent<Camera>().fieldOfView = MainMenuUICtrl.instance.lastFOV;
         MainMenuUICtrl.instance["3dback"].Set(false);
        
     }
