@@ -210,7 +210,7 @@ public class MainConfigureUI : GameCtrlBase
                     GameAudioManager.PlayAudio("ui_buy");
                     // Achievement progress is reported with the amount spent, 5 diamonds, not the
                     // item count.
-                    AchievementManager.UpdateAchievementState(64, 5);
+                    AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, 5);
                 }
                 else
                 {
@@ -254,7 +254,7 @@ public class MainConfigureUI : GameCtrlBase
                     DataRecorder.OnDiamondUsing(5, "购买磁铁道具");
                     UIManager.instance.playerInfo.magnet++;
                     GameAudioManager.PlayAudio("ui_buy");
-                    AchievementManager.UpdateAchievementState(64, 5);
+                    AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, 5);
                 }
                 else
                 {
@@ -292,7 +292,7 @@ public class MainConfigureUI : GameCtrlBase
                     DataRecorder.OnDiamondUsing(5, "购买修理道具");
                     UIManager.instance.playerInfo.fix++;
                     GameAudioManager.PlayAudio("ui_buy");
-                    AchievementManager.UpdateAchievementState(64, 5);
+                    AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, 5);
                 }
                 else
                 {

@@ -768,7 +768,7 @@ public class MainMenuUICtrl : GameCtrlBase
 								UIManager.instance.playerInfo.diamond -= price;
 								LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
 								UpdateUIFortuneInfo();
-								AchievementManager.UpdateAchievementState(64, price);
+								AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, price);
 								AchievementManager.OpenAchievementBox();
 							}else{
 								MessageBoxCtrl.ShowUp("您的钻石不足\n是否花费15元购买300钻石?", () => {
@@ -857,7 +857,7 @@ public class MainMenuUICtrl : GameCtrlBase
 			UpdateInterface();
 			CheckCarComponent();
 			this["tdiamond"].Set(UIManager.instance.playerInfo.diamond);
-			AchievementManager.UpdateAchievementState(64, car.money);
+			AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, car.money);
 			AchievementManager.OpenAchievementBox();
 			return;
 		}

@@ -582,7 +582,7 @@ public class MainRoleUICtrl:GameCtrlBase
 				GameAudioManager.PlayAudio("ui_window");
 				UpdatePromoteInfo();
 				//成就相关
-				AchievementManager.UpdateAchievementState(44,1);
+				AchievementManager.UpdateAchievementState((int)EAchievementType.解锁人物,1);
 			} else {
 				GameAudioManager.PlayAudio ("ui_window");
 				MessageBoxCtrl.ShowUp ("没有足够的主角升级专属道具.");
@@ -624,7 +624,7 @@ public class MainRoleUICtrl:GameCtrlBase
 				sprites[3].enabled=false;
 				//成就相关
 				if(hasRoleInfo.color.Equals("S")){
-					AchievementManager.UpdateAchievementState(44,1);
+					AchievementManager.UpdateAchievementState((int)EAchievementType.解锁人物,1);
 				}
 				// Achievement 54 counts each character that is unlocked.
 				AchievementManager.UpdateAchievementState(54,1);	//解锁一个人物
@@ -792,7 +792,7 @@ public class MainRoleUICtrl:GameCtrlBase
 					// does not refund them.
 					UIManager.instance.playerInfo.diamond -= 20;
 					DataRecorder.OnCoinUsing(20,"钻石培养");
-					AchievementManager.UpdateAchievementState(64,20); //钻石消费成就
+					AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石,20); //钻石消费成就
 					UIManager.PanelTweenScale (this ["ctmenu"].target.gameObject, 0.2f, Vector3.zero, new Vector3 (1, 1, 1), null);
 					// With fewer than 30 seed, all of it is used. Otherwise 20 to 30 points are
 					// used.
@@ -832,7 +832,7 @@ public class MainRoleUICtrl:GameCtrlBase
 					this ["culturemenu"].Set (true);
 					UIManager.instance.playerInfo.diamond -= 50;
 					DataRecorder.OnCoinUsing(50,"钻石培养");
-					AchievementManager.UpdateAchievementState(64,50); //钻石消费成就
+					AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石,50); //钻石消费成就
 					UIManager.PanelTweenScale (this ["ctmenu"].target.gameObject, 0.2f, Vector3.zero, new Vector3 (1, 1, 1), null);
 					// With fewer than 50 seed, all of it is used. Otherwise 40 to 50 points are
 					// used.
