@@ -212,7 +212,7 @@ public class MainMapUICtrl : GameCtrlBase
 
         // A level with state 2 gets the btn_start1 sprite. OpenMainConfigureUI refuses to start
         // such a level.
-        if (dymapInfo.state != 2)
+        if (dymapInfo.state != (int)UIConstant.MapState.CAN_POINT)
         {
             this["btn_start"].Set("btn_start0");
         }
@@ -346,7 +346,7 @@ public class MainMapUICtrl : GameCtrlBase
         dymapInfo = LocalDataService.GetDyMapInfoById(levelId);
         stmapInfo = LocalDataService.GetStMapInfoById(levelId);
 
-        if (dymapInfo.state != 2)
+        if (dymapInfo.state != (int)UIConstant.MapState.CAN_POINT)
         {
             this["btn_start"].Set("btn_start0");
         }
@@ -646,7 +646,7 @@ public class MainMapUICtrl : GameCtrlBase
 
        // Only a level whose state is not 2 can proceed to race setup. Otherwise a message is shown
        // and nothing else happens.
-       if (dymapInfo.state != 2)
+       if (dymapInfo.state != (int)UIConstant.MapState.CAN_POINT)
       {
             GameAudioManager.PlayAudio("ui_button");
 			this.onDismiss = MainMapToConfigure;
