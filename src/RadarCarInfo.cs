@@ -21,7 +21,7 @@ public class RadarCarInfo : MonoBehaviour
         instance = this;        
         // These are unit corner directions of the hexagon, starting at the bottom and going
         // clockwise on screen, with a radius of 2 on the vertical axis.
-        Actual = new Vector3[6];
+        Actual = new Vector3[VERTICES_COUNT];
         Actual[0] = new Vector3(0, -2, 0);
         Actual[1] = new Vector3(-1.75f, -1.05f, 0);
         Actual[2] = new Vector3(-1.75f, 1.05f, 0);

@@ -19,7 +19,7 @@ public class RadarRoleInfo : MonoBehaviour
     void Awake()
     {
         instance = this;
-        Actual = new Vector3[6];
+        Actual = new Vector3[VERTICES_COUNT];
         Actual[0] = new Vector3(0, -2, 0);
         Actual[1] = new Vector3(-1.75f, -1.05f, 0);
         Actual[2] = new Vector3(-1.75f, 1.05f, 0);
