@@ -107,10 +107,8 @@ public class MainMapUICtrl : GameCtrlBase
             TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
             // mapnames index 0 holds level id 2, because InitiaMapLevel skips the first table
             // entry. So the offset is id - 2, and a level id below 2 would index out of range.
-            UISprite[] name1 = mapnames[levelId - 2].GetComponentsInChildren<UISprite>();
-            name1[0].enabled = true;
-            UISprite[] name2 = mapnames[selectmapId - 2].GetComponentsInChildren<UISprite>();
-            name2[0].enabled = false;
+            mapnames[levelId - 2].GetComponentsInChildren<UISprite>()[0].enabled = true;
+            mapnames[selectmapId - 2].GetComponentsInChildren<UISprite>()[0].enabled = false;
             selectmapId = levelId;
 
             StartCoroutine(DyUpdateTrackInfo());
@@ -698,8 +696,7 @@ public class MainMapUICtrl : GameCtrlBase
 	public static void CostRMBs(System.Action onPurchesd)
     {
        
-        int nextPayCost = costRMB;
-        switch (nextPayCost)
+        switch (costRMB)
         {
             case 0:
                 ShopUI.CostRMBConfirm(2, onPurchesd);

@@ -601,8 +601,7 @@ public class MainMenuUICtrl : GameCtrlBase
 
 	public void PromptLackComponent(string name) { 
 		GameAudioManager.PlayAudio("ui_window");
-		int butNum = int.Parse(name.Substring(4, 1));
-		switch (butNum) { 
+		switch (int.Parse(name.Substring(4, 1))) { 
 			case 0:
                 DataRecorder.OnUnderpanClick();
                 MessageBoxCtrl.ShowUp("赛车的底盘数量不足，你需要进入探索界面寻找该零部件吗?", () => {

@@ -601,8 +601,7 @@ public class MainRoleUICtrl:GameCtrlBase
 		roleInfo = LocalDataService.GetStRoleById (roleId);
 		hasRoleInfo = LocalDataService.GetDyRoleById (roleId);
 		// Only one batch of tpic fragments is spent per press, even when several batches are held.
-		int num = hasRoleInfo.pic / roleInfo.tpic;
-		if (num > 0) {
+		if (hasRoleInfo.pic / roleInfo.tpic > 0) {
 			hasRoleInfo.pic -= roleInfo.tpic;
 			// A character that is already owned turns the fragments into pexp experience. An
 			// unowned one becomes owned at level 1.

@@ -93,16 +93,11 @@ public class TeachLead : GameCtrlBase
 	public void ConfirmReceive()
 	{
 		GameAudioManager.PlayAudio("ui_button");
-		PlayerInfo playerInfo = UIManager.instance.playerInfo;
-		playerInfo.money += 5000;
-		PlayerInfo playerInfo2 = UIManager.instance.playerInfo;
-		playerInfo2.nos += 5;
-		PlayerInfo playerInfo3 = UIManager.instance.playerInfo;
-		playerInfo3.magnet += 5;
-		PlayerInfo playerInfo4 = UIManager.instance.playerInfo;
-		playerInfo4.fix += 5;
-		PlayerInfo playerInfo5 = UIManager.instance.playerInfo;
-		playerInfo5.licnum += 10;
+		UIManager.instance.playerInfo.money += 5000;
+		UIManager.instance.playerInfo.nos += 5;
+		UIManager.instance.playerInfo.magnet += 5;
+		UIManager.instance.playerInfo.fix += 5;
+		UIManager.instance.playerInfo.licnum += 10;
 		// Step 1 must be set before OpenStep, which uses it to pick the nodes to show and hide.
 		UIManager.instance.playerInfo.uiguide = 1;
 		StCarInfo stCarInfoById = LocalDataService.GetStCarInfoById(1);
