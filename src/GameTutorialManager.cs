@@ -12,11 +12,11 @@ public class GameTutorialManager : GameCtrlBase
 	/// it is opened.
 	/// </summary>
 	public static GameObject OpenGameTutorial(GameObject _parent){
-		GameObject o = NGUITools.AddChild (_parent, Resources.Load<GameObject> ("MainGameUI/GameTutorial"));
-		o.name = "GameTutorial";
-		GameTutorialManager ctrl = o.GetComponent <GameTutorialManager> ();
+		GameObject go = NGUITools.AddChild (_parent, Resources.Load<GameObject> ("MainGameUI/GameTutorial"));
+		go.name = "GameTutorial";
+		GameTutorialManager ctrl = go.GetComponent <GameTutorialManager> ();
 		ctrl.Init ();
-		return o;
+		return go;
 	}
 
 	protected override void Init()

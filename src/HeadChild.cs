@@ -9,13 +9,13 @@ public class HeadChild : GameCtrlBase
 
 	public static GameObject OpenMainRoleChildCtrl(GameObject parent, Action<string> _selectHead, int _headId)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/head"));
-		HeadChild component = gameObject.GetComponent<HeadChild>();
-		component.selectHead = _selectHead;
-		component.headId = _headId;
-		MainRoleUICtrl.rolenames.Add(gameObject);
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/head"));
+		HeadChild ctrl = go.GetComponent<HeadChild>();
+		ctrl.selectHead = _selectHead;
+		ctrl.headId = _headId;
+		MainRoleUICtrl.rolenames.Add(go);
+		ctrl.Init();
+		return go;
 	}
 
 	/// <summary>

@@ -29,13 +29,13 @@ public class MainOptRoleUICtrl : GameCtrlBase
 
 	public static GameObject OpenMainOptRoleUICtrl(GameObject parent)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/MainOptRoleUIPanel"));
-		gameObject.name = "MainOptRoleUIPanel";
-		MainOptRoleUICtrl component = gameObject.GetComponent<MainOptRoleUICtrl>();
-		component.onDismiss = new Action(component.MainOptRoleUIDismiss);
-		UIManager.panels.Add(gameObject);
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/MainOptRoleUIPanel"));
+		go.name = "MainOptRoleUIPanel";
+		MainOptRoleUICtrl ctrl = go.GetComponent<MainOptRoleUICtrl>();
+		ctrl.onDismiss = new Action(ctrl.MainOptRoleUIDismiss);
+		UIManager.panels.Add(go);
+		ctrl.Init();
+		return go;
 	}
 
 	protected override void Init()

@@ -47,9 +47,9 @@ public class MainRoleUICtrl:GameCtrlBase
 		// not called here.
 		GameObject mainroleUI = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/MainRoleUIPanel"));
 		mainroleUI.name = "MainRoleUIPanel";
-		MainRoleUICtrl mp=mainroleUI.GetComponent<MainRoleUICtrl>();
-		mp.onClose = onPurchesd;
-		mp.Init();
+		MainRoleUICtrl ctrl=mainroleUI.GetComponent<MainRoleUICtrl>();
+		ctrl.onClose = onPurchesd;
+		ctrl.Init();
 		return mainroleUI;
 	}
 

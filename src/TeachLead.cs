@@ -8,11 +8,11 @@ public class TeachLead : GameCtrlBase
 
 	public static GameObject OpenTeachLeadUICtrl(GameObject parent)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/TeachLead"));
-		gameObject.name = "TeachLead";
-		TeachLead component = gameObject.GetComponent<TeachLead>();
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/TeachLead"));
+		go.name = "TeachLead";
+		TeachLead ctrl = go.GetComponent<TeachLead>();
+		ctrl.Init();
+		return go;
 	}
 
 	protected override void Init()

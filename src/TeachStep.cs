@@ -8,11 +8,11 @@ public class TeachStep : GameCtrlBase
 
 	public static GameObject OpenTeachStepUICtrl(GameObject parent)
 	{
-		GameObject gameObject = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/TeachStep"));
-		gameObject.name = "TeachStep";
-		TeachStep component = gameObject.GetComponent<TeachStep>();
-		component.Init();
-		return gameObject;
+		GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/TeachStep"));
+		go.name = "TeachStep";
+		TeachStep ctrl = go.GetComponent<TeachStep>();
+		ctrl.Init();
+		return go;
 	}
 
 	protected override void Init()
