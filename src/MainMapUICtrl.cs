@@ -24,10 +24,10 @@ public class MainMapUICtrl : GameCtrlBase
 
     #region  创建主菜单UI
     /// <summary>
-    /// Builds the panel under parent, stores onPurchesd as the close callback and runs Init before
+    /// Builds the panel under parent, stores onClose as the close callback and runs Init before
     /// returning the new object.
     /// </summary>
-    public static GameObject OpenMainMapUICtrl(GameObject parent, System.Action onPurchesd)
+    public static GameObject OpenMainMapUICtrl(GameObject parent, System.Action onClose)
     {
 
         GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMapUI/MainMapUIPanel"));
@@ -35,7 +35,7 @@ public class MainMapUICtrl : GameCtrlBase
         go.name = "MainMapUIPanel";
 
         MainMapUICtrl ctrl = go.GetComponent<MainMapUICtrl>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
 
         return go;

@@ -41,14 +41,14 @@ public class MainRoleUICtrl:GameCtrlBase
 	/// <summary>
 	/// 页面加载
 	/// </summary>
-	public static GameObject OpenMainRoleUICtrl(GameObject parent,Action onPurchesd)
+	public static GameObject OpenMainRoleUICtrl(GameObject parent,Action onClose)
 	{
-		// The prefab must carry a MainRoleUICtrl component. onPurchesd is stored as onClose and is
+		// The prefab must carry a MainRoleUICtrl component. onClose is stored on the controller and is
 		// not called here.
 		GameObject mainroleUI = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/MainRoleUIPanel"));
 		mainroleUI.name = "MainRoleUIPanel";
 		MainRoleUICtrl ctrl=mainroleUI.GetComponent<MainRoleUICtrl>();
-		ctrl.onClose = onPurchesd;
+		ctrl.onClose = onClose;
 		ctrl.Init();
 		return mainroleUI;
 	}
