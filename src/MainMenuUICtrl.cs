@@ -1283,11 +1283,11 @@ public class MainMenuUICtrl : GameCtrlBase
         }
 	}
 	
-	public static void CostRMBs(System.Action onPurchesd) {
+	public static void CostRMBs(System.Action onPurchased) {
 		switch (costRMB) {
 			case 0:
 				if (UIManager.instance.playerInfo.sp < 99) {
-					ShopUI.CostRMBConfirm(2, onPurchesd);
+					ShopUI.CostRMBConfirm(2, onPurchased);
 				}
 				else {
 					GameAudioManager.PlayAudio("ui_window");
@@ -1295,10 +1295,10 @@ public class MainMenuUICtrl : GameCtrlBase
 				}
 				break;
 			case 1:
-				ShopUI.CostRMBConfirm(7, onPurchesd);
+				ShopUI.CostRMBConfirm(7, onPurchased);
 				break;
 			case 2:
-				ShopUI.CostRMBConfirm(5, onPurchesd);
+				ShopUI.CostRMBConfirm(5, onPurchased);
 				break;
 		}
 	}
