@@ -530,11 +530,11 @@ public class MainMapUICtrl : GameCtrlBase
 			}
 		}
 
-		StMapInfo[] rankCount = LocalDataService.GetAllStMapInfo ();
+		StMapInfo[] maps = LocalDataService.GetAllStMapInfo ();
 		// Table entry 0 is skipped, and each child is built from entry i+1.
-		for (int i = 0; i < rankCount.Length-1; i++) {
+		for (int i = 0; i < maps.Length-1; i++) {
 
-           MapChildLevel.OpenMapChildCtrl (this ["maprank"].target.gameObject, rankCount [i+1], SelectLevel);
+           MapChildLevel.OpenMapChildCtrl (this ["maprank"].target.gameObject, maps [i+1], SelectLevel);
 		
 		}
 		// selectmapId was set during the child Init calls above, from the level whose state is

@@ -236,27 +236,27 @@ public class MainOptRoleUICtrl : GameCtrlBase
 		this.moveNum = this.roleId - 4;
 		for (int i = 0; i < this["optrole"].target.transform.childCount; i++)
 		{
-			Transform transform = this["optrole"].target.transform.GetChild(i);
+			Transform card = this["optrole"].target.transform.GetChild(i);
 			// Cards before the first visible slot are placed in slot 0, cards after the last in
 			// slot 8; card i otherwise goes to slot i - (roleId - 4).
 			if (i <= this.roleId - 4)
 			{
-				transform.localPosition = this.lPos[0];
-				transform.localScale = this.lSos[0];
+				card.localPosition = this.lPos[0];
+				card.localScale = this.lSos[0];
 			}
 			else if (i > this.roleId - 4 && i < this.roleId + 4)
 			{
-				transform.localPosition = this.lPos[i - (this.roleId - 4)];
-				transform.localScale = this.lSos[i - (this.roleId - 4)];
+				card.localPosition = this.lPos[i - (this.roleId - 4)];
+				card.localScale = this.lSos[i - (this.roleId - 4)];
 				if (i == this.roleId)
 				{
-					transform.GetComponent<UIPanel>().depth = 5;
+					card.GetComponent<UIPanel>().depth = 5;
 				}
 			}
 			else
 			{
-				transform.localPosition = this.lPos[8];
-				transform.localScale = this.lSos[8];
+				card.localPosition = this.lPos[8];
+				card.localScale = this.lSos[8];
 			}
 		}
 		if (this.roleId == 4)
@@ -285,13 +285,13 @@ public class MainOptRoleUICtrl : GameCtrlBase
 			if (this.dyroleInfos[i].gain == 1)
 			{
 				string name = ((i + 4 >= 10) ? string.Format("role{0}", i + 4) : string.Format("role0{0}", i + 4));
-				UISprite[] componentsInChildren = this[name].target.gameObject.GetComponentsInChildren<UISprite>();
+				UISprite[] sprites = this[name].target.gameObject.GetComponentsInChildren<UISprite>();
 				// The two overlay sprites are hidden only when the card holds exactly six sprites;
 				// they are reached by position in the hierarchy order.
-				if (componentsInChildren.Length == 6)
+				if (sprites.Length == 6)
 				{
-					componentsInChildren[4].gameObject.SetActive(false);
-					componentsInChildren[1].gameObject.SetActive(false);
+					sprites[4].gameObject.SetActive(false);
+					sprites[1].gameObject.SetActive(false);
 				}
 			}
 		}

@@ -606,10 +606,10 @@ public class MainRoleUICtrl:GameCtrlBase
 			// A character that is already owned turns the fragments into pexp experience. An
 			// unowned one becomes owned at level 1.
 			if(hasRoleInfo.gain==1){
-				int exp=hasRoleInfo.level;
-				int ex = hasRoleInfo.exp;
-				int expp=roleInfo.pexp;
-				Promote(ex,expp,exp,roleId);
+				int level=hasRoleInfo.level;
+				int exp = hasRoleInfo.exp;
+				int pexp=roleInfo.pexp;
+				Promote(exp,pexp,level,roleId);
 			}else{
 				hasRoleInfo.gain=1;
 				hasRoleInfo.level=1;
@@ -642,12 +642,12 @@ public class MainRoleUICtrl:GameCtrlBase
 	/// </summary>
 	private void Promote(int exp,int expPlus,int level,int id)
 	{
-		int ole=exp+expPlus;//当前拥有的经验值
+		int ownedExp=exp+expPlus;//当前拥有的经验值
 		// Each level is used up only while experience is strictly greater than the need. Being
 		// exactly equal stays on the current level. For example, exp 30 plus 100 against a need of
 		// 80 leaves 50 at the next level, and then the call repeats.
-		if(ole-Tools.CalcRoleExp(level)>0){
-			ole-=Tools.CalcRoleExp(level);
+		if(ownedExp-Tools.CalcRoleExp(level)>0){
+			ownedExp-=Tools.CalcRoleExp(level);
 			level++;
 
 			//提高当前战功值
@@ -662,10 +662,10 @@ public class MainRoleUICtrl:GameCtrlBase
 			}
 
 			
-			Promote(0,ole,level,id);
+			Promote(0,ownedExp,level,id);
 
 		}else{
-			hasRoleInfo.exp = ole;
+			hasRoleInfo.exp = ownedExp;
 			// Stats for the new level are applied and saved. The record is then reloaded so later
 			// code sees the stored version.
 			hasRoleInfo = Tools.RoleLevelUp(roleInfo,hasRoleInfo,level);
