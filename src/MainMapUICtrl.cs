@@ -55,7 +55,7 @@ public class MainMapUICtrl : GameCtrlBase
         this["vitper"].Set(UIManager.instance.playerInfo.sp.ToString());
         // The level list is built in a coroutine and finishes a frame later, so selectmapId and
         // the track info are only filled in after this line returns.
-        StartCoroutine(InitiaMapLevel());
+        StartCoroutine(InitMapLevel());
         OpenMainMapUI();
         ZoomRatio();
         TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
@@ -105,7 +105,7 @@ public class MainMapUICtrl : GameCtrlBase
             GameAudioManager.PlayAudio("ui_select_map");
             isFirst = false;
             TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
-            // mapnames index 0 holds level id 2, because InitiaMapLevel skips the first table
+            // mapnames index 0 holds level id 2, because InitMapLevel skips the first table
             // entry. So the offset is id - 2, and a level id below 2 would index out of range.
             mapnames[levelId - 2].GetComponentsInChildren<UISprite>()[0].enabled = true;
             mapnames[selectmapId - 2].GetComponentsInChildren<UISprite>()[0].enabled = false;
@@ -516,7 +516,7 @@ public class MainMapUICtrl : GameCtrlBase
 
     public static List<GameObject> mapnames = new List<GameObject>();
     public static int rankSmallMap = 0;
-    private IEnumerator InitiaMapLevel ()
+    private IEnumerator InitMapLevel ()
 	{
         // mapnames is static and is appended to by MapChildLevel, so it must be cleared before
         // children are recreated. Otherwise the id - 2 indexing would shift.
@@ -604,7 +604,7 @@ public class MainMapUICtrl : GameCtrlBase
     private IEnumerator RefreshSmallMap()
     {
        mapId = MainMapUICtrl.levelId;
-       StartCoroutine(InitiaMapLevel());
+       StartCoroutine(InitMapLevel());
        yield return new WaitForSeconds(0.2f);
        this["maprank"].target.transform.localPosition = new Vector3(0, -7.4f, 0);
     }

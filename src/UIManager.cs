@@ -17,7 +17,7 @@ using UnityEngine;
 
 		public static float screenwidth=0;
 
-		public static float screenhigth=0;
+		public static float screenheight=0;
 
 		public static Action OnMusicLockChange = null;
 
@@ -63,7 +63,7 @@ using UnityEngine;
 
 			instance = this;
 			screenwidth = Screen.width;
-			screenhigth = Screen.height;
+			screenheight = Screen.height;
 
 			AdaptUI();
 		}
@@ -323,7 +323,7 @@ using UnityEngine;
 
 			// The layout targets 1280x720. On 1920x1080 the scale is 1.5 x 1.5; other aspect
 			// ratios scale the axes unevenly.
-			ui.transform.localScale = new Vector3(screenwidth/1280,screenhigth/720,1);
+			ui.transform.localScale = new Vector3(screenwidth/1280,screenheight/720,1);
 
 		}
     }
