@@ -264,7 +264,7 @@ public class MainMapUICtrl : GameCtrlBase
 			stmapInfo.reward_5
 		};
 
-		int temp = -1;
+		int slot = -1;
 		
 
         //获取默认第一个关卡的奖励
@@ -272,8 +272,8 @@ public class MainMapUICtrl : GameCtrlBase
 		{
 			if(rewardIds[i] < 998)
 			{
-				temp++;
-				if(temp >= 3)
+				slot++;
+				if(slot >= 3)
 				{
 					break;
 				}
@@ -287,29 +287,29 @@ public class MainMapUICtrl : GameCtrlBase
                     { 
                         // The "A" branch produces the same sprite name as the general format below
                         // it.
-                        this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_A"));
+                        this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_A"));
                     }
                     else
                     {
-					    this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", creward.type));
+					    this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", creward.type));
 					}
-				    this[string.Format("type{0}", temp)].Set(creward.type);
-					this[string.Format("name{0}", temp)].Set(creward.name);
+				    this[string.Format("type{0}", slot)].Set(creward.type);
+					this[string.Format("name{0}", slot)].Set(creward.name);
 					if(creward.name.Equals("底盘"))
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item1_0");
+						this[string.Format("side{0}", slot)].Set("Square_item1_0");
 					}
 					else if(creward.name.Equals("引擎"))	
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item2_0");
+						this[string.Format("side{0}", slot)].Set("Square_item2_0");
 					}
 					else if(creward.name.Equals("悬挂"))
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item3_0");
+						this[string.Format("side{0}", slot)].Set("Square_item3_0");
 					}
 					else
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item1_0");
+						this[string.Format("side{0}", slot)].Set("Square_item1_0");
 					}
 				}
 				else
@@ -318,10 +318,10 @@ public class MainMapUICtrl : GameCtrlBase
 					{
 						StCarInfo stcar = LocalDataService.GetStCarInfoById(creward.car_stid);
 						
-						this[string.Format("name{0}", temp)].Set(stcar.name);
-						this[string.Format("side{0}", temp)].Set(stcar.soul);
-						this[string.Format("type{0}", temp)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
-						this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
+						this[string.Format("name{0}", slot)].Set(stcar.name);
+						this[string.Format("side{0}", slot)].Set(stcar.soul);
+						this[string.Format("type{0}", slot)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
+						this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
 					}
 				}
 			}
@@ -362,15 +362,15 @@ public class MainMapUICtrl : GameCtrlBase
 			stmapInfo.reward_5
 		};
 
-        int temp = -1;
+        int slot = -1;
 
         //获取默认第一个关卡的奖励
         for (int i = 0; i < rewardIds.Length; i++)
         {
             if (rewardIds[i] < 998)
             {
-                temp++;
-                if (temp >= 3)
+                slot++;
+                if (slot >= 3)
                 {
                     break;
                 }
@@ -379,29 +379,29 @@ public class MainMapUICtrl : GameCtrlBase
                 {
                     if (creward.type == "A")
                     {
-                        this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_A"));
+                        this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_A"));
                     }
                     else
                     {
-                    this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", creward.type));
+                    this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", creward.type));
                     }
-                    this[string.Format("type{0}", temp)].Set(creward.type);
-                    this[string.Format("name{0}", temp)].Set(creward.name);
+                    this[string.Format("type{0}", slot)].Set(creward.type);
+                    this[string.Format("name{0}", slot)].Set(creward.name);
                     if (creward.name.Equals("底盘"))
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item1_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item1_0");
                     }
                     else if (creward.name.Equals("引擎"))
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item2_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item2_0");
                     }
                     else if (creward.name.Equals("悬挂"))
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item3_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item3_0");
                     }
                     else
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item1_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item1_0");
                     }
                 }
                 else
@@ -410,10 +410,10 @@ public class MainMapUICtrl : GameCtrlBase
                     {
                         StCarInfo stcar = LocalDataService.GetStCarInfoById(creward.car_stid);
 
-                        this[string.Format("name{0}", temp)].Set(stcar.name);
-                        this[string.Format("side{0}", temp)].Set(stcar.soul);
-                        this[string.Format("type{0}", temp)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
-                        this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
+                        this[string.Format("name{0}", slot)].Set(stcar.name);
+                        this[string.Format("side{0}", slot)].Set(stcar.soul);
+                        this[string.Format("type{0}", slot)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
+                        this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
                     }
                 }
             }

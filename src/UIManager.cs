@@ -218,17 +218,17 @@ using UnityEngine;
 
 			current.GetComponent<GameCtrlBase>().Dismiss();
 			
-			GameObject temp = GetPanelByName(panelName);
+			GameObject panel = GetPanelByName(panelName);
 			
-			if(temp==null){
+			if(panel==null){
 				OpenPanelByName(panelName);
-				temp = GetPanelByName(panelName);
+				panel = GetPanelByName(panelName);
 			}else{
 				// With a time of 0 the panel jumps straight to the origin.
-				UIManager.PanelTweenPosition(temp,0,temp.transform.localPosition,Vector3.zero,action);
+				UIManager.PanelTweenPosition(panel,0,panel.transform.localPosition,Vector3.zero,action);
 			}
 			
-			curPanel = temp;
+			curPanel = panel;
 		}
 
 		/// <summary>
@@ -270,10 +270,10 @@ using UnityEngine;
 
 		public static void PanelTweenPosition(GameObject panel,float time,Vector3 from, Vector3 to,Action action = null){
 
-				TweenPosition temp =UITweener.Begin<TweenPosition>(panel,time);
-				temp.from = from;
-				temp.to=to ;
-				temp.AddOnFinished(delegate(){
+				TweenPosition tween =UITweener.Begin<TweenPosition>(panel,time);
+				tween.from = from;
+				tween.to=to ;
+				tween.AddOnFinished(delegate(){
 					if(action!=null)
 						action();
 					// The tween component is removed when it finishes, so the next call begins a
@@ -284,11 +284,11 @@ using UnityEngine;
 
 		public static void PanelTweenAlpha(GameObject panel,float time,float delay , float from,float to,Action action = null){
 			
-			TweenAlpha temp =UITweener.Begin<TweenAlpha>(panel,time);
-			temp.from = from;
-			temp.to=to ;
-			temp.delay = delay;
-			temp.AddOnFinished(delegate(){
+			TweenAlpha tween =UITweener.Begin<TweenAlpha>(panel,time);
+			tween.from = from;
+			tween.to=to ;
+			tween.delay = delay;
+			tween.AddOnFinished(delegate(){
 				if(action!=null)
 					action();
 				Destroy(panel.GetComponent<TweenAlpha>());
@@ -296,10 +296,10 @@ using UnityEngine;
 		}
 		public static void PanelTweenScale(GameObject panel,float time,Vector3 from, Vector3 to,Action action = null){
 			
-		    TweenScale temp =UITweener.Begin<TweenScale>(panel,time);
-			temp.from = from;
-			temp.to=to ;
-				temp.AddOnFinished(delegate(){
+		    TweenScale tween =UITweener.Begin<TweenScale>(panel,time);
+			tween.from = from;
+			tween.to=to ;
+				tween.AddOnFinished(delegate(){
 					if(action!=null)
 						action();
 					Destroy(panel.GetComponent<TweenScale>());
