@@ -54,7 +54,7 @@ using UnityEngine;
 		/// 自动控制UI 缩放比
 		/// </summary>
 		public GameObject ui;
-		DateTime dt1 ;
+		DateTime lastQuitTime ;
 		/// <summary>
 		/// The screen size is stored before AdaptUI, which reads these fields. This runs in Awake,
 		/// so scaling is set before any Start opens a panel.
@@ -108,15 +108,15 @@ using UnityEngine;
 			
 			// An empty sptime, as on a first run, counts as zero elapsed time.
 			if(!playerInfo.sptime.Equals(string.Empty)){
-				dt1 = Convert.ToDateTime(playerInfo.sptime);
+				lastQuitTime = Convert.ToDateTime(playerInfo.sptime);
 			}else{
-				dt1 = DateTime.Now;
+				lastQuitTime = DateTime.Now;
 			}
 			
 			 // Whole minutes since the saved quit time, one stamina point per minute. For example,
 			 // quitting 30 minutes ago with sp 50 gives 80. A quit time in the future gives a
 			 // negative value, so no reward.
-			 rewardSp =  (int)DateTime.Now.Subtract(dt1).TotalMinutes; 
+			 rewardSp =  (int)DateTime.Now.Subtract(lastQuitTime).TotalMinutes; 
 			
 			
 			if(rewardSp>0){
