@@ -24,10 +24,10 @@ public class MainMapUICtrl : GameCtrlBase
 
     #region  创建主菜单UI
     /// <summary>
-    /// Builds the panel under parent, stores onPurchesd as the close callback and runs Init before
+    /// Builds the panel under parent, stores onClose as the close callback and runs Init before
     /// returning the new object.
     /// </summary>
-    public static GameObject OpenMainMapUICtrl(GameObject parent, System.Action onPurchesd)
+    public static GameObject OpenMainMapUICtrl(GameObject parent, System.Action onClose)
     {
 
         GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMapUI/MainMapUIPanel"));
@@ -35,7 +35,7 @@ public class MainMapUICtrl : GameCtrlBase
         go.name = "MainMapUIPanel";
 
         MainMapUICtrl ctrl = go.GetComponent<MainMapUICtrl>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
 
         return go;
@@ -55,10 +55,10 @@ public class MainMapUICtrl : GameCtrlBase
         this["vitper"].Set(UIManager.instance.playerInfo.sp.ToString());
         // The level list is built in a coroutine and finishes a frame later, so selectmapId and
         // the track info are only filled in after this line returns.
-        StartCoroutine(InitiaMapLevel());
+        StartCoroutine(InitMapLevel());
         OpenMainMapUI();
         ZoomRatio();
-        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f) as TweenPosition;
+        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
         tween.from = this["mapPos"].target.transform.localPosition;
         // The map is moved so the level's "{levelId}Pos" anchor lands at the view centre, shifted
         // by the fixed offset (190, -50).
@@ -104,13 +104,11 @@ public class MainMapUICtrl : GameCtrlBase
         {
             GameAudioManager.PlayAudio("ui_select_map");
             isFirst = false;
-            TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f) as TweenPosition;
-            // mapnames index 0 holds level id 2, because InitiaMapLevel skips the first table
+            TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapPos"].target.gameObject, 0.5f);
+            // mapnames index 0 holds level id 2, because InitMapLevel skips the first table
             // entry. So the offset is id - 2, and a level id below 2 would index out of range.
-            UISprite[] name1 = mapnames[levelId - 2].GetComponentsInChildren<UISprite>();
-            name1[0].enabled = true;
-            UISprite[] name2 = mapnames[selectmapId - 2].GetComponentsInChildren<UISprite>();
-            name2[0].enabled = false;
+            mapnames[levelId - 2].GetComponentsInChildren<UISprite>()[0].enabled = true;
+            mapnames[selectmapId - 2].GetComponentsInChildren<UISprite>()[0].enabled = false;
             selectmapId = levelId;
 
             StartCoroutine(DyUpdateTrackInfo());
@@ -148,7 +146,7 @@ public class MainMapUICtrl : GameCtrlBase
 
         this["latitudelb"].Set(pos[1]);
 
-        TweenScale ts1 = UITweener.Begin<TweenScale>(this["mappoint"].target.gameObject, 0.5f) as TweenScale;
+        TweenScale ts1 = UITweener.Begin<TweenScale>(this["mappoint"].target.gameObject, 0.5f);
         ts1.from = new Vector3(8, 8, 1);
         ts1.to = new Vector3(1, 1, 1);
         ts1.AddOnFinished(() =>
@@ -191,7 +189,7 @@ public class MainMapUICtrl : GameCtrlBase
         width = this[string.Format("{0}Pos", levelId)].target.transform.localPosition.x + 640;
         Ratio = width / 1280 * 290;
 
-        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapDetail4"].target.gameObject, 0.5f) as TweenPosition;
+        TweenPosition tween = UITweener.Begin<TweenPosition>(this["mapDetail4"].target.gameObject, 0.5f);
         tween.from = this["mapDetail4"].target.transform.localPosition;
         tween.to = new Vector3(Ratio, this["mapDetail4"].target.transform.localPosition.y, 0);
 
@@ -212,7 +210,7 @@ public class MainMapUICtrl : GameCtrlBase
 
         // A level with state 2 gets the btn_start1 sprite. OpenMainConfigureUI refuses to start
         // such a level.
-        if (dymapInfo.state != 2)
+        if (dymapInfo.state != (int)UIConstant.MapState.CAN_POINT)
         {
             this["btn_start"].Set("btn_start0");
         }
@@ -266,7 +264,7 @@ public class MainMapUICtrl : GameCtrlBase
 			stmapInfo.reward_5
 		};
 
-		int temp = -1;
+		int slot = -1;
 		
 
         //获取默认第一个关卡的奖励
@@ -274,8 +272,8 @@ public class MainMapUICtrl : GameCtrlBase
 		{
 			if(rewardIds[i] < 998)
 			{
-				temp++;
-				if(temp >= 3)
+				slot++;
+				if(slot >= 3)
 				{
 					break;
 				}
@@ -289,29 +287,29 @@ public class MainMapUICtrl : GameCtrlBase
                     { 
                         // The "A" branch produces the same sprite name as the general format below
                         // it.
-                        this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_A"));
+                        this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_A"));
                     }
                     else
                     {
-					    this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", creward.type));
+					    this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", creward.type));
 					}
-				    this[string.Format("type{0}", temp)].Set(creward.type);
-					this[string.Format("name{0}", temp)].Set(creward.name);
+				    this[string.Format("type{0}", slot)].Set(creward.type);
+					this[string.Format("name{0}", slot)].Set(creward.name);
 					if(creward.name.Equals("底盘"))
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item1_0");
+						this[string.Format("side{0}", slot)].Set("Square_item1_0");
 					}
 					else if(creward.name.Equals("引擎"))	
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item2_0");
+						this[string.Format("side{0}", slot)].Set("Square_item2_0");
 					}
 					else if(creward.name.Equals("悬挂"))
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item3_0");
+						this[string.Format("side{0}", slot)].Set("Square_item3_0");
 					}
 					else
 					{
-						this[string.Format("side{0}", temp)].Set("Square_item1_0");
+						this[string.Format("side{0}", slot)].Set("Square_item1_0");
 					}
 				}
 				else
@@ -320,10 +318,10 @@ public class MainMapUICtrl : GameCtrlBase
 					{
 						StCarInfo stcar = LocalDataService.GetStCarInfoById(creward.car_stid);
 						
-						this[string.Format("name{0}", temp)].Set(stcar.name);
-						this[string.Format("side{0}", temp)].Set(stcar.soul);
-						this[string.Format("type{0}", temp)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
-						this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
+						this[string.Format("name{0}", slot)].Set(stcar.name);
+						this[string.Format("side{0}", slot)].Set(stcar.soul);
+						this[string.Format("type{0}", slot)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
+						this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
 					}
 				}
 			}
@@ -346,7 +344,7 @@ public class MainMapUICtrl : GameCtrlBase
         dymapInfo = LocalDataService.GetDyMapInfoById(levelId);
         stmapInfo = LocalDataService.GetStMapInfoById(levelId);
 
-        if (dymapInfo.state != 2)
+        if (dymapInfo.state != (int)UIConstant.MapState.CAN_POINT)
         {
             this["btn_start"].Set("btn_start0");
         }
@@ -364,15 +362,15 @@ public class MainMapUICtrl : GameCtrlBase
 			stmapInfo.reward_5
 		};
 
-        int temp = -1;
+        int slot = -1;
 
         //获取默认第一个关卡的奖励
         for (int i = 0; i < rewardIds.Length; i++)
         {
             if (rewardIds[i] < 998)
             {
-                temp++;
-                if (temp >= 3)
+                slot++;
+                if (slot >= 3)
                 {
                     break;
                 }
@@ -381,29 +379,29 @@ public class MainMapUICtrl : GameCtrlBase
                 {
                     if (creward.type == "A")
                     {
-                        this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_A"));
+                        this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_A"));
                     }
                     else
                     {
-                    this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", creward.type));
+                    this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", creward.type));
                     }
-                    this[string.Format("type{0}", temp)].Set(creward.type);
-                    this[string.Format("name{0}", temp)].Set(creward.name);
+                    this[string.Format("type{0}", slot)].Set(creward.type);
+                    this[string.Format("name{0}", slot)].Set(creward.name);
                     if (creward.name.Equals("底盘"))
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item1_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item1_0");
                     }
                     else if (creward.name.Equals("引擎"))
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item2_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item2_0");
                     }
                     else if (creward.name.Equals("悬挂"))
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item3_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item3_0");
                     }
                     else
                     {
-                        this[string.Format("side{0}", temp)].Set("Square_item1_0");
+                        this[string.Format("side{0}", slot)].Set("Square_item1_0");
                     }
                 }
                 else
@@ -412,10 +410,10 @@ public class MainMapUICtrl : GameCtrlBase
                     {
                         StCarInfo stcar = LocalDataService.GetStCarInfoById(creward.car_stid);
 
-                        this[string.Format("name{0}", temp)].Set(stcar.name);
-                        this[string.Format("side{0}", temp)].Set(stcar.soul);
-                        this[string.Format("type{0}", temp)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
-                        this[string.Format("frame{0}", temp)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
+                        this[string.Format("name{0}", slot)].Set(stcar.name);
+                        this[string.Format("side{0}", slot)].Set(stcar.soul);
+                        this[string.Format("type{0}", slot)].Set(string.Format("{0}{1}", stcar.quality, creward.name));
+                        this[string.Format("frame{0}", slot)].Set(string.Format("Square_carsoul_{0}", stcar.quality));
                     }
                 }
             }
@@ -518,7 +516,7 @@ public class MainMapUICtrl : GameCtrlBase
 
     public static List<GameObject> mapnames = new List<GameObject>();
     public static int rankSmallMap = 0;
-    private IEnumerator InitiaMapLevel ()
+    private IEnumerator InitMapLevel ()
 	{
         // mapnames is static and is appended to by MapChildLevel, so it must be cleared before
         // children are recreated. Otherwise the id - 2 indexing would shift.
@@ -532,11 +530,11 @@ public class MainMapUICtrl : GameCtrlBase
 			}
 		}
 
-		StMapInfo[] rankCount = LocalDataService.GetAllStMapInfo ();
+		StMapInfo[] maps = LocalDataService.GetAllStMapInfo ();
 		// Table entry 0 is skipped, and each child is built from entry i+1.
-		for (int i = 0; i < rankCount.Length-1; i++) {
+		for (int i = 0; i < maps.Length-1; i++) {
 
-           MapChildLevel.OpenMapChildCtrl (this ["maprank"].target.gameObject, rankCount [i+1], SelectLevel);
+           MapChildLevel.OpenMapChildCtrl (this ["maprank"].target.gameObject, maps [i+1], SelectLevel);
 		
 		}
 		// selectmapId was set during the child Init calls above, from the level whose state is
@@ -555,7 +553,7 @@ public class MainMapUICtrl : GameCtrlBase
                 this["mapPanel"].Set(new Vector2(-pos, 0));
                 this["mapPanel"].target.transform.localPosition = new Vector3(pos-115, -281, 0);
             }
-		((UIGrid)this ["maprank"].target.transform.GetComponent<UIGrid> ()).Reposition ();
+		this ["maprank"].target.transform.GetComponent<UIGrid> ().Reposition ();
         UpdateTrackInfo ();
 
 	}
@@ -606,7 +604,7 @@ public class MainMapUICtrl : GameCtrlBase
     private IEnumerator RefreshSmallMap()
     {
        mapId = MainMapUICtrl.levelId;
-       StartCoroutine(InitiaMapLevel());
+       StartCoroutine(InitMapLevel());
        yield return new WaitForSeconds(0.2f);
        this["maprank"].target.transform.localPosition = new Vector3(0, -7.4f, 0);
     }
@@ -646,7 +644,7 @@ public class MainMapUICtrl : GameCtrlBase
 
        // Only a level whose state is not 2 can proceed to race setup. Otherwise a message is shown
        // and nothing else happens.
-       if (dymapInfo.state != 2)
+       if (dymapInfo.state != (int)UIConstant.MapState.CAN_POINT)
       {
             GameAudioManager.PlayAudio("ui_button");
 			this.onDismiss = MainMapToConfigure;
@@ -695,14 +693,13 @@ public class MainMapUICtrl : GameCtrlBase
 	/// <summary>
 	/// Only option 0 leads to a purchase prompt. Other costRMB values do nothing.
 	/// </summary>
-	public static void CostRMBs(System.Action onPurchesd)
+	public static void CostRMBs(System.Action onPurchased)
     {
        
-        int nextPayCost = costRMB;
-        switch (nextPayCost)
+        switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchesd);
+                ShopUI.CostRMBConfirm(2, onPurchased);
                 break;
         }
     }

@@ -601,8 +601,7 @@ public class MainMenuUICtrl : GameCtrlBase
 
 	public void PromptLackComponent(string name) { 
 		GameAudioManager.PlayAudio("ui_window");
-		int butNum = int.Parse(name.Substring(4, 1));
-		switch (butNum) { 
+		switch (int.Parse(name.Substring(4, 1))) { 
 			case 0:
                 DataRecorder.OnUnderpanClick();
                 MessageBoxCtrl.ShowUp("赛车的底盘数量不足，你需要进入探索界面寻找该零部件吗?", () => {
@@ -768,7 +767,7 @@ public class MainMenuUICtrl : GameCtrlBase
 								UIManager.instance.playerInfo.diamond -= price;
 								LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
 								UpdateUIFortuneInfo();
-								AchievementManager.UpdateAchievementState(64, price);
+								AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, price);
 								AchievementManager.OpenAchievementBox();
 							}else{
 								MessageBoxCtrl.ShowUp("您的钻石不足\n是否花费15元购买300钻石?", () => {
@@ -857,7 +856,7 @@ public class MainMenuUICtrl : GameCtrlBase
 			UpdateInterface();
 			CheckCarComponent();
 			this["tdiamond"].Set(UIManager.instance.playerInfo.diamond);
-			AchievementManager.UpdateAchievementState(64, car.money);
+			AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石, car.money);
 			AchievementManager.OpenAchievementBox();
 			return;
 		}
@@ -1284,11 +1283,11 @@ public class MainMenuUICtrl : GameCtrlBase
         }
 	}
 	
-	public static void CostRMBs(System.Action onPurchesd) {
+	public static void CostRMBs(System.Action onPurchased) {
 		switch (costRMB) {
 			case 0:
 				if (UIManager.instance.playerInfo.sp < 99) {
-					ShopUI.CostRMBConfirm(2, onPurchesd);
+					ShopUI.CostRMBConfirm(2, onPurchased);
 				}
 				else {
 					GameAudioManager.PlayAudio("ui_window");
@@ -1296,10 +1295,10 @@ public class MainMenuUICtrl : GameCtrlBase
 				}
 				break;
 			case 1:
-				ShopUI.CostRMBConfirm(7, onPurchesd);
+				ShopUI.CostRMBConfirm(7, onPurchased);
 				break;
 			case 2:
-				ShopUI.CostRMBConfirm(5, onPurchesd);
+				ShopUI.CostRMBConfirm(5, onPurchased);
 				break;
 		}
 	}

@@ -41,15 +41,15 @@ public class MainRoleUICtrl:GameCtrlBase
 	/// <summary>
 	/// 页面加载
 	/// </summary>
-	public static GameObject OpenMainRoleUICtrl(GameObject parent,Action onPurchesd)
+	public static GameObject OpenMainRoleUICtrl(GameObject parent,Action onClose)
 	{
-		// The prefab must carry a MainRoleUICtrl component. onPurchesd is stored as onClose and is
+		// The prefab must carry a MainRoleUICtrl component. onClose is stored on the controller and is
 		// not called here.
 		GameObject mainroleUI = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainRoleUI/MainRoleUIPanel"));
 		mainroleUI.name = "MainRoleUIPanel";
-		MainRoleUICtrl mp=mainroleUI.GetComponent<MainRoleUICtrl>();
-		mp.onClose = onPurchesd;
-		mp.Init();
+		MainRoleUICtrl ctrl=mainroleUI.GetComponent<MainRoleUICtrl>();
+		ctrl.onClose = onClose;
+		ctrl.Init();
 		return mainroleUI;
 	}
 
@@ -582,7 +582,7 @@ public class MainRoleUICtrl:GameCtrlBase
 				GameAudioManager.PlayAudio("ui_window");
 				UpdatePromoteInfo();
 				//成就相关
-				AchievementManager.UpdateAchievementState(44,1);
+				AchievementManager.UpdateAchievementState((int)EAchievementType.解锁人物,1);
 			} else {
 				GameAudioManager.PlayAudio ("ui_window");
 				MessageBoxCtrl.ShowUp ("没有足够的主角升级专属道具.");
@@ -601,16 +601,15 @@ public class MainRoleUICtrl:GameCtrlBase
 		roleInfo = LocalDataService.GetStRoleById (roleId);
 		hasRoleInfo = LocalDataService.GetDyRoleById (roleId);
 		// Only one batch of tpic fragments is spent per press, even when several batches are held.
-		int num = hasRoleInfo.pic / roleInfo.tpic;
-		if (num > 0) {
+		if (hasRoleInfo.pic / roleInfo.tpic > 0) {
 			hasRoleInfo.pic -= roleInfo.tpic;
 			// A character that is already owned turns the fragments into pexp experience. An
 			// unowned one becomes owned at level 1.
 			if(hasRoleInfo.gain==1){
-				int exp=hasRoleInfo.level;
-				int ex = hasRoleInfo.exp;
-				int expp=roleInfo.pexp;
-				Promote(ex,expp,exp,roleId);
+				int level=hasRoleInfo.level;
+				int exp = hasRoleInfo.exp;
+				int pexp=roleInfo.pexp;
+				Promote(exp,pexp,level,roleId);
 			}else{
 				hasRoleInfo.gain=1;
 				hasRoleInfo.level=1;
@@ -624,7 +623,7 @@ public class MainRoleUICtrl:GameCtrlBase
 				sprites[3].enabled=false;
 				//成就相关
 				if(hasRoleInfo.color.Equals("S")){
-					AchievementManager.UpdateAchievementState(44,1);
+					AchievementManager.UpdateAchievementState((int)EAchievementType.解锁人物,1);
 				}
 				// Achievement 54 counts each character that is unlocked.
 				AchievementManager.UpdateAchievementState(54,1);	//解锁一个人物
@@ -643,12 +642,12 @@ public class MainRoleUICtrl:GameCtrlBase
 	/// </summary>
 	private void Promote(int exp,int expPlus,int level,int id)
 	{
-		int ole=exp+expPlus;//当前拥有的经验值
+		int ownedExp=exp+expPlus;//当前拥有的经验值
 		// Each level is used up only while experience is strictly greater than the need. Being
 		// exactly equal stays on the current level. For example, exp 30 plus 100 against a need of
 		// 80 leaves 50 at the next level, and then the call repeats.
-		if(ole-Tools.CalcRoleExp(level)>0){
-			ole-=Tools.CalcRoleExp(level);
+		if(ownedExp-Tools.CalcRoleExp(level)>0){
+			ownedExp-=Tools.CalcRoleExp(level);
 			level++;
 
 			//提高当前战功值
@@ -663,10 +662,10 @@ public class MainRoleUICtrl:GameCtrlBase
 			}
 
 			
-			Promote(0,ole,level,id);
+			Promote(0,ownedExp,level,id);
 
 		}else{
-			hasRoleInfo.exp = ole;
+			hasRoleInfo.exp = ownedExp;
 			// Stats for the new level are applied and saved. The record is then reloaded so later
 			// code sees the stored version.
 			hasRoleInfo = Tools.RoleLevelUp(roleInfo,hasRoleInfo,level);
@@ -691,18 +690,18 @@ public class MainRoleUICtrl:GameCtrlBase
 		}
 	}
 
-	private static void CostRMBs(Action onPurchesd)
+	private static void CostRMBs(Action onPurchased)
 	{
 		// Purchase indexes 0, 1 and 2 map to shop ids 2, 7 and 5. Any other value does nothing.
 		switch (costRMB) {
 		case 0:
-			ShopUI.CostRMBConfirm(2,onPurchesd);
+			ShopUI.CostRMBConfirm(2,onPurchased);
 			break;
 		case 1:
-			ShopUI.CostRMBConfirm(7,onPurchesd);
+			ShopUI.CostRMBConfirm(7,onPurchased);
 			break;
 		case 2:
-			ShopUI.CostRMBConfirm(5,onPurchesd);
+			ShopUI.CostRMBConfirm(5,onPurchased);
 			break;
 		}
 	}
@@ -792,7 +791,7 @@ public class MainRoleUICtrl:GameCtrlBase
 					// does not refund them.
 					UIManager.instance.playerInfo.diamond -= 20;
 					DataRecorder.OnCoinUsing(20,"钻石培养");
-					AchievementManager.UpdateAchievementState(64,20); //钻石消费成就
+					AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石,20); //钻石消费成就
 					UIManager.PanelTweenScale (this ["ctmenu"].target.gameObject, 0.2f, Vector3.zero, new Vector3 (1, 1, 1), null);
 					// With fewer than 30 seed, all of it is used. Otherwise 20 to 30 points are
 					// used.
@@ -832,7 +831,7 @@ public class MainRoleUICtrl:GameCtrlBase
 					this ["culturemenu"].Set (true);
 					UIManager.instance.playerInfo.diamond -= 50;
 					DataRecorder.OnCoinUsing(50,"钻石培养");
-					AchievementManager.UpdateAchievementState(64,50); //钻石消费成就
+					AchievementManager.UpdateAchievementState((int)EAchievementType.消费钻石,50); //钻石消费成就
 					UIManager.PanelTweenScale (this ["ctmenu"].target.gameObject, 0.2f, Vector3.zero, new Vector3 (1, 1, 1), null);
 					// With fewer than 50 seed, all of it is used. Otherwise 40 to 50 points are
 					// used.

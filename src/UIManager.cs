@@ -17,7 +17,7 @@ using UnityEngine;
 
 		public static float screenwidth=0;
 
-		public static float screenhigth=0;
+		public static float screenheight=0;
 
 		public static Action OnMusicLockChange = null;
 
@@ -54,7 +54,7 @@ using UnityEngine;
 		/// 自动控制UI 缩放比
 		/// </summary>
 		public GameObject ui;
-		DateTime dt1 ;
+		DateTime lastQuitTime ;
 		/// <summary>
 		/// The screen size is stored before AdaptUI, which reads these fields. This runs in Awake,
 		/// so scaling is set before any Start opens a panel.
@@ -63,7 +63,7 @@ using UnityEngine;
 
 			instance = this;
 			screenwidth = Screen.width;
-			screenhigth = Screen.height;
+			screenheight = Screen.height;
 
 			AdaptUI();
 		}
@@ -108,15 +108,15 @@ using UnityEngine;
 			
 			// An empty sptime, as on a first run, counts as zero elapsed time.
 			if(!playerInfo.sptime.Equals(string.Empty)){
-				dt1 = Convert.ToDateTime(playerInfo.sptime);
+				lastQuitTime = Convert.ToDateTime(playerInfo.sptime);
 			}else{
-				dt1 = DateTime.Now;
+				lastQuitTime = DateTime.Now;
 			}
 			
 			 // Whole minutes since the saved quit time, one stamina point per minute. For example,
 			 // quitting 30 minutes ago with sp 50 gives 80. A quit time in the future gives a
 			 // negative value, so no reward.
-			 rewardSp =  (int)DateTime.Now.Subtract(dt1).TotalMinutes; 
+			 rewardSp =  (int)DateTime.Now.Subtract(lastQuitTime).TotalMinutes; 
 			
 			
 			if(rewardSp>0){
@@ -218,17 +218,17 @@ using UnityEngine;
 
 			current.GetComponent<GameCtrlBase>().Dismiss();
 			
-			GameObject temp = GetPanelByName(panelName);
+			GameObject panel = GetPanelByName(panelName);
 			
-			if(temp==null){
+			if(panel==null){
 				OpenPanelByName(panelName);
-				temp = GetPanelByName(panelName);
+				panel = GetPanelByName(panelName);
 			}else{
 				// With a time of 0 the panel jumps straight to the origin.
-				UIManager.PanelTweenPosition(temp,0,temp.transform.localPosition,Vector3.zero,action);
+				UIManager.PanelTweenPosition(panel,0,panel.transform.localPosition,Vector3.zero,action);
 			}
 			
-			curPanel = temp;
+			curPanel = panel;
 		}
 
 		/// <summary>
@@ -270,10 +270,10 @@ using UnityEngine;
 
 		public static void PanelTweenPosition(GameObject panel,float time,Vector3 from, Vector3 to,Action action = null){
 
-				TweenPosition temp =UITweener.Begin<TweenPosition>(panel,time);
-				temp.from = from;
-				temp.to=to ;
-				temp.AddOnFinished(delegate(){
+				TweenPosition tween =UITweener.Begin<TweenPosition>(panel,time);
+				tween.from = from;
+				tween.to=to ;
+				tween.AddOnFinished(delegate(){
 					if(action!=null)
 						action();
 					// The tween component is removed when it finishes, so the next call begins a
@@ -284,11 +284,11 @@ using UnityEngine;
 
 		public static void PanelTweenAlpha(GameObject panel,float time,float delay , float from,float to,Action action = null){
 			
-			TweenAlpha temp =UITweener.Begin<TweenAlpha>(panel,time);
-			temp.from = from;
-			temp.to=to ;
-			temp.delay = delay;
-			temp.AddOnFinished(delegate(){
+			TweenAlpha tween =UITweener.Begin<TweenAlpha>(panel,time);
+			tween.from = from;
+			tween.to=to ;
+			tween.delay = delay;
+			tween.AddOnFinished(delegate(){
 				if(action!=null)
 					action();
 				Destroy(panel.GetComponent<TweenAlpha>());
@@ -296,10 +296,10 @@ using UnityEngine;
 		}
 		public static void PanelTweenScale(GameObject panel,float time,Vector3 from, Vector3 to,Action action = null){
 			
-		    TweenScale temp =UITweener.Begin<TweenScale>(panel,time);
-			temp.from = from;
-			temp.to=to ;
-				temp.AddOnFinished(delegate(){
+		    TweenScale tween =UITweener.Begin<TweenScale>(panel,time);
+			tween.from = from;
+			tween.to=to ;
+				tween.AddOnFinished(delegate(){
 					if(action!=null)
 						action();
 					Destroy(panel.GetComponent<TweenScale>());
@@ -323,7 +323,7 @@ using UnityEngine;
 
 			// The layout targets 1280x720. On 1920x1080 the scale is 1.5 x 1.5; other aspect
 			// ratios scale the axes unevenly.
-			ui.transform.localScale = new Vector3(screenwidth/1280,screenhigth/720,1);
+			ui.transform.localScale = new Vector3(screenwidth/1280,screenheight/720,1);
 
 		}
     }
