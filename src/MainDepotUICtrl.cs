@@ -14,7 +14,7 @@ public class MainDepotUICtrl : GameCtrlBase
     private ComponentInfo[] carSoul;
     static StCarInfo stcar;
     static bool has;
-    static int num;
+    static int roll;
     static int boxId;
     string indexId;
     static DyProp[] dyprop;
@@ -28,7 +28,7 @@ public class MainDepotUICtrl : GameCtrlBase
     void Start()
     {
         costRMB = 0;
-        num = 0;
+        roll = 0;
         boxId = 0;
         indexId = "0";
         has = false;
@@ -304,63 +304,63 @@ public class MainDepotUICtrl : GameCtrlBase
 
     public void RandomRepeatJin()
     {
-        // Random.Range with int arguments excludes the upper bound, so num is 0..100: 101 equally
-        // likely values. For example, num < 25 covers 25 of 101 values (about 24.8%), and the
+        // Random.Range with int arguments excludes the upper bound, so roll is 0..100: 101 equally
+        // likely values. For example, roll < 25 covers 25 of 101 values (about 24.8%), and the
         // final money bucket, 85..100, covers 16 of them.
-        num = UnityEngine.Random.Range(0, 101);
-        if (num < 25)
+        roll = UnityEngine.Random.Range(0, 101);
+        if (roll < 25)
             RandomCarPart("A");
-        else if (num < 50)
+        else if (roll < 50)
             RandomCarSoul("A");
-        else if (num < 60)
+        else if (roll < 60)
             RandomCarPart("S");
-        else if (num < 70)
+        else if (roll < 70)
             RandomCarSoul("S");
-        else if (num < 85)
+        else if (roll < 85)
             RandomDiamond();
-        else if (num < 101)
+        else if (roll < 101)
             RandomMoney();
     }
 
     public void RandomRepeatYin()
     {
-        num = UnityEngine.Random.Range(0, 101);
-        if (num < 20)
+        roll = UnityEngine.Random.Range(0, 101);
+        if (roll < 20)
             RandomCarPart("A");
-        else if (num < 40)
+        else if (roll < 40)
             RandomCarSoul("A");
-        else if (num < 50)
+        else if (roll < 50)
             RandomCarPart("B");
-        else if (num < 60)
+        else if (roll < 60)
             RandomCarSoul("B");
-        else if (num < 65)
+        else if (roll < 65)
             RandomCarPart("S");
-        else if (num < 70)
+        else if (roll < 70)
             RandomCarSoul("S");
-        else if (num < 85)
+        else if (roll < 85)
             RandomDiamond();
-        else if (num < 101)
+        else if (roll < 101)
             RandomMoney();
     }
 
     public void RandomRepeatTong()
     {
-        num = UnityEngine.Random.Range(0, 101);
-        if (num < 20)
+        roll = UnityEngine.Random.Range(0, 101);
+        if (roll < 20)
             RandomCarPart("B");
-        else if (num < 40)
+        else if (roll < 40)
             RandomCarSoul("B");
-        else if (num < 50)
+        else if (roll < 50)
             RandomCarPart("C");
-        else if (num < 60)
+        else if (roll < 60)
             RandomCarSoul("C");
-        else if (num < 65)
+        else if (roll < 65)
             RandomCarPart("A");
-        else if (num < 70)
+        else if (roll < 70)
             RandomCarSoul("A");
-        else if (num < 85)
+        else if (roll < 85)
             RandomDiamond();
-        else if (num < 101)
+        else if (roll < 101)
             RandomMoney();
     }
 
