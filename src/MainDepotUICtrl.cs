@@ -44,12 +44,12 @@ public class MainDepotUICtrl : GameCtrlBase
     {
         // The prefab is loaded from Resources and parented with NGUI. onPurchesd becomes the close
         // callback, and Init must run before the panel is used.
-        GameObject newGuid = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainDepotUI/MainDepotUIpanel"));
-        newGuid.name = "MainDepotUIPanel";
-        MainDepotUICtrl ctrl = newGuid.GetComponent<MainDepotUICtrl>();
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainDepotUI/MainDepotUIpanel"));
+        go.name = "MainDepotUIPanel";
+        MainDepotUICtrl ctrl = go.GetComponent<MainDepotUICtrl>();
         ctrl.onClose = onPurchesd;
         ctrl.Init();
-        return newGuid;
+        return go;
     }
 
     /// <summary>
@@ -625,11 +625,11 @@ public class MainDepotUICtrl : GameCtrlBase
         this["title"].Set("零件 ： " + carPart[index - 1].name);
         // The id modulo 3 selects the part kind: 1 is a chassis, 2 is an engine and 0 is a
         // suspension. Each kind has its own icon and description.
-        int lformula = carPart[index - 1].id % 3;
-        if (lformula == 1 || lformula == 2)
+        int partKind = carPart[index - 1].id % 3;
+        if (partKind == 1 || partKind == 2)
         {
-            this["proppic"].Set("Square_item" + lformula + "_0");
-            if (lformula == 1)
+            this["proppic"].Set("Square_item" + partKind + "_0");
+            if (partKind == 1)
                 this["intro"].Set(carPart[index - 1].type + "级车底盘,可用于" + carPart[index - 1].type + "级车辆合成或者升级!");
             else
             {
