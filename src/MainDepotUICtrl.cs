@@ -40,14 +40,14 @@ public class MainDepotUICtrl : GameCtrlBase
     /// <summary>
     /// 打开仓库界面
     /// </summary>
-    public static GameObject OpenMainDepotUICtrl(GameObject parent, Action onPurchesd)
+    public static GameObject OpenMainDepotUICtrl(GameObject parent, Action onClose)
     {
-        // The prefab is loaded from Resources and parented with NGUI. onPurchesd becomes the close
+        // The prefab is loaded from Resources and parented with NGUI. onClose becomes the close
         // callback, and Init must run before the panel is used.
         GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainDepotUI/MainDepotUIpanel"));
         go.name = "MainDepotUIPanel";
         MainDepotUICtrl ctrl = go.GetComponent<MainDepotUICtrl>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
         return go;
     }
@@ -784,18 +784,18 @@ public class MainDepotUICtrl : GameCtrlBase
     /// This maps the option in costRMB to the shop entry number passed to ShopUI: 0 goes to 1, 1 to
     /// 6 and 2 to 4. Any other value opens nothing.
     /// </summary>
-    public static void CostRMBs(Action onPurchesd)
+    public static void CostRMBs(Action onPurchased)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(1,onPurchesd);
+                ShopUI.CostRMBConfirm(1,onPurchased);
                 break;
             case 1:
-                ShopUI.CostRMBConfirm(6, onPurchesd);
+                ShopUI.CostRMBConfirm(6, onPurchased);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(4, onPurchesd);
+                ShopUI.CostRMBConfirm(4, onPurchased);
                 break;
         }
     }

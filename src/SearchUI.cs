@@ -45,12 +45,12 @@ public class SearchUI : GameCtrlBase
     private int random;
     private string strCar;
 
-    public static GameObject OpenSearchUICtrl(GameObject parent, Action onPurchesd)
+    public static GameObject OpenSearchUICtrl(GameObject parent, Action onClose)
     {
         GameObject searchUIPanel = NGUITools.AddChild(parent, Resources.Load<GameObject>("SearchUI/SearchUIpanel"));
         searchUIPanel.name = "SearchUIPanel";
         SearchUI searchUICtrl = searchUIPanel.GetComponent<SearchUI>();
-        searchUICtrl.onClose = onPurchesd;
+        searchUICtrl.onClose = onClose;
         searchUICtrl.Init();
         return searchUIPanel;
     }
@@ -215,18 +215,18 @@ public class SearchUI : GameCtrlBase
     /// Maps the tier to a ShopUI purchase id: tier 0 uses 2, tier 1 uses 7, tier 2 uses 5; any
     /// other costRMB does nothing.
     /// </summary>
-    public static void CostRMBs(Action onPurchesd)
+    public static void CostRMBs(Action onPurchased)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchesd);
+                ShopUI.CostRMBConfirm(2, onPurchased);
                 break;
             case 1:                
-                ShopUI.CostRMBConfirm(7, onPurchesd);
+                ShopUI.CostRMBConfirm(7, onPurchased);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(5, onPurchesd);
+                ShopUI.CostRMBConfirm(5, onPurchased);
                 break;
         }
     }
@@ -268,7 +268,7 @@ public class SearchUI : GameCtrlBase
             UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
             TeachLead.instance.HideSelf();
         }
-        // RandomSpin runs only through onPurchesd, so the wheel spins only after the tier's cost
+        // RandomSpin runs only through onPurchased, so the wheel spins only after the tier's cost
         // is paid or a free reset is taken.
         BtnConfirms(RandomSpin);
      
@@ -321,7 +321,7 @@ public class SearchUI : GameCtrlBase
         ShopUI.temp = UpdateUIFortuneInfo;
     }
 
-    public static void BtnConfirms(Action onPurchesd)
+    public static void BtnConfirms(Action onPurchased)
     {
         switch (lastHit)
         {
@@ -347,7 +347,7 @@ public class SearchUI : GameCtrlBase
                             }
                         }
                         
-                        onPurchesd();
+                        onPurchased();
                     }
                     else
                     {
@@ -396,7 +396,7 @@ public class SearchUI : GameCtrlBase
                     {
                         search.searchtotal1 = 0;
                     }
-                    onPurchesd();
+                    onPurchased();
                 }
                 else
                 {
@@ -436,7 +436,7 @@ public class SearchUI : GameCtrlBase
                 else
                 {
                     search.searchtotal2 = 0;
-                    onPurchesd();
+                    onPurchased();
                 }
                 DataRecorder.OnCNYExploreClick();
                 break;

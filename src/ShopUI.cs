@@ -23,12 +23,12 @@ public class ShopUI : GameCtrlBase
     private int randomCar;
 
     //打开商城UI
-    public static GameObject OpenShoppUICtrl(GameObject parent, Action onPurchesd)
+    public static GameObject OpenShoppUICtrl(GameObject parent, Action onClose)
     {
         GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainMenuUI/ShoppingUI"));
         go.name = "ShopUI";
         ShopUI ctrl = go.GetComponent<ShopUI>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
         return go;
     }
@@ -145,10 +145,10 @@ public class ShopUI : GameCtrlBase
     }
 
     //购买静态道具
-    public static void CostRMBConfirm(int id, Action onPurchesd = null)
+    public static void CostRMBConfirm(int id, Action onPurchased = null)
     {
         GameAudioManager.PlayAudio("ui_buy");
-        temp = onPurchesd;
+        temp = onPurchased;
         switch (id) // shopId 对应ItemTable中的CostRMBData 中的Id
         {
             case 0:
@@ -887,7 +887,7 @@ public class ShopUI : GameCtrlBase
     }
 
     //购买动态道具
-    public void BuyMoneyConfirm(int id, Action onPurchesd)
+    public void BuyMoneyConfirm(int id, Action onPurchased)
     {
         switch (id) // shopId 对应ItemTable中的CoinData表中的Id
         {
@@ -896,7 +896,7 @@ public class ShopUI : GameCtrlBase
                 {
                     num = 99 - UIManager.instance.playerInfo.sp;     // 获取需要购买的体力数
                     BuyMoneyItem();
-                    onPurchesd();
+                    onPurchased();
                 }
                 else                                                                        //为满值无需购买 并提示
                 {
@@ -905,35 +905,35 @@ public class ShopUI : GameCtrlBase
                 break;
             case 1:         // 增加5次驾照
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 2:         // 增加15次驾照
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 3:         // 购买1次金宝箱
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 4:         // 购买1次银宝箱
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 5:         // 购买1次铜宝箱
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 6:         // 购买1次氮气
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 7:         // 购买1次修理包
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
             case 8:         // 购买1次道具
                 BuyMoneyItem();
-                onPurchesd();
+                onPurchased();
                 break;
         }
         SavePlayInfo();

@@ -39,12 +39,12 @@ public class SummonUICtrl : GameCtrlBase
     /// <summary>
     /// Loads the summon panel prefab under parent and stores the callback as onClose before Init.
     /// </summary>
-    public static GameObject OpenSummonUICtrl(GameObject parent, System.Action onPurchesd)
+    public static GameObject OpenSummonUICtrl(GameObject parent, System.Action onClose)
     {
         GameObject go = NGUITools.AddChild(parent, (GameObject)Resources.Load("SummonUI/SummonUIpanel"));
         go.name = "SummonUIPanel";
         SummonUICtrl ctrl = go.GetComponent<SummonUICtrl>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
 
 
@@ -108,21 +108,21 @@ public class SummonUICtrl : GameCtrlBase
     /// Reads the static costRMB left by the last CostRMB call and maps options 0..3 to shop items
     /// 2, 7, 5 and 12. Any other value does nothing.
     /// </summary>
-    public static void CostRMBs(System.Action onPurchesd)
+    public static void CostRMBs(System.Action onPurchased)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchesd);
+                ShopUI.CostRMBConfirm(2, onPurchased);
                 break;
             case 1:
-                ShopUI.CostRMBConfirm(7, onPurchesd);
+                ShopUI.CostRMBConfirm(7, onPurchased);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(5, onPurchesd);
+                ShopUI.CostRMBConfirm(5, onPurchased);
                 break;
             case 3:
-                ShopUI.CostRMBConfirm(12, onPurchesd);
+                ShopUI.CostRMBConfirm(12, onPurchased);
                 break;
         }
     }
