@@ -69,9 +69,9 @@ public class SearchUI : GameCtrlBase
         UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
         // Minutes since midnight: 11:30-13:30 is 690-810 and 19:00-21:00 is 1140-1260; inside
         // either window layout 3 is used, otherwise one of layouts 0-2.
-        int i = (int)DateTime.Now.TimeOfDay.TotalMinutes;
+        int minutes = (int)DateTime.Now.TimeOfDay.TotalMinutes;
         //上班高峰期和下班高峰期出红车的概率提高
-        if ((i >= 11*60+30 && i <= 13*60+30) || (i >= 19*60 && i <= 21*60))
+        if ((minutes >= 11*60+30 && minutes <= 13*60+30) || (minutes >= 19*60 && minutes <= 21*60))
         {
             index = 3;
         }else{
@@ -193,10 +193,10 @@ public class SearchUI : GameCtrlBase
     /// </summary>
     public void CostRMB(string name)
     {
-        string[] guide_type = name.Split(new char[] { '_' });
+        string[] names = name.Split(new char[] { '_' });
         // The button name's second underscore-separated part is the tier number stored in costRMB;
         // a name without an underscore throws here.
-        costRMB = int.Parse(guide_type[1]);
+        costRMB = int.Parse(names[1]);
 
         // The coin tier refuses the purchase once stamina is 99 or above.
         if (costRMB == 0 && UIManager.instance.playerInfo.sp >= 99)
@@ -522,8 +522,8 @@ public class SearchUI : GameCtrlBase
         // The list walks slots 0..7 six full times (48 steps) and then random more, so the
         // highlight always stops on slot random; for random = 5 the list has 54 entries and ends
         // on 5.
-        int temp = 48 + random;
         List<int> nums = new List<int>();
+        int temp = 48 + random;
         for (int i = 0; i <= temp; i++)
         {
             nums.Add(i % 8);
