@@ -523,8 +523,7 @@ public class SearchUI : GameCtrlBase
         // highlight always stops on slot random; for random = 5 the list has 54 entries and ends
         // on 5.
         List<int> nums = new List<int>();
-        int temp = 48 + random;
-        for (int i = 0; i <= temp; i++)
+        for (int i = 0; i <= 48 + random; i++)
         {
             nums.Add(i % 8);
         }
