@@ -14,7 +14,7 @@ public static class Tools
 	/// <summary>
 	/// 计算属性点及概率模型
 	/// </summary>
-	private static int[][] date = new int[][]{new int[]{2,1,1},new int[]{1,2,1},new int[]{1,1,2}};
+	private static int[][] statGains = new int[][]{new int[]{2,1,1},new int[]{1,2,1},new int[]{1,1,2}};
 	
 	/// <summary>
 	/// Gets the device ID.
@@ -389,11 +389,11 @@ public static class Tools
 			}
 		}
 		Material[] materials = root.renderer.materials;
-		Shader outlineShader = Shader.Find("Reflective/Diffuse");
+		Shader diffuseShader = Shader.Find("Reflective/Diffuse");
 		for (int i = 0; i < materials.Length; i++) {
 			// Only Reflective/Specular materials are switched, and all others keep their shader.
 			if(materials[i].shader.name.Equals("Reflective/Specular")){
-				materials[i].shader = outlineShader;
+				materials[i].shader = diffuseShader;
 			}
 		}
 	}
@@ -411,7 +411,7 @@ public static class Tools
 	
 	public static DyRoleInfo RoleLevelUp(StRoleInfo stRole, DyRoleInfo dyRole, int level)
 	{
-		// Adds one stat gain per level above dyRole.level up to level. Every row of date sums to
+		// Adds one stat gain per level above dyRole.level up to level. Every row of statGains sums to
 		// 4, so each level gives 4 points. Type "3" picks a random row, and any other type must
 		// parse to 0, 1 or 2 to select a fixed row. For example, "0" gives at+2, ash+1, ap+1.
 		for (int i = dyRole.level + 1; i <= level; i++) {
@@ -419,13 +419,13 @@ public static class Tools
 				int index = UnityEngine.Random.Range(0, 3);
 				// The random branch assigns columns as ap, at, ash, while the fixed branch uses
 				// at, ash, ap.
-				dyRole.ap += date[index][0];
-				dyRole.at += date[index][1];
-				dyRole.ash += date[index][2];
+				dyRole.ap += statGains[index][0];
+				dyRole.at += statGains[index][1];
+				dyRole.ash += statGains[index][2];
 			}else{
-				dyRole.at += date[int.Parse(stRole.type)][0];
-				dyRole.ash += date[int.Parse(stRole.type)][1];
-				dyRole.ap += date[int.Parse(stRole.type)][2];
+				dyRole.at += statGains[int.Parse(stRole.type)][0];
+				dyRole.ash += statGains[int.Parse(stRole.type)][1];
+				dyRole.ap += statGains[int.Parse(stRole.type)][2];
 			}
 		}
 		return dyRole;
