@@ -71,7 +71,7 @@ public class CountdownVit : GameCtrlBase {
 		
 	private void ShowText(){
 		if (vitTime >= 0) {
-			minute = (int)vitTime / 60;
+			minute = vitTime / 60;
 			second = vitTime - minute * 60;
 			
 			if (minute >= 10) {

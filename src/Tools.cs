@@ -231,8 +231,8 @@ public static class Tools
 	{
 		// Fields are padded to two, two and three digits, so 83456 gives "01:23.456". Minutes are
 		// not capped, so 100 minutes or more prints three digits.
-		string min = (time / 60000) >= 10 ? (time / 60000).ToString(): string.Format("0{0}",((int)(time / 60000)).ToString());
-		string sec = (time % 60000 / 1000) >= 10 ? (time % 60000 / 1000).ToString(): string.Format("0{0}",((int)(time % 60000 / 1000)).ToString());
+		string min = (time / 60000) >= 10 ? (time / 60000).ToString(): string.Format("0{0}",(time / 60000).ToString());
+		string sec = (time % 60000 / 1000) >= 10 ? (time % 60000 / 1000).ToString(): string.Format("0{0}",(time % 60000 / 1000).ToString());
 		string ster = (time % 60000 % 1000) >= 100 ? (time % 60000 % 1000).ToString(): (time % 60000 % 1000) >= 10 ?  string.Format("0{0}",(time % 60000 % 1000).ToString()) : string.Format("00{0}",(time % 60000 % 1000).ToString());
 		return string.Format("{0}:{1}.{2}", min, sec, ster);
 	}

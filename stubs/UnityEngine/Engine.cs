@@ -35,7 +35,7 @@ namespace UnityEngine
                 frameCount++;
                 time += 0.02 * timeScale;
                 RunStarts();
-                double fixedStep = Math.Round((double)Time.fixedDeltaTime, 6);
+                double fixedStep = Math.Round(Time.fixedDeltaTime, 6);
                 while (fixedTime + fixedStep <= time + 1e-9)
                 {
                     fixedTime += fixedStep;
