@@ -218,8 +218,7 @@ public static class Tools
 		// 60000+23000+456=83456 ms, and input shorter than nine characters throws.
 		int sec = int.Parse(time.Substring(3,2));
 		int ster = int.Parse(time.Substring(6,3));
-		int sum = min * 60 * 1000 + sec * 1000 + ster;
-		return sum;
+		return min * 60 * 1000 + sec * 1000 + ster;
 	}
 	
 	/// <summary>
