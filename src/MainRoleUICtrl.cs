@@ -1056,8 +1056,8 @@ public class MainRoleUICtrl:GameCtrlBase
 	{
 		// A character returned by the summon screen becomes the current id. The value -1 means
 		// there is none.
-		if(SummonUICtrl.exitRoldId!=-1){
-			roleId=SummonUICtrl.exitRoldId;
+		if(SummonUICtrl.exitRoleId!=-1){
+			roleId=SummonUICtrl.exitRoleId;
 		}
 		shopUIIndex = 0;
 		GameAudioManager.PlayAudio("ui_button");

@@ -8,7 +8,7 @@ public class SummonUICtrl : GameCtrlBase
     /// <summary>
     /// Id of the last hero granted in full, or -1 when none has been since Start.
     /// </summary>
-    public static int exitRoldId = -1;
+    public static int exitRoleId = -1;
     private List<int> listRole;
     private List<int> listSpRole;
     private List<string> haslistRole;
@@ -69,7 +69,7 @@ public class SummonUICtrl : GameCtrlBase
     void Start()
     {
         instance = this;
-        exitRoldId = -1;
+        exitRoleId = -1;
         index = 0;
         total = index;
         costRMB = 0;
@@ -202,7 +202,7 @@ public class SummonUICtrl : GameCtrlBase
                             }
 							AchievementManager.UpdateAchievementState(66,1);
                         }
-                        exitRoldId = listSpRole[roldId];
+                        exitRoleId = listSpRole[roldId];
                     }
                     else
                     {
@@ -330,7 +330,7 @@ public class SummonUICtrl : GameCtrlBase
                                 }
                                 AchievementManager.UpdateAchievementState(66, 1);
                             }
-                            exitRoldId = listSpRole[roldId];
+                            exitRoleId = listSpRole[roldId];
                         }
                         else
                         {
@@ -514,7 +514,7 @@ public class SummonUICtrl : GameCtrlBase
                             MainRoleUICtrl.instance.roleId = listSpRole[roldId] + 1;
                             LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
                         }
-                        exitRoldId = listSpRole[roldId];
+                        exitRoleId = listSpRole[roldId];
                     }
                     else
                     {
@@ -640,7 +640,7 @@ public class SummonUICtrl : GameCtrlBase
 	                            }
 								AchievementManager.UpdateAchievementState(66,1);
                             }
-							exitRoldId = listSpRole[roldId];
+							exitRoleId = listSpRole[roldId];
                         }
                         else
                         {
@@ -740,7 +740,7 @@ public class SummonUICtrl : GameCtrlBase
                         }
 						AchievementManager.UpdateAchievementState(66,1);
                     }
-                    exitRoldId = listSpRole[roldId];
+                    exitRoleId = listSpRole[roldId];
                 }
                 else
                 {
@@ -823,7 +823,7 @@ public class SummonUICtrl : GameCtrlBase
                                 }
 								AchievementManager.UpdateAchievementState(66,1);
                             }
-                            exitRoldId = listSpRole[roldId];
+                            exitRoleId = listSpRole[roldId];
                         }
                         else
                         {
