@@ -12,13 +12,13 @@ public class RandomCard : GameCtrlBase
     string rolename;
     string color;
     int full;
-    Vector3 v3;
+    Vector3 slot;
 
     /// <summary>
-    /// Fields are set before Init, since Init reads them at once to fill the card; _v3 is the local
+    /// Fields are set before Init, since Init reads them at once to fill the card; _slot is the local
     /// position the card flies to.
     /// </summary>
-    public static GameObject OpenRandomCardUICtrl(GameObject parent, int _roleId, string _name, string _color, int _full,Vector3 _v3)
+    public static GameObject OpenRandomCardUICtrl(GameObject parent, int _roleId, string _name, string _color, int _full,Vector3 _slot)
     {
         GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("SummonUI/RandomCard"));
         go.name = "RandomCardUI";
@@ -28,7 +28,7 @@ public class RandomCard : GameCtrlBase
         ctrl.rolename = _name;
         ctrl.color = _color;
         ctrl.full = _full;
-        ctrl.v3 = _v3;
+        ctrl.slot = _slot;
         ctrl.Init();
         return go;
     }
@@ -71,7 +71,7 @@ public class RandomCard : GameCtrlBase
         yield return new WaitForSeconds(0.2f);
         // Depth is raised before the move so the flying card draws above the panels it crosses.
         transform.GetComponent<UIPanel>().depth = 13;
-        UIManager.PanelTweenPosition(gameObject, 0.2f, gameObject.transform.localPosition, v3, null);
+        UIManager.PanelTweenPosition(gameObject, 0.2f, gameObject.transform.localPosition, slot, null);
         // Called as soon as the 0.2s move starts, not after it finishes.
         SummonUICtrl.instance.RandomCtr();
     }

@@ -885,11 +885,11 @@ public class SummonUICtrl : GameCtrlBase
         }
     }
     /// <summary>
-    /// Here index is a hero id, not the field. Name and colour come from roleInfos at id minus one.
+    /// Name and colour come from roleInfos at roleId minus one.
     /// </summary>
-    private void RandomCards(int index, int full, Vector3 v3)
+    private void RandomCards(int roleId, int full, Vector3 slot)
     {
-        RandomCard.OpenRandomCardUICtrl(this["itemlist"].target.gameObject, index, roleInfos[index - 1].name, roleInfos[index - 1].color, full,v3);
+        RandomCard.OpenRandomCardUICtrl(this["itemlist"].target.gameObject, roleId, roleInfos[roleId - 1].name, roleInfos[roleId - 1].color, full,slot);
     }
     /// <summary>
     /// Object.Destroy is deferred to the end of the frame, so childCount stays the same during the
