@@ -1380,7 +1380,7 @@ public class ShopUI : GameCtrlBase
             else if (num < 95)
             {
                 UIManager.instance.playerInfo.diamond += 50;
-                SavePlayDate();
+                SavePlayData();
                 OpenBoxCtrl.OpenBox(3, null, null, 50);
                 AchievementManager.UpdateAchievementState(62, 50);
                 AchievementManager.UpdateAchievementState(63, 50);
@@ -1392,7 +1392,7 @@ public class ShopUI : GameCtrlBase
                 LocalDataService.UpdateComponentInfoById(996, componentInfo.num);
                 OpenBoxCtrl.OpenBox(3, componentInfo);
             }
-            SavePlayDate();
+            SavePlayData();
         }
         else 
         {
@@ -1466,13 +1466,13 @@ public class ShopUI : GameCtrlBase
             else
             {
                 UIManager.instance.playerInfo.money += 8000;
-                SavePlayDate();
+                SavePlayData();
                 OpenBoxCtrl.OpenBox(2, null, null, 8000);
                 AchievementManager.UpdateAchievementState(50, 8000);
                 AchievementManager.UpdateAchievementState(51, 8000);
                 AchievementManager.UpdateAchievementState(52, 8000);
             }
-            SavePlayDate();
+            SavePlayData();
         }
         else
         {
@@ -1544,7 +1544,7 @@ public class ShopUI : GameCtrlBase
                 AchievementManager.UpdateAchievementState(62, 20);
                 AchievementManager.UpdateAchievementState(63, 20);
             }
-            SavePlayDate();
+            SavePlayData();
         }
         else 
         {
@@ -1725,7 +1725,7 @@ public class ShopUI : GameCtrlBase
         OpenBoxCtrl.OpenBox(4 - indexBox, component[Tools.dyPropId - 1]);
     }
 
-    private void SavePlayDate()
+    private void SavePlayData()
     {
         LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
         UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
