@@ -10,16 +10,16 @@ public class CardItemCtrl : GameCtrlBase
     TweenPosition pos;
     public static GameObject OpenCardItem(GameObject parent, int _index, int _id)
     {
-        GameObject obj = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainGameUI/CardItem"));
-        obj.name = _index.ToString();
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainGameUI/CardItem"));
+        go.name = _index.ToString();
 
-        CardItemCtrl ctrl = obj.GetComponent<CardItemCtrl>();
+        CardItemCtrl ctrl = go.GetComponent<CardItemCtrl>();
 
         ctrl.index = _index;
         ctrl.id = _id;
 
         ctrl.Init();
-        return obj;
+        return go;
     }
 
     protected override void Init()

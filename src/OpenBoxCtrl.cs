@@ -80,10 +80,10 @@ public class OpenBoxCtrl : GameCtrlBase
                 this["iteminfo"].Set(string.Format("{0}级{1}",ci.type,ci.name));
             }else if(ci.car_stid > 0)
             {
-                StCarInfo temp = LocalDataService.GetStCarInfoById(ci.car_stid);
-                Debug.Log(temp.name);
-                this["icon"].Set(string.Format("car_soul{0}", temp.id));
-                this["iteminfo"].Set(string.Format("{0}级车魂{1}",temp.quality,temp.name));
+                StCarInfo soulCar = LocalDataService.GetStCarInfoById(ci.car_stid);
+                Debug.Log(soulCar.name);
+                this["icon"].Set(string.Format("car_soul{0}", soulCar.id));
+                this["iteminfo"].Set(string.Format("{0}级车魂{1}",soulCar.quality,soulCar.name));
             }else if(ci.id == 997)
             {
                 this["icon"].Set("huizhang3");
