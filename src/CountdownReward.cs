@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public class CountdownReward : GameCtrlBase
 {
-    DateTime dt1;
+    DateTime savedTime;
     private int minute;
     private int second;
     private int rewardTime = 50;   
@@ -17,12 +17,12 @@ public class CountdownReward : GameCtrlBase
     {
         if (PlayerPrefs.HasKey("dt1"))
         {
-            dt1 = Convert.ToDateTime(PlayerPrefs.GetString("dt1"));
+            savedTime = Convert.ToDateTime(PlayerPrefs.GetString("dt1"));
         }
         else
         {
-            dt1 = DateTime.Now;
-            PlayerPrefs.SetString("dt1", dt1.ToString());
+            savedTime = DateTime.Now;
+            PlayerPrefs.SetString("dt1", savedTime.ToString());
         }
         if (PlayerPrefs.HasKey("rewardTime"))
         {
@@ -32,7 +32,7 @@ public class CountdownReward : GameCtrlBase
             PlayerPrefs.SetInt("rewardTime", rewardTime);
         // Subtracts the time elapsed since the last save, so 50 stored with 20 seconds gone leaves
         // 30.
-        rewardTime = rewardTime - (int)DateTime.Now.Subtract(dt1).TotalSeconds;
+        rewardTime = rewardTime - (int)DateTime.Now.Subtract(savedTime).TotalSeconds;
         if (rewardTime <= 0)
         {
             this["second"].Set("00");

@@ -28,10 +28,10 @@ public class CountdownVit : GameCtrlBase {
 				} else {
 			PlayerPrefs.SetInt("vitTime",vitTime);
 				}
-		TimeSpan reDt = DateTime.Now.Subtract (dtVit);
+		TimeSpan elapsed = DateTime.Now.Subtract (dtVit);
 		// One point is regained for every full 15 seconds since the saved time, with the count
 		// stopping at 7; 50 seconds away adds 3.
-		for(int i=0;i<(int)reDt.TotalSeconds/15;i++){
+		for(int i=0;i<(int)elapsed.TotalSeconds/15;i++){
 			vitNum ++;
 			if(vitNum > 7){
 				vitNum = 7;
@@ -40,7 +40,7 @@ public class CountdownVit : GameCtrlBase {
 				}
 		// The leftover seconds come off the saved countdown; 50 seconds away subtracts 50 % 15 =
 		// 5.
-		vitTime -= (int)reDt.TotalSeconds%15;
+		vitTime -= (int)elapsed.TotalSeconds%15;
 		if(vitNum > 0){
 			GetVit(vitNum);
 					}
