@@ -14,7 +14,7 @@ public class MainDepotUICtrl : GameCtrlBase
     private ComponentInfo[] carSoul;
     static StCarInfo stcar;
     static bool has;
-    static int num;
+    static int roll;
     static int boxId;
     string indexId;
     static DyProp[] dyprop;
@@ -28,7 +28,7 @@ public class MainDepotUICtrl : GameCtrlBase
     void Start()
     {
         costRMB = 0;
-        num = 0;
+        roll = 0;
         boxId = 0;
         indexId = "0";
         has = false;
@@ -40,16 +40,16 @@ public class MainDepotUICtrl : GameCtrlBase
     /// <summary>
     /// 打开仓库界面
     /// </summary>
-    public static GameObject OpenMainDepotUICtrl(GameObject parent, Action onPurchesd)
+    public static GameObject OpenMainDepotUICtrl(GameObject parent, Action onClose)
     {
-        // The prefab is loaded from Resources and parented with NGUI. onPurchesd becomes the close
+        // The prefab is loaded from Resources and parented with NGUI. onClose becomes the close
         // callback, and Init must run before the panel is used.
-        GameObject newGuid = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainDepotUI/MainDepotUIpanel"));
-        newGuid.name = "MainDepotUIPanel";
-        MainDepotUICtrl ctrl = newGuid.GetComponent<MainDepotUICtrl>();
-        ctrl.onClose = onPurchesd;
+        GameObject go = NGUITools.AddChild(parent, Resources.Load<GameObject>("MainDepotUI/MainDepotUIpanel"));
+        go.name = "MainDepotUIPanel";
+        MainDepotUICtrl ctrl = go.GetComponent<MainDepotUICtrl>();
+        ctrl.onClose = onClose;
         ctrl.Init();
-        return newGuid;
+        return go;
     }
 
     /// <summary>
@@ -304,63 +304,63 @@ public class MainDepotUICtrl : GameCtrlBase
 
     public void RandomRepeatJin()
     {
-        // Random.Range with int arguments excludes the upper bound, so num is 0..100: 101 equally
-        // likely values. For example, num < 25 covers 25 of 101 values (about 24.8%), and the
+        // Random.Range with int arguments excludes the upper bound, so roll is 0..100: 101 equally
+        // likely values. For example, roll < 25 covers 25 of 101 values (about 24.8%), and the
         // final money bucket, 85..100, covers 16 of them.
-        num = UnityEngine.Random.Range(0, 101);
-        if (num < 25)
+        roll = UnityEngine.Random.Range(0, 101);
+        if (roll < 25)
             RandomCarPart("A");
-        else if (num < 50)
+        else if (roll < 50)
             RandomCarSoul("A");
-        else if (num < 60)
+        else if (roll < 60)
             RandomCarPart("S");
-        else if (num < 70)
+        else if (roll < 70)
             RandomCarSoul("S");
-        else if (num < 85)
+        else if (roll < 85)
             RandomDiamond();
-        else if (num < 101)
+        else if (roll < 101)
             RandomMoney();
     }
 
     public void RandomRepeatYin()
     {
-        num = UnityEngine.Random.Range(0, 101);
-        if (num < 20)
+        roll = UnityEngine.Random.Range(0, 101);
+        if (roll < 20)
             RandomCarPart("A");
-        else if (num < 40)
+        else if (roll < 40)
             RandomCarSoul("A");
-        else if (num < 50)
+        else if (roll < 50)
             RandomCarPart("B");
-        else if (num < 60)
+        else if (roll < 60)
             RandomCarSoul("B");
-        else if (num < 65)
+        else if (roll < 65)
             RandomCarPart("S");
-        else if (num < 70)
+        else if (roll < 70)
             RandomCarSoul("S");
-        else if (num < 85)
+        else if (roll < 85)
             RandomDiamond();
-        else if (num < 101)
+        else if (roll < 101)
             RandomMoney();
     }
 
     public void RandomRepeatTong()
     {
-        num = UnityEngine.Random.Range(0, 101);
-        if (num < 20)
+        roll = UnityEngine.Random.Range(0, 101);
+        if (roll < 20)
             RandomCarPart("B");
-        else if (num < 40)
+        else if (roll < 40)
             RandomCarSoul("B");
-        else if (num < 50)
+        else if (roll < 50)
             RandomCarPart("C");
-        else if (num < 60)
+        else if (roll < 60)
             RandomCarSoul("C");
-        else if (num < 65)
+        else if (roll < 65)
             RandomCarPart("A");
-        else if (num < 70)
+        else if (roll < 70)
             RandomCarSoul("A");
-        else if (num < 85)
+        else if (roll < 85)
             RandomDiamond();
-        else if (num < 101)
+        else if (roll < 101)
             RandomMoney();
     }
 
@@ -625,11 +625,11 @@ public class MainDepotUICtrl : GameCtrlBase
         this["title"].Set("零件 ： " + carPart[index - 1].name);
         // The id modulo 3 selects the part kind: 1 is a chassis, 2 is an engine and 0 is a
         // suspension. Each kind has its own icon and description.
-        int lformula = carPart[index - 1].id % 3;
-        if (lformula == 1 || lformula == 2)
+        int partKind = carPart[index - 1].id % 3;
+        if (partKind == 1 || partKind == 2)
         {
-            this["proppic"].Set("Square_item" + lformula + "_0");
-            if (lformula == 1)
+            this["proppic"].Set("Square_item" + partKind + "_0");
+            if (partKind == 1)
                 this["intro"].Set(carPart[index - 1].type + "级车底盘,可用于" + carPart[index - 1].type + "级车辆合成或者升级!");
             else
             {
@@ -784,18 +784,18 @@ public class MainDepotUICtrl : GameCtrlBase
     /// This maps the option in costRMB to the shop entry number passed to ShopUI: 0 goes to 1, 1 to
     /// 6 and 2 to 4. Any other value opens nothing.
     /// </summary>
-    public static void CostRMBs(Action onPurchesd)
+    public static void CostRMBs(Action onPurchased)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(1,onPurchesd);
+                ShopUI.CostRMBConfirm(1,onPurchased);
                 break;
             case 1:
-                ShopUI.CostRMBConfirm(6, onPurchesd);
+                ShopUI.CostRMBConfirm(6, onPurchased);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(4, onPurchesd);
+                ShopUI.CostRMBConfirm(4, onPurchased);
                 break;
         }
     }

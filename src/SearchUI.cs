@@ -45,12 +45,12 @@ public class SearchUI : GameCtrlBase
     private int random;
     private string strCar;
 
-    public static GameObject OpenSearchUICtrl(GameObject parent, Action onPurchesd)
+    public static GameObject OpenSearchUICtrl(GameObject parent, Action onClose)
     {
         GameObject searchUIPanel = NGUITools.AddChild(parent, Resources.Load<GameObject>("SearchUI/SearchUIpanel"));
         searchUIPanel.name = "SearchUIPanel";
         SearchUI searchUICtrl = searchUIPanel.GetComponent<SearchUI>();
-        searchUICtrl.onClose = onPurchesd;
+        searchUICtrl.onClose = onClose;
         searchUICtrl.Init();
         return searchUIPanel;
     }
@@ -69,9 +69,9 @@ public class SearchUI : GameCtrlBase
         UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
         // Minutes since midnight: 11:30-13:30 is 690-810 and 19:00-21:00 is 1140-1260; inside
         // either window layout 3 is used, otherwise one of layouts 0-2.
-        int i = (int)DateTime.Now.TimeOfDay.TotalMinutes;
+        int minutes = (int)DateTime.Now.TimeOfDay.TotalMinutes;
         //上班高峰期和下班高峰期出红车的概率提高
-        if ((i >= 11*60+30 && i <= 13*60+30) || (i >= 19*60 && i <= 21*60))
+        if ((minutes >= 11*60+30 && minutes <= 13*60+30) || (minutes >= 19*60 && minutes <= 21*60))
         {
             index = 3;
         }else{
@@ -193,10 +193,10 @@ public class SearchUI : GameCtrlBase
     /// </summary>
     public void CostRMB(string name)
     {
-        string[] guide_type = name.Split(new char[] { '_' });
+        string[] names = name.Split(new char[] { '_' });
         // The button name's second underscore-separated part is the tier number stored in costRMB;
         // a name without an underscore throws here.
-        costRMB = int.Parse(guide_type[1]);
+        costRMB = int.Parse(names[1]);
 
         // The coin tier refuses the purchase once stamina is 99 or above.
         if (costRMB == 0 && UIManager.instance.playerInfo.sp >= 99)
@@ -215,18 +215,18 @@ public class SearchUI : GameCtrlBase
     /// Maps the tier to a ShopUI purchase id: tier 0 uses 2, tier 1 uses 7, tier 2 uses 5; any
     /// other costRMB does nothing.
     /// </summary>
-    public static void CostRMBs(Action onPurchesd)
+    public static void CostRMBs(Action onPurchased)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchesd);
+                ShopUI.CostRMBConfirm(2, onPurchased);
                 break;
             case 1:                
-                ShopUI.CostRMBConfirm(7, onPurchesd);
+                ShopUI.CostRMBConfirm(7, onPurchased);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(5, onPurchesd);
+                ShopUI.CostRMBConfirm(5, onPurchased);
                 break;
         }
     }
@@ -268,7 +268,7 @@ public class SearchUI : GameCtrlBase
             UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
             TeachLead.instance.HideSelf();
         }
-        // RandomSpin runs only through onPurchesd, so the wheel spins only after the tier's cost
+        // RandomSpin runs only through onPurchased, so the wheel spins only after the tier's cost
         // is paid or a free reset is taken.
         BtnConfirms(RandomSpin);
      
@@ -321,7 +321,7 @@ public class SearchUI : GameCtrlBase
         ShopUI.temp = UpdateUIFortuneInfo;
     }
 
-    public static void BtnConfirms(Action onPurchesd)
+    public static void BtnConfirms(Action onPurchased)
     {
         switch (lastHit)
         {
@@ -347,7 +347,7 @@ public class SearchUI : GameCtrlBase
                             }
                         }
                         
-                        onPurchesd();
+                        onPurchased();
                     }
                     else
                     {
@@ -396,7 +396,7 @@ public class SearchUI : GameCtrlBase
                     {
                         search.searchtotal1 = 0;
                     }
-                    onPurchesd();
+                    onPurchased();
                 }
                 else
                 {
@@ -436,7 +436,7 @@ public class SearchUI : GameCtrlBase
                 else
                 {
                     search.searchtotal2 = 0;
-                    onPurchesd();
+                    onPurchased();
                 }
                 DataRecorder.OnCNYExploreClick();
                 break;
@@ -522,9 +522,8 @@ public class SearchUI : GameCtrlBase
         // The list walks slots 0..7 six full times (48 steps) and then random more, so the
         // highlight always stops on slot random; for random = 5 the list has 54 entries and ends
         // on 5.
-        int temp = 48 + random;
         List<int> nums = new List<int>();
-        for (int i = 0; i <= temp; i++)
+        for (int i = 0; i <= 48 + random; i++)
         {
             nums.Add(i % 8);
         }

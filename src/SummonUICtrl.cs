@@ -8,7 +8,7 @@ public class SummonUICtrl : GameCtrlBase
     /// <summary>
     /// Id of the last hero granted in full, or -1 when none has been since Start.
     /// </summary>
-    public static int exitRoldId = -1;
+    public static int exitRoleId = -1;
     private List<int> listRole;
     private List<int> listSpRole;
     private List<string> haslistRole;
@@ -39,12 +39,12 @@ public class SummonUICtrl : GameCtrlBase
     /// <summary>
     /// Loads the summon panel prefab under parent and stores the callback as onClose before Init.
     /// </summary>
-    public static GameObject OpenSummonUICtrl(GameObject parent, System.Action onPurchesd)
+    public static GameObject OpenSummonUICtrl(GameObject parent, System.Action onClose)
     {
         GameObject go = NGUITools.AddChild(parent, (GameObject)Resources.Load("SummonUI/SummonUIpanel"));
         go.name = "SummonUIPanel";
         SummonUICtrl ctrl = go.GetComponent<SummonUICtrl>();
-        ctrl.onClose = onPurchesd;
+        ctrl.onClose = onClose;
         ctrl.Init();
 
 
@@ -69,7 +69,7 @@ public class SummonUICtrl : GameCtrlBase
     void Start()
     {
         instance = this;
-        exitRoldId = -1;
+        exitRoleId = -1;
         index = 0;
         total = index;
         costRMB = 0;
@@ -108,21 +108,21 @@ public class SummonUICtrl : GameCtrlBase
     /// Reads the static costRMB left by the last CostRMB call and maps options 0..3 to shop items
     /// 2, 7, 5 and 12. Any other value does nothing.
     /// </summary>
-    public static void CostRMBs(System.Action onPurchesd)
+    public static void CostRMBs(System.Action onPurchased)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchesd);
+                ShopUI.CostRMBConfirm(2, onPurchased);
                 break;
             case 1:
-                ShopUI.CostRMBConfirm(7, onPurchesd);
+                ShopUI.CostRMBConfirm(7, onPurchased);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(5, onPurchesd);
+                ShopUI.CostRMBConfirm(5, onPurchased);
                 break;
             case 3:
-                ShopUI.CostRMBConfirm(12, onPurchesd);
+                ShopUI.CostRMBConfirm(12, onPurchased);
                 break;
         }
     }
@@ -202,7 +202,7 @@ public class SummonUICtrl : GameCtrlBase
                             }
 							AchievementManager.UpdateAchievementState(66,1);
                         }
-                        exitRoldId = listSpRole[roldId];
+                        exitRoleId = listSpRole[roldId];
                     }
                     else
                     {
@@ -330,7 +330,7 @@ public class SummonUICtrl : GameCtrlBase
                                 }
                                 AchievementManager.UpdateAchievementState(66, 1);
                             }
-                            exitRoldId = listSpRole[roldId];
+                            exitRoleId = listSpRole[roldId];
                         }
                         else
                         {
@@ -514,7 +514,7 @@ public class SummonUICtrl : GameCtrlBase
                             MainRoleUICtrl.instance.roleId = listSpRole[roldId] + 1;
                             LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
                         }
-                        exitRoldId = listSpRole[roldId];
+                        exitRoleId = listSpRole[roldId];
                     }
                     else
                     {
@@ -640,7 +640,7 @@ public class SummonUICtrl : GameCtrlBase
 	                            }
 								AchievementManager.UpdateAchievementState(66,1);
                             }
-							exitRoldId = listSpRole[roldId];
+							exitRoleId = listSpRole[roldId];
                         }
                         else
                         {
@@ -740,7 +740,7 @@ public class SummonUICtrl : GameCtrlBase
                         }
 						AchievementManager.UpdateAchievementState(66,1);
                     }
-                    exitRoldId = listSpRole[roldId];
+                    exitRoleId = listSpRole[roldId];
                 }
                 else
                 {
@@ -823,7 +823,7 @@ public class SummonUICtrl : GameCtrlBase
                                 }
 								AchievementManager.UpdateAchievementState(66,1);
                             }
-                            exitRoldId = listSpRole[roldId];
+                            exitRoleId = listSpRole[roldId];
                         }
                         else
                         {
@@ -885,11 +885,11 @@ public class SummonUICtrl : GameCtrlBase
         }
     }
     /// <summary>
-    /// Here index is a hero id, not the field. Name and colour come from roleInfos at id minus one.
+    /// Name and colour come from roleInfos at roleId minus one.
     /// </summary>
-    private void RandomCards(int index, int full, Vector3 v3)
+    private void RandomCards(int roleId, int full, Vector3 slot)
     {
-        RandomCard.OpenRandomCardUICtrl(this["itemlist"].target.gameObject, index, roleInfos[index - 1].name, roleInfos[index - 1].color, full,v3);
+        RandomCard.OpenRandomCardUICtrl(this["itemlist"].target.gameObject, roleId, roleInfos[roleId - 1].name, roleInfos[roleId - 1].color, full,slot);
     }
     /// <summary>
     /// Object.Destroy is deferred to the end of the frame, so childCount stays the same during the
