@@ -193,8 +193,8 @@ public class MainConfigureUI : GameCtrlBase
     /// 钻石或金币不足则弹出购买提示框
     /// </summary>
     /// <param name="id">道具数量id</param>
-    /// <param name="onPurchased">委托对象</param>
-    public void CostProps(int id, System.Action onPurchased)
+    /// <param name="onPurchesd">委托对象</param>
+    public void CostProps(int id, System.Action onPurchesd)
     {
         // Cases 0-2 cost 5 diamonds each and add one to a stackable count. Cases 3-5 cost 500
         // coins and set a once-per-race flag. Case 6 goes through the carrier purchase
@@ -461,9 +461,9 @@ public class MainConfigureUI : GameCtrlBase
                 DataRecorder.OnSkillPayment(2);
                 break;
             case 6://补满道具
-                // onPurchased is passed to the confirmation and also called below, so the refresh
+                // onPurchesd is passed to the confirmation and also called below, so the refresh
                 // runs once now and again if the confirmation later calls it.
-                ShopUI.CostRMBConfirm(10, onPurchased);
+                ShopUI.CostRMBConfirm(10, onPurchesd);
                 GameAudioManager.PlayAudio("ui_window");
                 DataRecorder.OneKeyFullPayment();
                 break;
@@ -473,7 +473,7 @@ public class MainConfigureUI : GameCtrlBase
         // UIManager.instance.playerInfo always matches storage.
         LocalDataService.UpdatePlayerInfo(UIManager.instance.playerInfo);
         UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
-        onPurchased();
+        onPurchesd();
     }
 
     /// <summary>
@@ -496,7 +496,7 @@ public class MainConfigureUI : GameCtrlBase
     /// <summary>
     /// 根据购买项弹出对应的人民币购买确认
     /// </summary>
-    public void CostRMBs(System.Action onPurchased)
+    public void CostRMBs(System.Action onPurchesd)
     {
         switch (costRMB)
         {
@@ -505,7 +505,7 @@ public class MainConfigureUI : GameCtrlBase
                 // of a purchase.
                 if (UIManager.instance.playerInfo.sp < 99)
                 {
-                    ShopUI.CostRMBConfirm(2, onPurchased);
+                    ShopUI.CostRMBConfirm(2, onPurchesd);
                 }
                 else
                 {
@@ -514,10 +514,10 @@ public class MainConfigureUI : GameCtrlBase
                 }
                 break;
             case 1://goto lic
-                ShopUI.CostRMBConfirm(7, onPurchased);
+                ShopUI.CostRMBConfirm(7, onPurchesd);
                 break;
             case 2://goto soul
-                ShopUI.CostRMBConfirm(5, onPurchased);
+                ShopUI.CostRMBConfirm(5, onPurchesd);
                 break;
         }
     }

@@ -693,13 +693,13 @@ public class MainMapUICtrl : GameCtrlBase
 	/// <summary>
 	/// Only option 0 leads to a purchase prompt. Other costRMB values do nothing.
 	/// </summary>
-	public static void CostRMBs(System.Action onPurchased)
+	public static void CostRMBs(System.Action onPurchesd)
     {
        
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchased);
+                ShopUI.CostRMBConfirm(2, onPurchesd);
                 break;
         }
     }

@@ -1283,11 +1283,11 @@ public class MainMenuUICtrl : GameCtrlBase
         }
 	}
 	
-	public static void CostRMBs(System.Action onPurchased) {
+	public static void CostRMBs(System.Action onPurchesd) {
 		switch (costRMB) {
 			case 0:
 				if (UIManager.instance.playerInfo.sp < 99) {
-					ShopUI.CostRMBConfirm(2, onPurchased);
+					ShopUI.CostRMBConfirm(2, onPurchesd);
 				}
 				else {
 					GameAudioManager.PlayAudio("ui_window");
@@ -1295,10 +1295,10 @@ public class MainMenuUICtrl : GameCtrlBase
 				}
 				break;
 			case 1:
-				ShopUI.CostRMBConfirm(7, onPurchased);
+				ShopUI.CostRMBConfirm(7, onPurchesd);
 				break;
 			case 2:
-				ShopUI.CostRMBConfirm(5, onPurchased);
+				ShopUI.CostRMBConfirm(5, onPurchesd);
 				break;
 		}
 	}

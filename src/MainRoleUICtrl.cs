@@ -690,18 +690,18 @@ public class MainRoleUICtrl:GameCtrlBase
 		}
 	}
 
-	private static void CostRMBs(Action onPurchased)
+	private static void CostRMBs(Action onPurchesd)
 	{
 		// Purchase indexes 0, 1 and 2 map to shop ids 2, 7 and 5. Any other value does nothing.
 		switch (costRMB) {
 		case 0:
-			ShopUI.CostRMBConfirm(2,onPurchased);
+			ShopUI.CostRMBConfirm(2,onPurchesd);
 			break;
 		case 1:
-			ShopUI.CostRMBConfirm(7,onPurchased);
+			ShopUI.CostRMBConfirm(7,onPurchesd);
 			break;
 		case 2:
-			ShopUI.CostRMBConfirm(5,onPurchased);
+			ShopUI.CostRMBConfirm(5,onPurchesd);
 			break;
 		}
 	}
