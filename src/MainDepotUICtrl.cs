@@ -784,18 +784,18 @@ public class MainDepotUICtrl : GameCtrlBase
     /// This maps the option in costRMB to the shop entry number passed to ShopUI: 0 goes to 1, 1 to
     /// 6 and 2 to 4. Any other value opens nothing.
     /// </summary>
-    public static void CostRMBs(Action onPurchased)
+    public static void CostRMBs(Action onPurchesd)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(1,onPurchased);
+                ShopUI.CostRMBConfirm(1,onPurchesd);
                 break;
             case 1:
-                ShopUI.CostRMBConfirm(6, onPurchased);
+                ShopUI.CostRMBConfirm(6, onPurchesd);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(4, onPurchased);
+                ShopUI.CostRMBConfirm(4, onPurchesd);
                 break;
         }
     }

@@ -696,7 +696,8 @@ public class MainMapUICtrl : GameCtrlBase
 	public static void CostRMBs(System.Action onPurchesd)
     {
        
-        switch (costRMB)
+        int nextPayCost = costRMB;
+        switch (nextPayCost)
         {
             case 0:
                 ShopUI.CostRMBConfirm(2, onPurchesd);

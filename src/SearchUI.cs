@@ -193,10 +193,10 @@ public class SearchUI : GameCtrlBase
     /// </summary>
     public void CostRMB(string name)
     {
-        string[] names = name.Split(new char[] { '_' });
+        string[] guide_type = name.Split(new char[] { '_' });
         // The button name's second underscore-separated part is the tier number stored in costRMB;
         // a name without an underscore throws here.
-        costRMB = int.Parse(names[1]);
+        costRMB = int.Parse(guide_type[1]);
 
         // The coin tier refuses the purchase once stamina is 99 or above.
         if (costRMB == 0 && UIManager.instance.playerInfo.sp >= 99)
@@ -215,18 +215,18 @@ public class SearchUI : GameCtrlBase
     /// Maps the tier to a ShopUI purchase id: tier 0 uses 2, tier 1 uses 7, tier 2 uses 5; any
     /// other costRMB does nothing.
     /// </summary>
-    public static void CostRMBs(Action onPurchased)
+    public static void CostRMBs(Action onPurchesd)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchased);
+                ShopUI.CostRMBConfirm(2, onPurchesd);
                 break;
             case 1:                
-                ShopUI.CostRMBConfirm(7, onPurchased);
+                ShopUI.CostRMBConfirm(7, onPurchesd);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(5, onPurchased);
+                ShopUI.CostRMBConfirm(5, onPurchesd);
                 break;
         }
     }
@@ -268,7 +268,7 @@ public class SearchUI : GameCtrlBase
             UIManager.instance.playerInfo = LocalDataService.GetPlayerInfo();
             TeachLead.instance.HideSelf();
         }
-        // RandomSpin runs only through onPurchased, so the wheel spins only after the tier's cost
+        // RandomSpin runs only through onPurchesd, so the wheel spins only after the tier's cost
         // is paid or a free reset is taken.
         BtnConfirms(RandomSpin);
      
@@ -321,7 +321,7 @@ public class SearchUI : GameCtrlBase
         ShopUI.temp = UpdateUIFortuneInfo;
     }
 
-    public static void BtnConfirms(Action onPurchased)
+    public static void BtnConfirms(Action onPurchesd)
     {
         switch (lastHit)
         {
@@ -347,7 +347,7 @@ public class SearchUI : GameCtrlBase
                             }
                         }
                         
-                        onPurchased();
+                        onPurchesd();
                     }
                     else
                     {
@@ -396,7 +396,7 @@ public class SearchUI : GameCtrlBase
                     {
                         search.searchtotal1 = 0;
                     }
-                    onPurchased();
+                    onPurchesd();
                 }
                 else
                 {
@@ -436,7 +436,7 @@ public class SearchUI : GameCtrlBase
                 else
                 {
                     search.searchtotal2 = 0;
-                    onPurchased();
+                    onPurchesd();
                 }
                 DataRecorder.OnCNYExploreClick();
                 break;

@@ -145,10 +145,10 @@ public class ShopUI : GameCtrlBase
     }
 
     //购买静态道具
-    public static void CostRMBConfirm(int id, Action onPurchased = null)
+    public static void CostRMBConfirm(int id, Action onPurchesd = null)
     {
         GameAudioManager.PlayAudio("ui_buy");
-        temp = onPurchased;
+        temp = onPurchesd;
         switch (id) // shopId 对应ItemTable中的CostRMBData 中的Id
         {
             case 0:
@@ -887,7 +887,7 @@ public class ShopUI : GameCtrlBase
     }
 
     //购买动态道具
-    public void BuyMoneyConfirm(int id, Action onPurchased)
+    public void BuyMoneyConfirm(int id, Action onPurchesd)
     {
         switch (id) // shopId 对应ItemTable中的CoinData表中的Id
         {
@@ -896,7 +896,7 @@ public class ShopUI : GameCtrlBase
                 {
                     num = 99 - UIManager.instance.playerInfo.sp;     // 获取需要购买的体力数
                     BuyMoneyItem();
-                    onPurchased();
+                    onPurchesd();
                 }
                 else                                                                        //为满值无需购买 并提示
                 {
@@ -905,35 +905,35 @@ public class ShopUI : GameCtrlBase
                 break;
             case 1:         // 增加5次驾照
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 2:         // 增加15次驾照
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 3:         // 购买1次金宝箱
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 4:         // 购买1次银宝箱
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 5:         // 购买1次铜宝箱
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 6:         // 购买1次氮气
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 7:         // 购买1次修理包
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
             case 8:         // 购买1次道具
                 BuyMoneyItem();
-                onPurchased();
+                onPurchesd();
                 break;
         }
         SavePlayInfo();

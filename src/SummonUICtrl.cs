@@ -108,21 +108,21 @@ public class SummonUICtrl : GameCtrlBase
     /// Reads the static costRMB left by the last CostRMB call and maps options 0..3 to shop items
     /// 2, 7, 5 and 12. Any other value does nothing.
     /// </summary>
-    public static void CostRMBs(System.Action onPurchased)
+    public static void CostRMBs(System.Action onPurchesd)
     {
         switch (costRMB)
         {
             case 0:
-                ShopUI.CostRMBConfirm(2, onPurchased);
+                ShopUI.CostRMBConfirm(2, onPurchesd);
                 break;
             case 1:
-                ShopUI.CostRMBConfirm(7, onPurchased);
+                ShopUI.CostRMBConfirm(7, onPurchesd);
                 break;
             case 2:
-                ShopUI.CostRMBConfirm(5, onPurchased);
+                ShopUI.CostRMBConfirm(5, onPurchesd);
                 break;
             case 3:
-                ShopUI.CostRMBConfirm(12, onPurchased);
+                ShopUI.CostRMBConfirm(12, onPurchesd);
                 break;
         }
     }
