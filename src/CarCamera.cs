@@ -82,7 +82,7 @@ public class CarCamera : MonoBehaviour
             transform.position = target.position;
 
             //currentRotation * Vector3.forward * distance） (vec3 * vec3) * 摄像机到汽车的y轴距离
-            transform.position -= currentRotation * Vector3.forward * distance; ;
+            transform.position -= currentRotation * Vector3.forward * distance;
 
             //vec3.x和z根据currentRotation获取，y轴直接使用目标高度
             transform.position = new Vector3(transform.position.x, wantedHeight, transform.position.z);
@@ -196,7 +196,7 @@ public class CarCamera : MonoBehaviour
         // Roll is frozen outside gameplay, so the last tempRotationZ stays on the camera.
         if (!GameManager.isGaming)
         {
-            return; ;
+            return;
         }
         // rotationZDamping is used here as the roll limit in degrees, not as a rate. Roll changes
         // at 2.5°/s and can overshoot the limit by one frame's step.
