@@ -57,7 +57,7 @@ public class AchievementChild : GameCtrlBase
         {
             // Alternating background per id gives striped rows; the parity flips between the two
             // lists.
-            this["bg"].Set(achievement.id % 2 == 0 ? true : false);
+            this["bg"].Set(achievement.id % 2 == 0);
             this["stars"].Set(true);
             UISprite[] sprites = this["stars"].target.GetComponentsInChildren<UISprite>();
             for (int i = 0; i < sprites.Length; i++)
@@ -74,7 +74,7 @@ public class AchievementChild : GameCtrlBase
         }
         else
         {
-            this["bg"].Set(achievement.id % 2 != 0 ? true : false);
+            this["bg"].Set(achievement.id % 2 != 0);
             this["progress"].Set(true);
             // Cast to float before dividing, otherwise integer division would give 0 until
             // complete. totalnum of zero would divide by zero.
@@ -84,7 +84,7 @@ public class AchievementChild : GameCtrlBase
         }
         this["title"].Set(achievement.content);
         this["title"].target.GetComponent<UILabel>().color = achievement.isgain ? Color.green : Color.white;
-        this["light"].Set(achievement.iscomplete && !achievement.isgain ? true : false);
+        this["light"].Set(achievement.iscomplete && !achievement.isgain);
         switch (achievement.rewardtype)
         {
             case "item":

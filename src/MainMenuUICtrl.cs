@@ -674,7 +674,7 @@ public class MainMenuUICtrl : GameCtrlBase
 		}
 		
 		DyCarInfo dyCar = LocalDataService.GetDyCarInfoByStId(carId);
-		isHas = dyCar != null ? true : false;
+		isHas = dyCar != null;
 		
 		this["btn_compound"].target.gameObject.SetActive(true);
 		if (isHas) {

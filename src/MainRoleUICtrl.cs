@@ -443,7 +443,7 @@ public class MainRoleUICtrl:GameCtrlBase
 		this["characterpatch"].Set("rolehead" + roleId);
 
 		// "used" is lit only when this id is the one the main menu has in use.
-		this["used"].Set(roleId==MainMenuUICtrl.instance.roleId?true:false);
+		this["used"].Set(roleId==MainMenuUICtrl.instance.roleId);
 	}
 
 	public void OpenShopUI()

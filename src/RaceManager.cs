@@ -233,20 +233,20 @@ public class RaceManager : MonoBehaviour {
     public void CalcTarget() {
         switch (GameManager.gameType) {
             case GameManager.GameType.Chase:
-                target = GameManager.currentCar.rank == 1 ? true : false;
+                target = GameManager.currentCar.rank == 1;
                 break;
             case GameManager.GameType.Racing:
-                target = GameManager.currentCar.rank <= 3 ? true : false;
+                target = GameManager.currentCar.rank <= 3;
                 break;
             case GameManager.GameType.Crash:
                 // Crash mode needs at least 30 hit targets inside the time limit.
-                target = GameManager.playerCrashItemNum >= 30 && totalTime <= GameManager.timeLimit ? true : false;
+                target = GameManager.playerCrashItemNum >= 30 && totalTime <= GameManager.timeLimit;
                 break;
             case GameManager.GameType.KnockOut:
-                target = !GameManager.currentCar.isKonckOut ? true : false;
+                target = !GameManager.currentCar.isKonckOut;
                 break;
             case GameManager.GameType.TimeLimit:
-                target = totalTime <= GameManager.timeLimit ? true : false;
+                target = totalTime <= GameManager.timeLimit;
                 break;
         }
     }
@@ -256,94 +256,94 @@ public class RaceManager : MonoBehaviour {
         // Each map id has its own mission; ids outside 1 to 30 leave mission unchanged.
         switch (GameManager.stMapInfo.id) {
             case 1:
-                mission = driftCount >= 1 ? true : false;
+                mission = driftCount >= 1;
                 break;
             case 2:
-                mission = useMagnetCount >= 1 ? true : false;
+                mission = useMagnetCount >= 1;
                 break;
             case 3:
-                mission = bumpPoliceCount >= 1 ? true : false;
+                mission = bumpPoliceCount >= 1;
                 break;
             case 4:
-				mission = useNOSCount >= 1 ? true : false;
+				mission = useNOSCount >= 1;
                 break;
             case 5:
-				mission = bumpTaxiCount >= 1 ? true : false;
+				mission = bumpTaxiCount >= 1;
                 break;
             case 6:
-				mission = coinnum >= 50 ? true : false;
+				mission = coinnum >= 50;
                 break;
             case 7:
-                mission = crashAICount >= 1 ? true : false;
+                mission = crashAICount >= 1;
                 break;
             case 8:
-                mission = bumpTaxiCount >= 2 ? true : false;
+                mission = bumpTaxiCount >= 2;
                 break;
             case 9:
-                mission = getSpeedUp >= 2 ? true : false;
+                mission = getSpeedUp >= 2;
                 break;
             case 10:
-                mission = coinnum >= 60 ? true : false;
+                mission = coinnum >= 60;
                 break;
             case 11:
-                mission = bumpPoliceCount >= 2 ? true : false;
+                mission = bumpPoliceCount >= 2;
                 break;
             case 12:
-                mission = useNOSCount >= 3 ? true : false;
+                mission = useNOSCount >= 3;
                 break;
             case 13:
-                mission = getSpeedUp >= 2 ? true : false;
+                mission = getSpeedUp >= 2;
                 break;
             case 14:
-                mission = coinnum >= 80 ? true : false;
+                mission = coinnum >= 80;
                 break;
             case 15:
-                mission = crashAICount >= 3 ? true : false;
+                mission = crashAICount >= 3;
                 break;
             case 16:
-                mission = driftCount >= 3 ? true : false;
+                mission = driftCount >= 3;
                 break;
             case 17:
-                mission = getSpeedUp >= 5 ? true : false;
+                mission = getSpeedUp >= 5;
                 break;
             case 18:
-                mission = useNOSCount >= 5 ? true : false;
+                mission = useNOSCount >= 5;
                 break;
             case 19:
-                mission = driftCount >= 5 ? true : false;
+                mission = driftCount >= 5;
                 break;
             case 20:
-                mission = coinnum >= 90 ? true : false;
+                mission = coinnum >= 90;
                 break;
             case 21:
-                mission = useFixCount >= 5 ? true : false;
+                mission = useFixCount >= 5;
                 break;
             case 22:
-                mission = getSpeedUp >= 8 ? true : false;
+                mission = getSpeedUp >= 8;
                 break;
             case 23:
-                mission = coinnum >= 50 ? true : false;
+                mission = coinnum >= 50;
                 break;
             case 24:
-                mission = crashAICount >= 5 ? true : false;
+                mission = crashAICount >= 5;
                 break;
             case 25:
-                mission = bumpPoliceCount >= 2 ? true : false;
+                mission = bumpPoliceCount >= 2;
                 break;
             case 26:
-                mission = getSpeedUp >= 10 ? true : false;
+                mission = getSpeedUp >= 10;
                 break;
             case 27:
-                mission = crashAICount >= 8 ? true : false;
+                mission = crashAICount >= 8;
                 break;
             case 28:
-                mission = coinnum >= 100 ? true : false;
+                mission = coinnum >= 100;
                 break;
             case 29:
-                mission = useFixCount >= 8 ? true : false;
+                mission = useFixCount >= 8;
                 break;
             case 30:
-                mission = crashAICount >= 10 ? true : false;
+                mission = crashAICount >= 10;
                 break;
         }
     }
@@ -352,7 +352,7 @@ public class RaceManager : MonoBehaviour {
         // Two zeros are appended to the stored time string before parsing, and the result in
         // milliseconds is turned into seconds.
         float stMapTime = (float)Tools.ParseStringToTime(GameManager.stMapInfo.time + "00") / 1000;
-        time = totalTime <= stMapTime ? true : false;
+        time = totalTime <= stMapTime;
     }
 
     public void RaceSuccessed() {
