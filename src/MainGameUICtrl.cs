@@ -461,7 +461,7 @@ public class MainGameUICtrl : GameCtrlBase
                 (int.Parse(startGameTime.Substring(0, 2)) % 60) : (int.Parse(startGameTime.Substring(0, 3)) % 60);
             //秒
             secondTime = (second < 10) ? string.Format("0{0}", second) : second.ToString();
-            this["second"].Set(string.Format(secondTime.Substring(0, 2)));
+            this["second"].Set(secondTime.Substring(0, 2));
             //毫秒
             this["millisecond"].Set(Time.time - startTime < 100 ? (startGameTime.Substring(3, 3)) : (startGameTime.Substring(4, 3)));
             //分
@@ -471,7 +471,7 @@ public class MainGameUICtrl : GameCtrlBase
                 minute = (Time.time - startTime < 100) ?
                 (int.Parse(startGameTime.Substring(0, 2)) / 60) : (int.Parse(startGameTime.Substring(0, 3)) / 60);
                 minuteTime = (minute < 10) ? string.Format("0{0}", minute) : minute.ToString();
-                this["minute"].Set(minuteTime.ToString().Substring(0, 2));
+                this["minute"].Set(minuteTime.Substring(0, 2));
             }
         }
     }

@@ -23,7 +23,7 @@ public class TrickCtrl :GameCtrlBase
 
     protected override void Init()
     {
-        this["name"].Set(names.ToString());
+        this["name"].Set(names);
         this["num"].Set(nums.ToString());
     }
 }
